@@ -1,0 +1,10 @@
+public class AchievementJoninNinja : AchievementShurikenAmount
+{
+    public AchievementJoninNinja() {}
+
+    protected override void InitializeThresholdValue()
+    {
+        // Progress reaches 100 at 105 thumbs.
+        thresholdValue = 105;
+    }
+}

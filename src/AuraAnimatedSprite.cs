@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// Aura shown while this pawn is in a distance-attack anticipation state.
+/// </summary>
+public class AuraAnimatedSprite : SfxAnimatedSprite {
+
+    public enum AnimType
+    {
+        Aura = 0,
+        None
+    }
+
+    private static string[] animNames = new string[] {
+        "aura",
+        "",
+    };
+
+    public AnimType currentAnim
+    {
+        get;
+        set;
+    }
+
+    public override void Start()
+	{
+		base.Start();
+        
+        transform.localPosition = Vector3.zero;
+
+        StopAnim();
+
+        GameEventManager.OnPawnStateChange += OnPawnStateChange;
+    }
+
+    void OnDestroy()
+    {
+        GameEventManager.OnPawnStateChange -= OnPawnStateChange;
+    }
+
+    public void OnPawnStateChange(Pawn pawn_, Pawn.PawnState oldState, Pawn.PawnState newState)
+    {
+        if (pawn == pawn_)
+        {
+            // Entering an anticipation state wins; leaving one stops the aura, and changes between
+            // other states are ignored.
+            if (Pawn.IsDistanceAttackAnticipationState(newState))
+            {
+                PlayAnim(AnimType.Aura);
+            }
+            else if (Pawn.IsDistanceAttackAnticipationState(oldState))
+            {
+                StopAnim();
+            }
+        }
+    }
+
+    public void PlayAnim(AnimType animType)
+    {
+        PlayAnim(animNames[(int)animType]);
+        currentAnim = animType;
+    }
+
+    public override void StopAnim()
+    {
+        base.StopAnim();
+
+        currentAnim = AnimType.None;
+    }
+}
