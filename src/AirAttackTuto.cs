@@ -186,7 +186,7 @@ public class AirAttackTuto : SOLRALIOTutoStep
 			if(player!=null)
 			{
 				// On the ground, the hand is shown only while the player is idle.
-				return player.pawnState == Pawn.PawnState.PS_IDLE && base.CanShowHand();
+				return player.pawnState == Pawn.PawnState.Idle && base.CanShowHand();
 			}
 		}
 		else if(inEnemyInTheAirPhase && PawnManager.GetInstance()!=null && !finishingThem)
@@ -243,7 +243,7 @@ public class AirAttackTuto : SOLRALIOTutoStep
 			for(int i=startEnemy ; i<startEnemy+nEnemies ; i++)
 			{
 				Pawn enemy = PawnManager.GetInstance().enemyPawns[i%nEnemies];
-				if(enemy.pawnState == Pawn.PawnState.PS_IDLE)
+				if(enemy.pawnState == Pawn.PawnState.Idle)
 				{
 					enemyToShow = enemy.gameObject;
 					break;

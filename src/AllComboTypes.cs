@@ -125,7 +125,7 @@ public class AllComboTypes : SOLRALIOTutoStep
 			Pawn player = PawnManager.GetInstance().GetPlayerPawn();
 			if(player!=null)
 			{
-				return player.pawnState == Pawn.PawnState.PS_IDLE && base.CanShowHand();
+				return player.pawnState == Pawn.PawnState.Idle && base.CanShowHand();
 			}
 		}
 		return false;
@@ -156,7 +156,7 @@ public class AllComboTypes : SOLRALIOTutoStep
 			for(int i=startEnemy ; i<startEnemy+nEnemies ; i++)
 			{
 				Pawn enemy = PawnManager.GetInstance().enemyPawns[i%nEnemies];
-				if(enemy.pawnState == Pawn.PawnState.PS_IDLE)
+				if(enemy.pawnState == Pawn.PawnState.Idle)
 				{
 					enemyToShow = enemy.gameObject;
 					break;

@@ -59,7 +59,7 @@ public class BreakGuardCharged : SOLRALIOTutoStep
 		// this step.
 		if(target.type==Hitable.Type.Enemy && instigator.type==Hitable.Type.Player)
 		{
-			if(instigator.GetComponent<Pawn>().attackInfo.attackType==Pawn.AttackType.AT_NORMAL)
+			if(instigator.GetComponent<Pawn>().attackInfo.attackType==Pawn.AttackType.Normal)
 			{
 				return true;
 			}
@@ -87,7 +87,7 @@ public class BreakGuardCharged : SOLRALIOTutoStep
 				foreach(Pawn enemy in PawnManager.GetInstance().enemyPawns)
 				{
 					// The hand needs an idle player and at least one guarding enemy.
-					if(enemy.IsGuard() && player.pawnState == Pawn.PawnState.PS_IDLE)
+					if(enemy.IsGuard() && player.pawnState == Pawn.PawnState.Idle)
 					{
 						return true;
 					}

@@ -127,7 +127,7 @@ public class BreakGuardPM : SOLRALIOTutoStep {
     protected override bool CanShowHand() {
         if(PawnManager.GetInstance() != null && PawnManager.GetInstance().GetPlayerPawn() != null) {
             Pawn playerPawn = PawnManager.GetInstance().GetPlayerPawn();
-            if(playerPawn != null && playerPawn.pawnState == Pawn.State.Idle) {
+            if(playerPawn != null && playerPawn.pawnState == Pawn.PawnState.Idle) {
                 foreach(Pawn enemyPawn in PawnManager.GetInstance().enemyPawns) {
                     if(enemyPawn.IsGuard()) {
                         return base.CanShowHand();
@@ -158,7 +158,7 @@ public class BreakGuardPM : SOLRALIOTutoStep {
         if(PawnManager.GetInstance() != null && PawnManager.GetInstance().enemyPawns.Count > 0) {
             if(PawnManager.GetInstance() != null && PawnManager.GetInstance().GetPlayerPawn() != null) {
                 Pawn playerPawn = PawnManager.GetInstance().GetPlayerPawn();
-                if(playerPawn != null && playerPawn.pawnState == Pawn.State.Idle) {
+                if(playerPawn != null && playerPawn.pawnState == Pawn.PawnState.Idle) {
                     foreach(Pawn enemyPawn in PawnManager.GetInstance().enemyPawns) {
                         if(enemyPawn.IsGuard()) {
                             tutosScreen.ShowHand(enemyPawn.gameObject, attackWithGuardBreak.touchType);

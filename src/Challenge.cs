@@ -609,7 +609,7 @@ public class Challenge
             // The reward feedback plays at the moment of completion only in Story mode.
             if ((playedOccurences + currentOccurences) == totalOccurences && this.mode == MenuGame.EMenuGameMode.Story)
             {
-                SOLRALIORewardFeedbackManager.instance.PlayReward(this);
+                RewardFeedbackManager.instance.PlayReward(itemNumber.ToString(), RewardFeedbackManager.ERewardType.Challenge);
             }
         }
     }
@@ -767,7 +767,7 @@ public class Challenge
     /// wordings, precise unless the name is the generic enemy; anything else, including 0, uses the
     /// singular.
     /// </summary>
-    protected string GetLocEnemy(string enemyName, int amount)
+    protected string GetLocEnemy(string enemyName, int amount = 1)
     {
         if (amount > 1)
         {

@@ -22,7 +22,7 @@ public class ChallengeEndRoundSuperMove : Challenge
     public void OnSuperMoveStateChange(FightManager.SuperMoveState state)
     {
 		// Succeeds when a super move ends on the last wave with no enemy still having HP.
-		if (state == FightManager.SuperMoveState.None && !PawnManager.GetInstance().IsEnemyWithHpOnFloor() && FightManager.GetInstance().IsCurrentlyLastWave())
+		if (state == FightManager.SuperMoveState.Off && !PawnManager.GetInstance().IsEnemyWithHpOnFloor() && FightManager.GetInstance().IsCurrentlyLastWave())
         {
             OnValidOccurence();
         }

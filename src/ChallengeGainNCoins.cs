@@ -49,7 +49,7 @@ public class ChallengeGainNCoins : Challenge
     public override int GetFinalProgress()
     {
         // An unlocked challenge always reports full progress.
-        if(statusLocked == ChallengeStatusLocked.Unlocked)
+        if(statusLocked == PlayerParameters.EStatusLocked.Unlocked)
         return additionnalIntParameter;
                 
         // While the game-win menu is shown, partial progress is hidden unless the goal was met.

@@ -31,7 +31,7 @@ public class ChallengeGameTotalScore : Challenge
 
 		// During a game transition nothing is summed, so the value stays 0 and the check fails
 		// unless the target is 0 or less.
-		if (GUIManager.GetInstance() != null && currentMenuGame != null && GUIManager.GetInstance().menuState != GUIManager.MenuState.GameTransiton)
+		if (GUIManager.GetInstance() != null && currentMenuGame != null && GUIManager.GetInstance().menuState != GUIManager.MenuState.NotSetupYet)
 		{
 			// shall be all precentage of the game until end of current fight
 			validScoreToCheck = currentMenuGame.score;

@@ -38,7 +38,7 @@ public class ChallengeLaunch : Challenge
             // an AttackA while a booster makes every move launch.
             if(triggerInfo.HasLaunchEffect() || isCharged 
                 || (instigatorPawn.attackInfo != null && 
-                    instigatorPawn.attackInfo.attackInput == AttackInput.AttackA && 
+                    instigatorPawn.attackInfo.attackInput == Pawn.AttackInput.Normal && 
                     BoostersManager.GetInstance().ShouldAllMoveLaunch()))
             {
                 if(this.IsCorrectEnemy(targetPawn.pawnType))

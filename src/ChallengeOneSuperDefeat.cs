@@ -57,7 +57,7 @@ public class ChallengeOneSuperDefeat : Challenge
     {
         // The count resets when the super move ends and again when a new one starts, so defeats
         // never carry across two super moves.
-        if (superOn && state == FightManager.SuperMoveState.None)
+        if (superOn && state == FightManager.SuperMoveState.Off)
         {
             superOn = false;
             count = 0;

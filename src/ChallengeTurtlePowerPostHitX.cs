@@ -41,7 +41,7 @@ public class ChallengeTurtlePowerPostHitX : Challenge
 
 			}break;
 
-			case FightManager.SuperMoveState.None:
+			case FightManager.SuperMoveState.Off:
 			{
 				// Team Combo ends
 				bValid = false;

@@ -39,7 +39,7 @@ public class ChallengeTurtlePowerScoreX : Challenge
 				bValid = true;;
 			}break;
 
-			case FightManager.SuperMoveState.None:
+			case FightManager.SuperMoveState.Off:
 			{
 				if (bValid)
 				{

@@ -37,7 +37,7 @@ public class ChallengeTurtlePowerXTurtle : Challenge
 				}
 			}break;
 			
-			case FightManager.SuperMoveState.None:
+			case FightManager.SuperMoveState.Off:
 			{
 				if (bValid)
 				{

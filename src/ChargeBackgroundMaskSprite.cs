@@ -81,7 +81,7 @@ public class ChargeBackgroundMaskSprite : MonoBehaviour {
             renderer.material.color = Color.black;
             renderer.enabled = true;
         }
-        else if (newSuperMoveState == FightManager.SuperMoveState.None ||
+        else if (newSuperMoveState == FightManager.SuperMoveState.Off ||
             newSuperMoveState == FightManager.SuperMoveState.PostTeamCombo)
         {
             renderer.enabled = false;

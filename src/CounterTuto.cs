@@ -93,7 +93,7 @@ public class CounterTuto : SOLRALIOTutoStep {
         if(enemyAboutToAttack && PawnManager.GetInstance() != null) {
             Pawn playerPawn = PawnManager.GetInstance().GetPlayerPawn();
             if(playerPawn != null) {
-                return playerPawn.pawnState == Pawn.State.Idle && base.CanShowHand();
+                return playerPawn.pawnState == Pawn.PawnState.Idle && base.CanShowHand();
             }
         }
         return false;

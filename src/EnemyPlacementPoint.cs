@@ -116,7 +116,7 @@ public class EnemyPlacementPoint : MonoBehaviour {
 					{
 						if( ( player.hp > 0 ) &&
 						    ( pawn ) && 
-						    ( pawn.pawnState == Pawn.PawnState.ACTIVE ) &&
+						    ( pawn.pawnState == Pawn.PawnState.Idle ) &&
 						    ( !pawn.isCurrentEnemy ) &&
 						    ( !pawn.isDizzy ) &&
 							( !pawn.IsInAir() ) )

@@ -434,9 +434,9 @@ public class FightManager : MonoBehaviour
 
     void OnPawnStateChange(Pawn pawn_, Pawn.PawnState oldState, Pawn.PawnState newState)
     {
-        // During Execution, each player attack that returns to Unknown advances the super move to
+        // During Execution, each player attack that returns to Idle advances the super move to
         // its next step.
-        if (superMoveState == SuperMoveState.Execution && pawn_.isEnemy == false && oldState == Pawn.PawnState.Attack && newState == Pawn.PawnState.Unknown)
+        if (superMoveState == SuperMoveState.Execution && pawn_.isEnemy == false && oldState == Pawn.PawnState.Attack && newState == Pawn.PawnState.Idle)
         {
             ProcessSuperMove();
         }
@@ -1125,7 +1125,7 @@ public class FightManager : MonoBehaviour
                         // The victim must be alive, idle, on a player-aligned point and not pushed
                         // at the arena border. The product test below requires both pawns on the
                         // same side of the player on x.
-                        if (pawnAI2.hp > 0 && pawnAI2 != pawnAI && pawnAI2.placementPoint != null && pawnAI2.placementPoint.isPlayerAligned && pawnAI2.arenaBorderMultiplier == 0 && pawnAI2.pawnState == Pawn.PawnState.Unknown)
+                        if (pawnAI2.hp > 0 && pawnAI2 != pawnAI && pawnAI2.placementPoint != null && pawnAI2.placementPoint.isPlayerAligned && pawnAI2.arenaBorderMultiplier == 0 && pawnAI2.pawnState == Pawn.PawnState.Idle)
                         {
                             float aiSide = (pawnAI.transform.position.x - player.transform.position.x);
                             float aiSide2 = (pawnAI2.transform.position.x - player.transform.position.x);

@@ -1161,7 +1161,7 @@ public static class GameEventManager
     /// <summary>
     /// Forwards the music type and the prefab name to play.
     /// </summary>
-    public static void PlayMusic(SoundManager.MusicType musicType, string prefabName)
+    public static void PlayMusic(SoundManager.MusicType musicType, string prefabName = null)
     {
         if (GameEventManager.OnPlayMusic != null)
         {

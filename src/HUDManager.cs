@@ -149,7 +149,7 @@ public class HUDManager : MonoBehaviour
 
             if (player != null) {
 
-                if (FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Idle)
+                if (FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off)
                 {
                     // The ratio is capped at 3 and split across three bars that each fill 0..1;
                     // for example, 2.4 gives bars of 1, 1 and 0.4.
@@ -219,9 +219,9 @@ public class HUDManager : MonoBehaviour
     {
         bool res = false;
 
-        // The super needs a positive multiplier, super moves enabled and the Idle state, and the
+        // The super needs a positive multiplier, super moves enabled and the Off state, and the
         // tutorial must also allow it.
-        if (ScoreManager.GetInstance().superMoveMultiplier > 0 && FightManager.GetInstance().enableSuperMove && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Idle)
+        if (ScoreManager.GetInstance().superMoveMultiplier > 0 && FightManager.GetInstance().enableSuperMove && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off)
         {
             res = true;
         }
@@ -395,7 +395,7 @@ public class HUDManager : MonoBehaviour
             }
 
         }
-        else if (newSuperMoveState == FightManager.SuperMoveState.Idle)
+        else if (newSuperMoveState == FightManager.SuperMoveState.Off)
         {
             if (!PlayerPrefsX.GetBool("noHud"))
             {

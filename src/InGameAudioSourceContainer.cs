@@ -77,6 +77,53 @@ public class InGameAudioSourceContainer : MonoBehaviour {
 	public GameObject audioSourceBigSlapAttack;
 	public GameObject audioSourceDualRushAttack;
 
+	/// <summary>
+	/// The per-character Ko, Ouch and Victory fields are not read by
+	/// LoadAllInGameAudioSources, because those voices load by path instead.
+	/// </summary>
+	public GameObject audioSourceKoMutant;
+	public GameObject audioSourceKoNinja;
+	public GameObject audioSourceKoStreet;
+	public GameObject audioSourceKoBebop;
+	public GameObject audioSourceKoRocksteady;
+	public GameObject audioSourceKoLeatherhead;
+	public GameObject audioSourceKoDon;
+	public GameObject audioSourceKoLeo;
+	public GameObject audioSourceKoRaph;
+	public GameObject audioSourceKoMick;
+	
+	public GameObject audioSourceOuchMutant;
+	public GameObject audioSourceOuchNinja;
+	public GameObject audioSourceOuchStreet;
+	public GameObject audioSourceOuchBebop;
+	public GameObject audioSourceOuchRocksteady;
+	public GameObject audioSourceOuchLeatherhead;
+	public GameObject audioSourceOuchDon;
+	public GameObject audioSourceOuchLeo;
+	public GameObject audioSourceOuchRaph;
+	public GameObject audioSourceOuchMick;
+
+	public GameObject audioSourceOuchBigMutant;
+	public GameObject audioSourceOuchBigNinja;
+	public GameObject audioSourceOuchBigStreet;
+	public GameObject audioSourceOuchBigBebop;
+	public GameObject audioSourceOuchBigRocksteady;
+	public GameObject audioSourceOuchBigLeatherhead;
+	public GameObject audioSourceOuchBigDon;
+	public GameObject audioSourceOuchBigLeo;
+	public GameObject audioSourceOuchBigRaph;
+	public GameObject audioSourceOuchBigMick;
+	
+	public GameObject audioSourceVictoryDon;
+	public GameObject audioSourceVictoryLeo;
+	public GameObject audioSourceVictoryRaph;
+	public GameObject audioSourceVictoryMick;
+	
+	public GameObject audioSourceVictoryPerfectDon;
+	public GameObject audioSourceVictoryPerfectLeo;
+	public GameObject audioSourceVictoryPerfectRaph;
+	public GameObject audioSourceVictoryPerfectMick;
+
 	void Start(){
 		SoundManager.Instance.LoadAllInGameAudioSources(this);
 	}

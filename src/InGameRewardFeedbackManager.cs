@@ -73,7 +73,7 @@ public class InGameRewardFeedbackManager : MonoBehaviour
                 // The count goes up even when no prefab or object exists to show the effect.
                 earnedCoins += info.intParam;
             }
-            else if (info.type == RewardInfo.Type.Paddos)
+            else if (info.type == RewardInfo.Type.HardCurrency)
             {
                 OnPaddosReward(go, info.intParam);
                 earnedPaddos += info.intParam;

@@ -103,7 +103,7 @@ public class MapLevelItem : MonoBehaviour
 			thumbLevel = "neutral";
 			levelSprite.transform.localPosition = normalSpriteOffset;
 		}
-		else if(!PlayerParameters.getInstance().DidPlayerMakePerfectFlow(level) || bestScore < roundInfo.goldScore || (chal != null && chal.statusLocked != Challenge.EStatusLocked.Unlocked) || specialState == ESpecialLevelItemState.Won) // unlocked but not perfect
+		else if(!PlayerParameters.getInstance().DidPlayerMakePerfectFlow(level) || bestScore < roundInfo.goldScore || (chal != null && chal.statusLocked != PlayerParameters.EStatusLocked.Unlocked) || specialState == ESpecialLevelItemState.Won) // unlocked but not perfect
 		{
 			thumbLevel = "bronze";
 			levelSprite.transform.localPosition = openSpriteOffset;

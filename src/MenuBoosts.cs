@@ -76,7 +76,7 @@ public class MenuBoosts : MenuScene
             {
                 var is_fists = (bool)val["fists"];
                 // Non-real-money boosts cost fists when "fists" is set, coins otherwise.
-                buyButton.Init(is_fists ? BuyButton.EBuyButtonType.Fists : BuyButton.EBuyButtonType.GoldenCoins, (int)(long)val["cost"]);
+                buyButton.Init(is_fists ? BuyButton.EBuyButtonType.HardMoney : BuyButton.EBuyButtonType.LightMoney, (int)(long)val["cost"]);
             }
 
             needsPreviewUpdate = false;

@@ -190,7 +190,7 @@ public class MenuMap : MenuScene
             while (attack == null)
             {
                 int j = UnityEngine.Random.Range(0, playingChar.attackList.Count);
-                if(playingChar.attackList[j].statusLocked == PlayerAttack.AttackState.IS_USABLE)
+                if(playingChar.attackList[j].statusLocked == PlayerParameters.EStatusLocked.Unlocked)
                     attack = playingChar.attackList[j];
             }
             if (pawnController != null)
@@ -588,7 +588,7 @@ public class MenuMap : MenuScene
                     inventaire.Add(input, 1);
                     PlayerParameters.getInstance().AddItemAmount(input, -1);
                 }
-                MenuGamesManager.getInstance().LaunchNewGameSurvival(TurtlesLairManager.instance.currentCharacter, null);
+                MenuGamesManager.getInstance().LaunchNewGameSurvival(TurtlesLairManager.instance.currentCharacter, inventaire);
             }
         }
         else if (scrollState == EMapScrollState.Tuto)

@@ -225,7 +225,7 @@ public class MenuTraining : MenuScene
 					bool flag2 = (bool)dictionary["fists"];
 					// Shop numbers are stored as long in the parsed data, so they are unboxed as
 					// long before narrowing to int.
-					buyButton.Init((!flag2) ? BuyButton.EBuyButtonType.Coins : BuyButton.EBuyButtonType.Fists, (int)(long)dictionary["cost"]);
+					buyButton.Init((!flag2) ? BuyButton.EBuyButtonType.LightMoney : BuyButton.EBuyButtonType.HardMoney, (int)(long)dictionary["cost"]);
 				}
 			}
 			UpdateBars();
@@ -246,7 +246,7 @@ public class MenuTraining : MenuScene
 			while (playerAttack == null)
 			{
 				int index = UnityEngine.Random.Range(0, character2.attackList.Count);
-				if (character2.attackList[index].statusLocked == PlayerAttack.AttackStatus.Unlocked)
+				if (character2.attackList[index].statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 				{
 					playerAttack = character2.attackList[index];
 				}

@@ -798,7 +798,7 @@ public class PawnController : PawnControllerBase
 				pawn.SetVisible(false);
 			}
 		}
-		else if( newSuperMoveState == FightManager.SuperMoveState.Null || newSuperMoveState == FightManager.SuperMoveState.PostTeamCombo )
+		else if( newSuperMoveState == FightManager.SuperMoveState.Off || newSuperMoveState == FightManager.SuperMoveState.PostTeamCombo )
 		{
 			if( !pawn.IsVisible() )
 			{

@@ -334,7 +334,7 @@ public class PawnPlayerController : PawnController {
 							// Distant normal targets get a bridge move first. The tag info is
 							// cloned and restored afterwards so the original input still plays
 							// after the bridge.
-							if( distance > Tweakables.distanceForShortVersion && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Normal )
+							if( distance > Tweakables.distanceForShortVersion && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off )
 							{
 								this.currentAttackInput = Pawn.AttackInput.NormalBridge;
 								attackInfo = GameParameters.GetInstance().GetAttackInfoForInput( pawn.pawnName, Pawn.AttackInput.NormalBridge );
@@ -343,7 +343,7 @@ public class PawnPlayerController : PawnController {
 							}
 						}
 						
-						if( attackInfo.attackInput == Pawn.AttackInput.Normal && ( FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Normal || FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.TeamCombo ) )
+						if( attackInfo.attackInput == Pawn.AttackInput.Normal && ( FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off || FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.TeamCombo ) )
 						{
 							attackInfo.attackOrientation = FightManager.GetInstance().pawnTagInfo.taggedAttackOrientation;
 							// Frenzy hit index is capped at the limit. Example: limit 3, count 5
@@ -363,7 +363,7 @@ public class PawnPlayerController : PawnController {
 						
 						if( attackInfo.attackInput == Pawn.AttackInput.Normal && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Execution )
 						{
-							attackInfo.attackOrientation = Random.Range(0, 2) == 0 ? Pawn.AttackOrientation.Down : Pawn.AttackOrientation.DownReverse;
+							attackInfo.attackOrientation = Random.Range(0, 2) == 0 ? Pawn.AttackOrientation.Down : Pawn.AttackOrientation.Up;
 							attackInfo.ordinalPosition = 1;
 						}
 						
@@ -537,7 +537,7 @@ public class PawnPlayerController : PawnController {
 		
 		// Charge requires an unlocked charge, normal super-move state and a held touch on the
 		// current tag.
-		if( PlayerParameters.getInstance().IsChargedAttackUnlocked( this.pawn.pawnName ) && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Normal
+		if( PlayerParameters.getInstance().IsChargedAttackUnlocked( this.pawn.pawnName ) && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off
 		   && pawnTagInfo != null && pawnTagInfo.touchId >= 0 && pawnTagInfo.touchRelease == false )
 			shouldPause = true;
 		

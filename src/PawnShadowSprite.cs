@@ -98,7 +98,7 @@ public class PawnShadowSprite : MonoBehaviour
         {
             renderer.enabled = false;
         }
-        else if (newSuperMoveState == FightManager.SuperMoveState.None)
+        else if (newSuperMoveState == FightManager.SuperMoveState.Off)
         {
             renderer.enabled = true;
         }

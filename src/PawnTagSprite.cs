@@ -76,7 +76,7 @@ public class PawnTagSprite : MonoBehaviour
         {
             renderer.enabled = false;
         }
-        else if (newSuperMoveState == FightManager.SuperMoveState.None && tagged)
+        else if (newSuperMoveState == FightManager.SuperMoveState.Off && tagged)
         {
             renderer.enabled = true;
         }

@@ -142,7 +142,7 @@ public class SOLRALIOChallengeItem : MonoBehaviour
 
 		// Only an unlocked challenge plays the check animation; any other status finishes straight
 		// away.
-		if (challenge.statusLocked == Challenge.EStatusLocked.Unlocked)
+		if (challenge.statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 		{
 			SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.ChallengeChecked);
 			state = EChallengeItemState.Checking;
@@ -189,7 +189,7 @@ public class SOLRALIOChallengeItem : MonoBehaviour
 				progressLabel.SkipToEnd();
 			}
 
-			if (challenge.statusLocked == Challenge.EStatusLocked.Unlocked)
+			if (challenge.statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 			{
 				SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.ChallengeChecked);
 				challengeCheck.SkipToEnd();
@@ -203,7 +203,7 @@ public class SOLRALIOChallengeItem : MonoBehaviour
 			progressLabel.SkipToEnd();
 			progressLabel.labelDidEndIncrementing -= HandlelabelDidEndIncrementing;
 
-			if (challenge.statusLocked == Challenge.EStatusLocked.Unlocked)
+			if (challenge.statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 			{
 				SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.ChallengeChecked);
 				challengeCheck.SkipToEnd();

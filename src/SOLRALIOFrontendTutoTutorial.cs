@@ -96,7 +96,7 @@ public class SOLRALIOFrontendTutoTutorial : SOLRALIOFrontendTuto
         {// we open the tutorials screen, continue to next step
             CompletedTuto();
         }
-        else if (MenuMap.scrollState == MenuMap.EMapScrollState.Hidden && !manager.IsThisTutoInProgress(this) && PlayerParameters.getInstance().GetTutoRoundToPlay() > 0)
+        else if (MenuMap.scrollState == MenuMap.EMapScrollState.Default && !manager.IsThisTutoInProgress(this) && PlayerParameters.getInstance().GetTutoRoundToPlay() > 0)
         {// we close the map screen
             TutoIsReady();
         }

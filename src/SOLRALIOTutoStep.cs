@@ -168,7 +168,7 @@ public class SOLRALIOTutoStep : MonoBehaviour {
     }
 
     protected virtual bool ShowHand() {
-        tutosScreen.ShowHand();
+        tutosScreen.ShowHand(null);
         return true;
     }
 

@@ -297,7 +297,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 				{
 					// Thumb rewards are queued only when intParam is above 1 and the reward is
 					// still due. Thumb rewards of 1 are popped and skipped when the panels load.
-					if(ri.type != RewardInfo.Type.Invalid && ri.type != RewardInfo.Type.Empty && (ri.type != RewardInfo.Type.Thumb || (ri.intParam > 1 && PlayerParameters.getInstance().ShouldRewardBeGiven(ri))))
+					if(ri.type != RewardInfo.Type.Invalid && ri.type != RewardInfo.Type.Empty && (ri.type != RewardInfo.Type.HardCurrency || (ri.intParam > 1 && PlayerParameters.getInstance().ShouldRewardBeGiven(ri))))
 					{
 						states.Add(EVictoryScreenState.reward);
 					}
@@ -606,7 +606,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 							{
 								// Pop the current Challenge rewards available one by one, we don't want the doublons (8+2+2)
 								currentRewardInfo = ChallengesManager.instance.PopReward();
-								while(currentRewardInfo != null && currentRewardInfo.type == RewardInfo.Type.Thumb && currentRewardInfo.intParam == 1)
+								while(currentRewardInfo != null && currentRewardInfo.type == RewardInfo.Type.HardCurrency && currentRewardInfo.intParam == 1)
 								{
 									currentRewardInfo = ChallengesManager.instance.PopReward();
 								}

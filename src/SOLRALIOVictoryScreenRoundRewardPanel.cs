@@ -27,7 +27,7 @@ public class SOLRALIOVictoryScreenRoundRewardPanel : SOLRALIOVictoryScreenPanel
 
 		box.Init(this, reward);
 		
-		if (reward.type == RewardInfo.Type.Martians)
+		if (reward.type == RewardInfo.Type.HardCurrency)
 		{
 			// An amount of 1 or less takes the singular string.
 			if (reward.intParam > 1)

@@ -108,7 +108,7 @@ public class SOLRALIOVictoryScreenSurvivalScore : SOLRALIOVictoryScreenScorePane
 			{
 				// Paddo rewards of one or less get no flying box; their FlyingPaddos object is
 				// kept but never initialised.
-				if(!(challenge1.reward.type == RewardInfo.Type.Paddo && challenge1.reward.intParam <= 1))
+				if(!(challenge1.reward.type == RewardInfo.Type.HardCurrency && challenge1.reward.intParam <= 1))
 				{
 					flyingPaddosChallenge1.Init(FlyingPaddos.FlyingPaddosType.Box);
 				}
@@ -136,7 +136,7 @@ public class SOLRALIOVictoryScreenSurvivalScore : SOLRALIOVictoryScreenScorePane
 
 			if(challenge2.reward != null && challenge2.reward.type != RewardInfo.Type.Empty && challenge2.reward.type != RewardInfo.Type.Invalid)
 			{
-				if(!(challenge2.reward.type == RewardInfo.Type.Paddo && challenge2.reward.intParam <= 1))
+				if(!(challenge2.reward.type == RewardInfo.Type.HardCurrency && challenge2.reward.intParam <= 1))
 				{
 					flyingPaddosChallenge2.Init(FlyingPaddos.FlyingPaddosType.Box);
 				}
@@ -161,7 +161,7 @@ public class SOLRALIOVictoryScreenSurvivalScore : SOLRALIOVictoryScreenScorePane
 
 			if(challenge3.reward != null && challenge3.reward.type != RewardInfo.Type.Empty && challenge3.reward.type != RewardInfo.Type.Invalid)
 			{
-				if(!(challenge3.reward.type == RewardInfo.Type.Paddo && challenge3.reward.intParam <= 1))
+				if(!(challenge3.reward.type == RewardInfo.Type.HardCurrency && challenge3.reward.intParam <= 1))
 				{
 					flyingPaddosChallenge3.Init(FlyingPaddos.FlyingPaddosType.Box);
 				}

@@ -1265,7 +1265,7 @@ public class SoundManager : MonoBehaviour
 		{
 			this.StopMusic(1.0f);
 		}
-		else if (FightManager.SuperMoveState.None == newSuperMoveState)
+		else if (FightManager.SuperMoveState.Off == newSuperMoveState)
 		{
 			this.StartGamePlayMusic();
 		}

@@ -33,7 +33,7 @@ public class SwipeMemory {
 	void OnPawnTagActionChange(Hitable hitable_, Pawn.AttackInput attackInput)
 	{
 		// Only swipes outside of a super move are counted
-		if (attackInput == Pawn.AttackInput.Swipe && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.IDLE)
+		if (attackInput == Pawn.AttackInput.Normal && FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.Off)
 		{
 			float maxInterval = Tweakables.swipeMashTime;
 			int maxRepetitions = Tweakables.swipeMashRepetition;

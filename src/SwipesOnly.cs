@@ -67,7 +67,7 @@ public class SwipesOnly : SOLRALIOTutoStep {
         if(PawnManager.GetInstance() != null) {
             Pawn playerPawn = PawnManager.GetInstance().GetPlayerPawn();
             if(playerPawn != null) {
-                return playerPawn.pawnState == Pawn.State.Idle && base.CanShowHand();
+                return playerPawn.pawnState == Pawn.PawnState.Idle && base.CanShowHand();
             }
         }
         return false;
@@ -88,7 +88,7 @@ public class SwipesOnly : SOLRALIOTutoStep {
             GameObject targetInFloor = null;
             for(int i = _random; i < _random + _floorPawnCount; i++) {
                 Pawn enemyPawn = PawnManager.GetInstance().enemyPawns[i % _floorPawnCount];
-                if(enemyPawn.pawnState == Pawn.State.Idle) {
+                if(enemyPawn.pawnState == Pawn.PawnState.Idle) {
                     targetInFloor = enemyPawn.gameObject;
                     break;
                 }

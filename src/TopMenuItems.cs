@@ -154,14 +154,14 @@ public class TopMenuItems : MonoBehaviour
 	private bool HasMapItems(TurtlesLairManager.ETurtlesLairState state)
 	{
 		// Default counts as showing every group.
-		if(state==TurtlesLairManager.ETurtlesLairState.Default) return true;
+		if(state==TurtlesLairManager.ETurtlesLairState.NotInitialized) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Map) return true;
 		return false;
 	}
 	
 	private bool HasBackToMapItems(TurtlesLairManager.ETurtlesLairState state)
 	{
-		if(state==TurtlesLairManager.ETurtlesLairState.Default) return true;
+		if(state==TurtlesLairManager.ETurtlesLairState.NotInitialized) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Shop) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Trophies) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Options) return true;
@@ -170,7 +170,7 @@ public class TopMenuItems : MonoBehaviour
 	
 	private bool HasBackToShopItems(TurtlesLairManager.ETurtlesLairState state)
 	{
-		if(state==TurtlesLairManager.ETurtlesLairState.Default) return true;
+		if(state==TurtlesLairManager.ETurtlesLairState.NotInitialized) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Ninjas) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Gear) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Food) return true;
@@ -181,7 +181,7 @@ public class TopMenuItems : MonoBehaviour
 	
 	private bool HasCurrencies(TurtlesLairManager.ETurtlesLairState state)
 	{
-		if(state==TurtlesLairManager.ETurtlesLairState.Default) return true;
+		if(state==TurtlesLairManager.ETurtlesLairState.NotInitialized) return true;
 		if(state==TurtlesLairManager.ETurtlesLairState.Main) return false;
 		if(state==TurtlesLairManager.ETurtlesLairState.Credits) return false;
 		return true;

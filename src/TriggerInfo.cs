@@ -148,7 +148,7 @@ public class TriggerInfo {
 		bool lastTriggerInSequence,
 		AnimationEventInfo animationEventInfo,
 		Pawn pawnOwner,
-		Pawn.AttackType attackType,
+		Pawn.AttackType attackType = Pawn.AttackType.Normal,
 		int ordinalHitPosition = 1) {
 
 		bool shouldFlipTarget = false;
@@ -167,7 +167,7 @@ public class TriggerInfo {
 			chargeRatio = pawnInstigatorController.GetAttackChargeRatio();
 			// With the launch booster, player light attacks act like fully charged ones for
 			// impulse and guard.
-			if(pawnInstigator.isEnemy == false && BoostersManager.GetInstance().ShouldAllMoveLaunch() && pawnInstigator.attackInfo != null && pawnInstigator.attackInfo.attackInput == Pawn.AttackInput.Light) {
+			if(pawnInstigator.isEnemy == false && BoostersManager.GetInstance().ShouldAllMoveLaunch() && pawnInstigator.attackInfo != null && pawnInstigator.attackInfo.attackInput == Pawn.AttackInput.Normal) {
 				isMoveLaunchingTarget = true;
 			}
 		}

@@ -993,7 +993,7 @@ public class TurtlesLairManager : MonoBehaviour
 		
 		// Scroll menu is refreshed only when hidden and required; otherwise the screen is reported
 		// ready right away.
-		if(scrollMenu.state	==	TurtlesLairScrollMenu.EScrollMenuState.Hidden	&&	DoesThisMenuRequireScrollMenu(currentState))
+		if(scrollMenu.state	==	TurtlesLairScrollMenu.EScrollMenuState.Hiding	&&	DoesThisMenuRequireScrollMenu(currentState))
 		{
 			newSceneObjectsLoadingAmount++;
 			scrollMenu.StartCoroutine(scrollMenu.RefreshItems());
@@ -1046,7 +1046,7 @@ public class TurtlesLairManager : MonoBehaviour
 			characterSelection.LoadingDidEnd();
 			
 			//should only be done once everything is loaded
-			if(DoesThisMenuRequireScrollMenu(currentState) &&	scrollMenu.state ==	TurtlesLairScrollMenu.EScrollMenuState.Hidden	&&	!closingCharacterSelection)
+			if(DoesThisMenuRequireScrollMenu(currentState) &&	scrollMenu.state ==	TurtlesLairScrollMenu.EScrollMenuState.Hiding	&&	!closingCharacterSelection)
 			{
 				scrollMenu.Show();
 			}
@@ -1100,7 +1100,7 @@ public class TurtlesLairManager : MonoBehaviour
 	
 	public	void	DidPopulateScrollMenu()
 	{
-		if(newSceneObjectsLoadingAmount	==	0	&&	DoesThisMenuRequireScrollMenu(currentState)	&&	scrollMenu.state ==	TurtlesLairScrollMenu.EScrollMenuState.Hidden	&&	!closingCharacterSelection)
+		if(newSceneObjectsLoadingAmount	==	0	&&	DoesThisMenuRequireScrollMenu(currentState)	&&	scrollMenu.state ==	TurtlesLairScrollMenu.EScrollMenuState.Hiding	&&	!closingCharacterSelection)
 		{
 			scrollMenu.Show();
 		}

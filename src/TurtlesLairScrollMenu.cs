@@ -151,7 +151,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 	{
 		items = new List<TurtlesLairScrollMenuItem>();
 	
-		if (MenuMap.scrollState == MenuMap.EMapScrollState.Icons) {
+		if (MenuMap.scrollState == MenuMap.EMapScrollState.Default) {
 			float itemWidth = GetItemsOffset(mapIcons.Length);
 
 			// First, place them from left to right.
@@ -848,7 +848,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 		if (TurtlesLairManager.instance.isSelectingCharacter) {
 			TurtlesLairManager.instance.characterSelection.FinishCharacterSelection(item.type);
 		} else if (state == ETurtlesLairState.Map) {
-			if (MenuMap.scrollState == MenuMap.EMapScrollState.Icons) {
+			if (MenuMap.scrollState == MenuMap.EMapScrollState.Default) {
 				TurtlesLairManager.instance.OnSpecialScrollMenuItemTapped((ETurtlesLairState)currentSelectedType);
 			} else if (MenuMap.scrollState == MenuMap.EMapScrollState.Level || MenuMap.scrollState == MenuMap.EMapScrollState.LevelLocked || MenuMap.scrollState == MenuMap.EMapScrollState.Survival || MenuMap.scrollState == MenuMap.EMapScrollState.Tuto) {
 				TurtlesLairManager.instance.OnSpecialScrollMenuItemTapped(item.type);
@@ -921,7 +921,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 		// refuses.
 		if (state == ETurtlesLairState.Ninjas && !TurtlesLairManager.instance.isSelectingCharacter) {
 			PlayerAttack attack = attacks[type];
-			if (attack.statusLocked != PlayerAttack.ELockStatus.NothingLocked) {
+			if (attack.statusLocked != PlayerParameters.EStatusLocked.Unlocked) {
 				return false;
 			}
 		} else {
@@ -1227,7 +1227,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 			return;
 		}
 		if (TurtlesLairManager.instance.currentState == ETurtlesLairState.Ninjas) {
-			if (attacks[_type].statusLocked == PlayerAttack.ELockStatus.NothingLocked) {
+			if (attacks[_type].statusLocked == PlayerParameters.EStatusLocked.Unlocked) {
 				currentlyDraggedItemType = _type;
 				dragHeightBeganAt = -1f;
 			} else {

@@ -32,7 +32,7 @@ public class TurtlesLairScrollMenuCharacter : MonoBehaviour
 		manager = _manager;
 		statusLocked = PlayerParameters.getInstance().getCharacter(characterName).statusLocked;
 		
-		if(statusLocked == PlayerParameters.EStatusLocked.OPENED)
+		if(statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 		{
 			avatarSprite.spriteName = "bgFighter_"+_name;
 		}
@@ -74,7 +74,7 @@ public class TurtlesLairScrollMenuCharacter : MonoBehaviour
 	{
 		// Locked characters are shown but ignore taps, so the manager only ever receives unlocked
 		// characters.
-		if(statusLocked == PlayerParameters.EStatusLocked.OPENED)
+		if(statusLocked == PlayerParameters.EStatusLocked.Unlocked)
 		{
 			manager.OnCharacterTapped(this);
 		}

@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// Analytics of the first-time user experience and of virtual good sales. The analytics service is
+/// not part of this build: the events are only written to the log, nothing leaves the machine.
+/// The first instance subscribes and persists across scenes, later copies destroy themselves.
+/// </summary>
+public class KontagentManager : MonoBehaviour
+{
+	// Categories of virtual good sales
+	public const string BOOST_CATEGORY = "Boost";
+	public const string WEAPONS_CATEGORY = "Weapons";
+	public const string NINJUTSUS_CATEGORY = "Ninjutsus";
+	public const string TRAINING_CATEGORY = "Training";
+
+	/// <summary>
+	/// The first-time user experience steps, in the order a new player meets them.
+	/// </summary>
+	public enum FTUESteps
+	{
+		FrontendTuto1Dialog,
+		FrontendTuto1BlinkingHand,
+		FrontendTuto1TapSplinter,
+		Tutorial1Fight,
+		Tutorial1LastSwipe,
+		Tutorial1CounterDialog,
+		Tutorial1FirstCounter,
+		Tutorial1LastCounter,
+		Tutorial1PMDialog,
+		Tutorial1PM1,
+		Tutorial1PM2,
+		Tutorial1PM3,
+		Tutorial1PM4,
+		Tutorial1Win,
+		Tutorial1MapButton,
+		MapMenuAfterTutorial1,
+		Level1Fight,
+		Level1Dialog,
+		Level1Tap,
+		Level1Win,
+		Level1ScoreContinueButton,
+		Level1LeaderboardsContinueButton,
+		Level1RewardOpen,
+		Level1RewardFirstTap,
+		MapMenuAfterLevel1,
+		Tutorial2Opening,
+		Tutorial2Fight,
+		Tutorial2Dialog,
+		Tutorial2FirstGuardBreak,
+		Tutorial2Win,
+		Tutorial3Fight,
+		Tutorial3Dialog,
+		Tutorial3PowerButton,
+		Tutorial3QTE1Success,
+		Tutorial3QTE2Success,
+		Tutorial3QTE3Success,
+		Tutorial3QTE4Success,
+		Tutorial3Win,
+		Tutorial4Fight,
+		Tutorial4Dialog,
+		Tutorial4Combo,
+		Tutorial4JuggleDialog,
+		Tutorial4FirstAirAttack,
+		Tutorial4LastAirAttack,
+		Tutorial4Win
+	}
+
+	private static KontagentManager instance;
+
+	private void Awake()
+	{
+		if (instance == null)
+		{
+			instance = this;
+			GameEventManager.OnFTUECompleteStep += OnFTUECompleteStep;
+			GameEventManager.OnVirtualGoodSale += OnVirtualGoodSale;
+			DontDestroyOnLoad(gameObject);
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if (instance == this)
+		{
+			GameEventManager.OnFTUECompleteStep -= OnFTUECompleteStep;
+			GameEventManager.OnVirtualGoodSale -= OnVirtualGoodSale;
+			instance = null;
+		}
+	}
+
+	private void OnFTUECompleteStep(FTUESteps step)
+	{
+		Logger.Log(Logger.Mask_Kontagent, "FTUE step " + (int)step + " " + step);
+	}
+
+	private void OnVirtualGoodSale(string itemName, string itemCategory, int cost)
+	{
+		Logger.Log(Logger.Mask_Kontagent, "Virtual good sale: " + itemName + " (" + itemCategory + ") for " + cost);
+	}
+}

@@ -1,0 +1,249 @@
+// Stand-in for the engine's Resources loader and TextAsset: data files from Host.resourcesFolder, ".prefab" templates
+// (one component type name per line), and blank placeholders for missing art.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		internal byte[] data = new byte[0];
+
+		public string text
+		{
+			get { return Encoding.UTF8.GetString(data); }
+		}
+
+		public byte[] bytes
+		{
+			get { return data; }
+		}
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			return (ScriptableObject)Activator.CreateInstance(type);
+		}
+	}
+
+	public static class Resources
+	{
+		static readonly string[] dataExtensions = { ".json", ".txt", ".bytes", ".xml" };
+		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = path + "|" + systemTypeInstance.FullName;
+			Object asset;
+			if (loaded.TryGetValue(key, out asset) && Object.Alive(asset))
+			{
+				return asset;
+			}
+			asset = LoadFresh(path, systemTypeInstance, true);
+			loaded[key] = asset;
+			return asset;
+		}
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			List<Object> result = new List<Object>();
+			string folder = FindPath(path);
+			if (folder != null && Directory.Exists(folder))
+			{
+				List<string> names = new List<string>();
+				foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+				{
+					string relative = Path.GetRelativePath(Host.resourcesFolder, file).Replace('\\', '/');
+					relative = relative.Substring(0, relative.Length - Path.GetExtension(relative).Length);
+					if (!names.Contains(relative))
+					{
+						names.Add(relative);
+					}
+				}
+				names.Sort(StringComparer.Ordinal);
+				foreach (string name in names)
+				{
+					string key = name + "|" + systemTypeInstance.FullName;
+					Object asset;
+					if (!loaded.TryGetValue(key, out asset) || !Object.Alive(asset))
+					{
+						asset = LoadFresh(name, systemTypeInstance, false);
+						if (asset != null)
+						{
+							loaded[key] = asset;
+						}
+					}
+					if (asset != null)
+					{
+						result.Add(asset);
+					}
+				}
+			}
+			Array typed = Array.CreateInstance(systemTypeInstance, result.Count);
+			for (int i = 0; i < result.Count; i++)
+			{
+				typed.SetValue(result[i], i);
+			}
+			return (Object[])typed;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			op.done = true;
+			return op;
+		}
+
+		internal static void Reset()
+		{
+			loaded.Clear();
+		}
+
+		static Object LoadFresh(string path, Type type, bool placeholder)
+		{
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			if (type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				foreach (string ext in dataExtensions)
+				{
+					string file = FindPath(path + ext);
+					if (file != null && File.Exists(file))
+					{
+						TextAsset text = new TextAsset();
+						text.name = name;
+						text.data = File.ReadAllBytes(file);
+						return text;
+					}
+				}
+			}
+			bool wantsObject = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			string prefab = FindPath(path + ".prefab");
+			if (wantsObject && prefab != null && File.Exists(prefab))
+			{
+				GameObject template = MakeTemplate(name, File.ReadAllLines(prefab));
+				if (typeof(Component).IsAssignableFrom(type))
+				{
+					return template.GetComponent(type);
+				}
+				return template;
+			}
+			if (!placeholder || type == typeof(TextAsset))
+			{
+				return null;
+			}
+			if (wantsObject)
+			{
+				GameObject blank = new GameObject(name, false);
+				if (typeof(Component).IsAssignableFrom(type))
+				{
+					return blank.AddComponent(type);
+				}
+				return blank;
+			}
+			if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			{
+				return null;
+			}
+			Object other = (Object)Activator.CreateInstance(type);
+			other.name = name;
+			return other;
+		}
+
+		static GameObject MakeTemplate(string name, string[] lines)
+		{
+			GameObject template = new GameObject(name, false);
+			foreach (string line in lines)
+			{
+				string typeName = line.Trim();
+				if (typeName.Length == 0 || typeName.StartsWith("#"))
+				{
+					continue;
+				}
+				Type type = FindType(typeName);
+				if (type == null)
+				{
+					Debug.LogWarning("Prefab " + name + ": unknown component " + typeName);
+					continue;
+				}
+				template.AddComponent(type);
+			}
+			return template;
+		}
+
+		static Type FindType(string name)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try
+				{
+					types = assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = e.Types;
+				}
+				foreach (Type type in types)
+				{
+					if (type != null && (type.Name == name || type.FullName == name) && typeof(Component).IsAssignableFrom(type))
+					{
+						return type;
+					}
+				}
+			}
+			return null;
+		}
+
+		// Resource paths ignore case, as on the engine's own players.
+		static string FindPath(string path)
+		{
+			string current = Host.resourcesFolder;
+			if (!Directory.Exists(current))
+			{
+				return null;
+			}
+			foreach (string part in path.Split('/'))
+			{
+				string exact = Path.Combine(current, part);
+				if (File.Exists(exact) || Directory.Exists(exact))
+				{
+					current = exact;
+					continue;
+				}
+				string match = null;
+				if (Directory.Exists(current))
+				{
+					foreach (string entry in Directory.GetFileSystemEntries(current))
+					{
+						if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase))
+						{
+							match = entry;
+							break;
+						}
+					}
+				}
+				if (match == null)
+				{
+					return null;
+				}
+				current = match;
+			}
+			return current;
+		}
+	}
+}

@@ -1,0 +1,150 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A team combo's QTE, built from the round's QTE settings when the combo animation raises its
+/// slow motion event, and played with touches that go through the game's GameController as in a
+/// fight.
+/// </summary>
+[Collection("Engine")]
+public class QTETests : System.IDisposable
+{
+	[Fact]
+	public void RaphTeamComboTapsEveryTargetAndTheQTESucceeds()
+	{
+		TeamComboManager teamCombo = StartTeamComboQTE("raph");
+		Assert.Equal(TeamComboManager.State.QTE, teamCombo.currentState);
+
+		// Round 1 asks for 2 or 3 taps; each is tapped where the event shows on the UI camera.
+		int taps = 0;
+		QTEEvent qte;
+		while ((qte = teamCombo.qteSequence.GetCurrentQTEEvent()) != null && taps < 10)
+		{
+			Assert.IsType<QTEEventTap>(qte);
+			Vector3 point = teamCombo.cameraUI.WorldToScreenPoint(qte.transform.position);
+			Touch(TouchPhase.Began, point);
+			Touch(TouchPhase.Ended, point);
+			Assert.True(qte.IsCompleted());
+			taps++;
+		}
+		Host.Frame();
+
+		Assert.InRange(taps, 2, 3);
+		Assert.Equal(1, qteSuccessCount);
+		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
+		Assert.True(teamCombo.success);
+	}
+
+	[Fact]
+	public void LeoTeamComboSwipesTheArrowFromItsOriginToItsEnd()
+	{
+		TeamComboManager teamCombo = StartTeamComboQTE("leo");
+		QTEEventSwipe swipe = (QTEEventSwipe)teamCombo.qteSequence.GetCurrentQTEEvent();
+
+		// A tap on the arrow's origin is no swipe.
+		Touch(TouchPhase.Began, swipe.origin);
+		Touch(TouchPhase.Ended, swipe.origin);
+		Assert.False(swipe.IsCompleted());
+
+		Touch(TouchPhase.Began, swipe.origin);
+		for (int i = 1; i <= 6; i++)
+		{
+			Touch(TouchPhase.Moved, Vector3.Lerp(swipe.origin, swipe.destination, i / 6f));
+		}
+		Touch(TouchPhase.Ended, swipe.destination);
+		Host.Frame();
+
+		Assert.True(swipe.IsCompleted());
+		Assert.Null(teamCombo.qteSequence.GetCurrentQTEEvent());
+		Assert.Equal(1, qteSuccessCount);
+		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
+	}
+
+	int qteSuccessCount;
+	GameEventManager.GameEvent onQTESuccess;
+
+	public void Dispose()
+	{
+		GameEventManager.OnQTESucess -= onQTESuccess;
+	}
+
+	/// <summary>
+	/// The fight's managers and cameras, the player pawn (the given turtle) and its target, with the
+	/// team combo playing when the player's animation raises the slow motion event.
+	/// </summary>
+	TeamComboManager StartTeamComboQTE(string turtle)
+	{
+		Host.Reset();
+		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "qte-test-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Host.prefsFolder);
+		GameParameters.checkCachedGameParametersOnStart = true;
+		GameParameters.GetInstance();
+		for (int i = 0; i < 100 && GameParameters.GetInstance().enemies == null; i++)
+		{
+			Host.Frame();
+		}
+
+		NewCamera("Main Camera").tag = "MainCamera";
+		NewCamera("CameraTeamCombo");
+		NewCamera("CameraTeamComboUI");
+		new GameObject("AnimatedCamera").AddComponent<Animation>();
+		new GameObject("AnimatedPawnLocator").AddComponent<Animation>();
+
+		GameObject managers = new GameObject("Managers");
+		TeamComboManager teamCombo = managers.AddComponent<TeamComboManager>();
+		// Only its round info is used: the pawns are placed here, not spawned from the waves.
+		managers.AddComponent<PawnManager>().enabled = false;
+		FightManager fightManager = managers.AddComponent<FightManager>();
+		managers.AddComponent<GameController>();
+		Host.Frame();
+
+		PawnPlayer player = NewPawn<PawnPlayer>(turtle);
+		player.gameObject.AddComponent<PawnPlayerController>();
+		player.gameObject.SetActive(true);
+		PawnAI enemy = NewPawn<PawnAI>("Punk");
+		enemy.gameObject.SetActive(true);
+		Host.Frame();
+
+		fightManager.superMoveState = FightManager.SuperMoveState.TeamCombo;
+		teamCombo.target = enemy;
+		teamCombo.currentState = TeamComboManager.State.Playing;
+		onQTESuccess = () => qteSuccessCount++;
+		GameEventManager.OnQTESucess += onQTESuccess;
+		GameEventManager.TeamComboSlowMotion(player, null);
+		Host.Frame();
+		return teamCombo;
+	}
+
+	static GameObject NewCamera(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<Camera>();
+		return go;
+	}
+
+	/// <summary>
+	/// Made inactive so that its name is set before it wakes, as a prefab's would be.
+	/// </summary>
+	static T NewPawn<T>(string pawnName) where T : Pawn
+	{
+		GameObject go = new GameObject(pawnName);
+		go.SetActive(false);
+		go.AddComponent<Hitable>();
+		T pawn = go.AddComponent<T>();
+		pawn.pawnName = pawnName;
+		return pawn;
+	}
+
+	static void Touch(TouchPhase phase, Vector3 position)
+	{
+		Touch touch = new Touch();
+		touch.fingerId = 0;
+		touch.phase = phase;
+		touch.position = new Vector2(position.x, position.y);
+		Host.touches.Clear();
+		Host.touches.Add(touch);
+		Host.Frame();
+		Host.touches.Clear();
+	}
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class StoreTests
+{
+	[Fact]
+	public void BuyingABankPackIsAnsweredUnpaidAndLeavesThePlayersMoneyAsItWas()
+	{
+		Host.Reset();
+		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "store-test-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Host.prefsFolder);
+		GameParameters.checkCachedGameParametersOnStart = false;
+		TurtlesLairScrollMenu.specialSelectedItemType = TurtlesLairScrollMenu.ESpecialSelectedItemType.None;
+
+		// The store lists the pack the bank screen selects first (the first one not hidden).
+		string packName = null;
+		Dictionary<string, object> pack = null;
+		foreach (KeyValuePair<string, object> entry in GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.CheatPacks))
+		{
+			pack = (Dictionary<string, object>)entry.Value;
+			packName = entry.Key;
+			if (!(bool)pack["hidden"])
+			{
+				break;
+			}
+		}
+		string productId = Tweakables.GetIapBundleId() + "." + (string)pack[GameParameters.GetIapGoogleIdKey()];
+		BillingService.SetPrice(productId, "0.99");
+		try
+		{
+			PlayerParameters player = PlayerParameters.getInstance();
+			int coins = player.getMoneyCoin();
+			int fists = player.getMoneyFist();
+			int owned = player.GetItemAmount(packName);
+
+			MenuBank bank = new GameObject("MenuBank").AddComponent<MenuBank>();
+			bank.OnPurchase();
+
+			Assert.Contains(Host.log, line => line.Contains("IAP: purchase of " + productId + " not paid: cancelled"));
+			Assert.Equal(coins, player.getMoneyCoin());
+			Assert.Equal(fists, player.getMoneyFist());
+			Assert.Equal(owned, player.GetItemAmount(packName));
+			Assert.Equal(PopUpMainPanel.EPopUpType.Information, MenuManager.getInstance().popUpType);
+			Assert.Equal("purchase_failed", PopUpMainPanel.informationKey);
+		}
+		finally
+		{
+			BillingService.ClearPrices();
+		}
+	}
+
+	[Fact]
+	public void ASignInAttemptLeavesThePlayerSignedOut()
+	{
+		Host.Reset();
+		GCManager.instance.AuthenticateGPGS();
+
+		Assert.False(GCManager.IsSignedIn());
+		Assert.Contains(Host.log, line => line.Contains("Not signed in"));
+	}
+}
