@@ -791,7 +791,7 @@ public class PawnController : PawnControllerBase
 				pawnAnimController.PlayIdleAnim();
 			}
 			
-			// During a team combo every enemy except its target is hidden; Null or PostTeamCombo
+			// During a team combo every enemy except its target is hidden; Off or PostTeamCombo
 			// shows them again.
 			if( newSuperMoveState == FightManager.SuperMoveState.TeamCombo && FightManager.GetInstance().teamComboTarget.gameObject != gameObject && pawn.isEnemy )
 			{

@@ -41,7 +41,7 @@ public class PopUpMainPanel : MonoBehaviour
 	/// </summary>
 	public static string informationKey;
 
-	public PopUpPanel[] panels;
+	public PopUpPanel[] panels = new PopUpPanel[0];
 	public UILabel informationTitleLabel;
 	public UILabel informationContentLabel;
 
@@ -51,7 +51,8 @@ public class PopUpMainPanel : MonoBehaviour
 		{
 			NGUITools.SetActive(panel.gameObject, panel.popUpType == type);
 		}
-		if (type == EPopUpType.Information)
+		// Without the window's art (no labels) only the state is kept.
+		if (type == EPopUpType.Information && informationTitleLabel)
 		{
 			informationTitleLabel.text = Localization.Get("pop_up_" + informationKey + "_title");
 			informationContentLabel.text = Localization.Get("pop_up_" + informationKey + "_explanation");

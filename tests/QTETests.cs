@@ -34,6 +34,7 @@ public class QTETests : System.IDisposable
 		Assert.Equal(1, qteSuccessCount);
 		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
 		Assert.True(teamCombo.success);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 	}
 
 	[Fact]
@@ -59,6 +60,7 @@ public class QTETests : System.IDisposable
 		Assert.Null(teamCombo.qteSequence.GetCurrentQTEEvent());
 		Assert.Equal(1, qteSuccessCount);
 		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 	}
 
 	int qteSuccessCount;
@@ -93,14 +95,18 @@ public class QTETests : System.IDisposable
 
 		GameObject managers = new GameObject("Managers");
 		TeamComboManager teamCombo = managers.AddComponent<TeamComboManager>();
-		// Only its round info is used: the pawns are placed here, not spawned from the waves.
+		// Only their state is used: the pawns are placed here, not spawned from the round's
+		// waves, and the fight's own loop (which needs the HUD) is not run.
 		managers.AddComponent<PawnManager>().enabled = false;
 		FightManager fightManager = managers.AddComponent<FightManager>();
+		fightManager.enabled = false;
 		managers.AddComponent<GameController>();
 		Host.Frame();
 
 		PawnPlayer player = NewPawn<PawnPlayer>(turtle);
-		player.gameObject.AddComponent<PawnPlayerController>();
+		// Its controller wakes (it makes the pawn the main player's) but is not run: there is no
+		// animation rig to drive.
+		player.gameObject.AddComponent<PawnPlayerController>().enabled = false;
 		player.gameObject.SetActive(true);
 		PawnAI enemy = NewPawn<PawnAI>("Punk");
 		enemy.gameObject.SetActive(true);
@@ -130,9 +136,11 @@ public class QTETests : System.IDisposable
 	{
 		GameObject go = new GameObject(pawnName);
 		go.SetActive(false);
+		go.AddComponent<Rigidbody>();
 		go.AddComponent<Hitable>();
 		T pawn = go.AddComponent<T>();
 		pawn.pawnName = pawnName;
+		pawn.pawnType = pawnName;
 		return pawn;
 	}
 
