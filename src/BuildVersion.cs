@@ -23,8 +23,8 @@ public class BuildVersion
 	// downloads them again.
 	public int appVersionBuild = 1;
 	public string bundleVersion = "1.0.0";
-	public string bundleId = "com.example.combocrew";
-	// The publisher's own build reads the "gameServiceNick" ids and the "_midelio" store ids.
+	public string bundleId = "com.example.game";
+	// The second build setup: GameParameters reads its own set of game service and store ids.
 	public bool forNick = false;
 
 	public static BuildVersion GetInstance()

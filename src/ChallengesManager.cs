@@ -47,17 +47,9 @@ public class ChallengesManager
 	public void Initialize()
 	{
 		challenges = new List<Challenge>();
-		Dictionary<string, object> settings = GameParameters.GetInstance().challengesSettings;
-		if (settings != null)
+		foreach (KeyValuePair<string, object> pair in GameParameters.GetInstance().challengesSettings)
 		{
-			foreach (KeyValuePair<string, object> pair in settings)
-			{
-				Dictionary<string, object> challengeDict = pair.Value as Dictionary<string, object>;
-				if (challengeDict != null)
-				{
-					challenges.Add(Challenge.GetChallenge(pair.Key, challengeDict));
-				}
-			}
+			challenges.Add(Challenge.GetChallenge(pair.Key, (Dictionary<string, object>)pair.Value));
 		}
 		challenges.Sort(Challenge.compare);
 		currentChallenges = new Challenge[0];
@@ -181,11 +173,6 @@ public class ChallengesManager
 	/// </summary>
 	public IncrementingLabel AddChallengeDescription(GameObject container, Challenge challenge, float width, int textSize, bool showProgress, SOLRALIOLabelFormat.SpecialSOLRALIOFormat format)
 	{
-		if (challenge == null)
-		{
-			return null;
-		}
-
 		string description = challenge.GetFinalDescription();
 		float x = -width / 2f;
 		string[] parts = description.Split('&');

@@ -18,12 +18,8 @@ public class GCManager : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				_instance = FindObjectOfType(typeof(GCManager)) as GCManager;
-				if (_instance == null)
-				{
-					GameObject container = new GameObject("GCManager");
-					_instance = container.AddComponent<GCManager>();
-				}
+				GameObject container = new GameObject("GCManager");
+				_instance = container.AddComponent<GCManager>();
 			}
 			return _instance;
 		}
@@ -36,11 +32,6 @@ public class GCManager : MonoBehaviour
 
 	private void Awake()
 	{
-		if (_instance != null && _instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 		GameEventManager.OnAuthenticateAndroidGameService += Authenticate;
@@ -49,12 +40,9 @@ public class GCManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (_instance == this)
-		{
-			GameEventManager.OnAuthenticateAndroidGameService -= Authenticate;
-			GameEventManager.OnResetAchievements -= OnResetAchievements;
-			_instance = null;
-		}
+		GameEventManager.OnAuthenticateAndroidGameService -= Authenticate;
+		GameEventManager.OnResetAchievements -= OnResetAchievements;
+		_instance = null;
 	}
 
 	/// <summary>
@@ -192,7 +180,7 @@ public class GCManager : MonoBehaviour
 	public void RetrieveScoresForLeaderboard(string leaderboardId, bool friendsOnly)
 	{
 		GCLog("Retrieving scores of leaderboard " + leaderboardId + (friendsOnly ? " (friends)" : " (everyone)"));
-		if (IsSignedIn() && !Tweakables.useAmazonIAPInsteadOfGooglePlay)
+		if (!Tweakables.useAmazonIAPInsteadOfGooglePlay)
 		{
 			PlayGameServices.loadScoresForLeaderboard(leaderboardId, friendsOnly, OnScoresLoaded);
 		}
@@ -210,7 +198,7 @@ public class GCManager : MonoBehaviour
 	public void GetRankForLeaderboard(string leaderboardId)
 	{
 		GCLog("Retrieving the player's rank in leaderboard " + leaderboardId);
-		if (IsSignedIn() && !Tweakables.useAmazonIAPInsteadOfGooglePlay)
+		if (!Tweakables.useAmazonIAPInsteadOfGooglePlay)
 		{
 			PlayGameServices.loadCurrentPlayerScore(leaderboardId, OnPlayerScoreLoaded);
 		}

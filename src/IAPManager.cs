@@ -106,19 +106,19 @@ public class IAPManager
 
 	public void BuyConsumableProduct(string productId, string productName, GameObject callbackObject)
 	{
-		Buy(productId, productName, callbackObject, true);
+		Buy(productId, productName, callbackObject);
 	}
 
 	public void BuyNonConsumableProduct(string productId, string productName, GameObject callbackObject)
 	{
-		Buy(productId, productName, callbackObject, false);
+		Buy(productId, productName, callbackObject);
 	}
 
-	private void Buy(string productId, string productName, GameObject callbackObject, bool consumable)
+	private void Buy(string productId, string productName, GameObject callbackObject)
 	{
 		Logger.Log(Logger.Mask_Menus, "IAP: buying " + productName + " (" + productId + ")");
 		purchaseCallbackObject = callbackObject;
-		BillingService.Purchase(productId, consumable, OnPurchaseSucceeded, OnPurchaseFailed);
+		BillingService.Purchase(productId, OnPurchaseSucceeded, OnPurchaseFailed);
 	}
 
 	private void OnPurchaseSucceeded(string productId)

@@ -25,13 +25,9 @@ public class JsonDownloader : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				_instance = FindObjectOfType(typeof(JsonDownloader)) as JsonDownloader;
-				if (_instance == null)
-				{
-					GameObject container = new GameObject("JsonDownloader");
-					DontDestroyOnLoad(container);
-					_instance = container.AddComponent<JsonDownloader>();
-				}
+				GameObject container = new GameObject("JsonDownloader");
+				DontDestroyOnLoad(container);
+				_instance = container.AddComponent<JsonDownloader>();
 			}
 			return _instance;
 		}
@@ -43,16 +39,6 @@ public class JsonDownloader : MonoBehaviour
 	public Texture seeTheMoviePicture;
 	// Turned off when the picture is not to be shown; the button waits for the picture until then.
 	public bool showSeeTheMoviePicture = true;
-
-	private void Awake()
-	{
-		if (_instance != null && _instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		_instance = this;
-	}
 
 	private void Start()
 	{
@@ -97,12 +83,7 @@ public class JsonDownloader : MonoBehaviour
 			Logger.Log(Logger.Mask_JsonDownloader, "News not downloaded: " + www.error);
 			yield break;
 		}
-		Dictionary<string, object> newsDict = Json.Deserialize(www.text) as Dictionary<string, object>;
-		if (newsDict == null)
-		{
-			Logger.LogWarning(Logger.Mask_JsonDownloader, "News file is not a JSON object");
-			yield break;
-		}
+		Dictionary<string, object> newsDict = (Dictionary<string, object>)Json.Deserialize(www.text);
 		PlayerParameters player = PlayerParameters.getInstance();
 		int version = newsDict.ContainsKey("version") ? (int)(long)newsDict["version"] : 0;
 		if (version > player.LastNewsVersion() && newsDict.ContainsKey("news"))
@@ -125,7 +106,7 @@ public class JsonDownloader : MonoBehaviour
 			Logger.Log(Logger.Mask_JsonDownloader, "Cross promotion not downloaded: " + www.error);
 			yield break;
 		}
-		crossPromoDict = Json.Deserialize(www.text) as Dictionary<string, object>;
+		crossPromoDict = (Dictionary<string, object>)Json.Deserialize(www.text);
 	}
 
 	private IEnumerator DownloadSeeTheMoviePicture()

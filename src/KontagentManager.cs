@@ -1,11 +1,8 @@
-using UnityEngine;
-
 /// <summary>
-/// Analytics of the first-time user experience and of virtual good sales. The analytics service is
-/// not part of this build: the events are only written to the log, nothing leaves the machine.
-/// The first instance subscribes and persists across scenes, later copies destroy themselves.
+/// The names the game gives its analytics events: the first-time user experience steps and the
+/// categories of virtual good sales.
 /// </summary>
-public class KontagentManager : MonoBehaviour
+public class KontagentManager
 {
 	// Categories of virtual good sales
 	public const string BOOST_CATEGORY = "Boost";
@@ -63,42 +60,5 @@ public class KontagentManager : MonoBehaviour
 		Tutorial4FirstAirAttack,
 		Tutorial4LastAirAttack,
 		Tutorial4Win
-	}
-
-	private static KontagentManager instance;
-
-	private void Awake()
-	{
-		if (instance == null)
-		{
-			instance = this;
-			GameEventManager.OnFTUECompleteStep += OnFTUECompleteStep;
-			GameEventManager.OnVirtualGoodSale += OnVirtualGoodSale;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
-
-	private void OnDestroy()
-	{
-		if (instance == this)
-		{
-			GameEventManager.OnFTUECompleteStep -= OnFTUECompleteStep;
-			GameEventManager.OnVirtualGoodSale -= OnVirtualGoodSale;
-			instance = null;
-		}
-	}
-
-	private void OnFTUECompleteStep(FTUESteps step)
-	{
-		Logger.Log(Logger.Mask_Kontagent, "FTUE step " + (int)step + " " + step);
-	}
-
-	private void OnVirtualGoodSale(string itemName, string itemCategory, int cost)
-	{
-		Logger.Log(Logger.Mask_Kontagent, "Virtual good sale: " + itemName + " (" + itemCategory + ") for " + cost);
 	}
 }

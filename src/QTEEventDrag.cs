@@ -14,7 +14,6 @@ public class QTEEventDrag : QTEEvent
 	
 	public Vector3 origin								{ get; set; }
 	public Vector3 destination							{ get; set; }
-	public int ordinalOrder								{ get; set; }
 	float radius										{ get; set; }
 	bool originHit										{ get; set; }
 	int currentTouchId									{ get; set; }
@@ -50,11 +49,10 @@ public class QTEEventDrag : QTEEvent
 		GameEventManager.OnTouchReleased -= OnTouchReleased;
 	}
 	
-	public void SetParams(Vector3 origin_, Vector3 destination_, int ordinalOrder_)
+	public void SetParams(Vector3 origin_, Vector3 destination_, int ordinalOrder)
 	{
 		origin = origin_;
 		destination = destination_;
-		ordinalOrder = ordinalOrder_;
 		
 		radius = CoordinateManager.ConvertMeterToPixel(detectionRadiusMeter);
 		transform.position = ConvertUiToWorldPosition(origin);

@@ -64,10 +64,6 @@ public class SOLRALIOFrontendTutosManager : MonoBehaviour
 	/// </summary>
 	public void HighlightObject(GameObject target)
 	{
-		if (tutosScreen == null || target == null)
-		{
-			return;
-		}
 		DuplicateItem(target);
 		tutosScreen.InitHand(SOLRALIOTutoStep.ETutoHandType.FrontendTap);
 		Vector3 handPosition = tutosScreen.handPanel.transform.InverseTransformPoint(target.transform.position) + currentTuto.GetHandOffset();
@@ -79,20 +75,13 @@ public class SOLRALIOFrontendTutosManager : MonoBehaviour
 	/// </summary>
 	public void DuplicateItem(GameObject item)
 	{
-		if (tutosScreen == null || item == null)
-		{
-			return;
-		}
 		GameObject copy = NGUITools.AddChild(tutosScreen.gameObject, item);
 		copy.transform.position = item.transform.position;
 	}
 
 	public void ShowReminder(string text)
 	{
-		if (tutosScreen != null)
-		{
-			tutosScreen.ShowReminder(text);
-		}
+		tutosScreen.ShowReminder(text);
 	}
 
 	/// <summary>
@@ -129,10 +118,7 @@ public class SOLRALIOFrontendTutosManager : MonoBehaviour
 
 	public void OnAndroidBackButton()
 	{
-		if (currentTuto != null)
-		{
-			currentTuto.OnAndroidBackButton();
-		}
+		currentTuto.OnAndroidBackButton();
 	}
 
 	/// <summary>

@@ -40,12 +40,11 @@ public class SOLRALIOTutosManager
 	private List<ETutoSetting> GetSettings()
 	{
 		MenuGame game = MenuManager.getInstance().currentMenuGame;
-		List<RoundInfo> tutoRounds = GameParameters.GetInstance().tutoRoundLists;
-		if (game == null || game.mode != MenuGame.EMenuGameMode.Tuto || tutoRounds == null || game.round < 1 || game.round > tutoRounds.Count)
+		if (game == null || game.mode != MenuGame.EMenuGameMode.Tuto)
 		{
 			return new List<ETutoSetting>();
 		}
-		return tutoRounds[game.round - 1].tutosSettings;
+		return GameParameters.GetInstance().tutoRoundLists[game.round - 1].tutosSettings;
 	}
 
 	private SOLRALIOTutoStep GetStep()
@@ -57,14 +56,9 @@ public class SOLRALIOTutosManager
 	void OnNewEnnemyWave(int wave, int waveCount)
 	{
 		MenuGame game = MenuManager.getInstance().currentMenuGame;
-		if (game == null || game.mode != MenuGame.EMenuGameMode.Tuto || PawnManager.GetInstance() == null)
+		if (game != null && game.mode == MenuGame.EMenuGameMode.Tuto)
 		{
-			return;
-		}
-		List<WaveInfo> waves = PawnManager.GetInstance().currentRoundInfo.waveInfoList;
-		if (wave >= 1 && wave <= waves.Count)
-		{
-			StartStep(waves[wave - 1].tutoClassName);
+			StartStep(PawnManager.GetInstance().currentRoundInfo.waveInfoList[wave - 1].tutoClassName);
 		}
 	}
 
@@ -84,14 +78,8 @@ public class SOLRALIOTutosManager
 		{
 			return;
 		}
-		System.Type stepType = System.Type.GetType(stepName);
-		if (stepType == null || !typeof(SOLRALIOTutoStep).IsAssignableFrom(stepType))
-		{
-			Logger.LogWarning(Logger.Mask_Others, "Unknown tuto step: " + stepName);
-			return;
-		}
 		Logger.Log(Logger.Mask_Others, "Tuto step: " + stepName);
-		currentStep = (SOLRALIOTutoStep)new GameObject(stepName).AddComponent(stepType);
+		currentStep = (SOLRALIOTutoStep)new GameObject(stepName).AddComponent(System.Type.GetType(stepName));
 	}
 
 	public void OnStepCompleted(string nextStepName)

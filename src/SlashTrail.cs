@@ -29,9 +29,6 @@ public class SlashTrail : MonoBehaviour
 		{
 			transform.position = locator.position;
 		}
-		if (trail)
-		{
-			trail.enabled = locator != null && Pawn.IsAttackState(pawn.pawnState);
-		}
+		trail.enabled = locator != null && Pawn.IsAttackState(pawn.pawnState);
 	}
 }

@@ -64,6 +64,7 @@ public class SplashScreen : MonoBehaviour
 		
 		//Create state machine
 		MenuManager.getInstance();
+		WrapUpHintsManager hints = WrapUpHintsManager.instance;
 
 		LoadNextScene();
 	}

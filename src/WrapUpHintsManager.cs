@@ -54,9 +54,8 @@ public class WrapUpHintsManager
 	public WrapUpHint PopHint()
 	{
 		WrapUpHint shownHint = null;
-		MenuGame game = MenuManager.getInstance().currentMenuGame;
 		// The victory screen of a tuto round shows no tip, so none is counted as shown.
-		bool canShow = game != null && game.mode != MenuGame.EMenuGameMode.Tuto;
+		bool canShow = MenuManager.getInstance().currentMenuGame.mode != MenuGame.EMenuGameMode.Tuto;
 		foreach (WrapUpHint hint in hints)
 		{
 			if (canShow && hint.active)

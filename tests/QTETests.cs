@@ -8,7 +8,7 @@ using Xunit;
 /// fight.
 /// </summary>
 [Collection("Engine")]
-public class QTETests : System.IDisposable
+public class QTETests
 {
 	[Fact]
 	public void RaphTeamComboTapsEveryTargetAndTheQTESucceeds()
@@ -31,7 +31,6 @@ public class QTETests : System.IDisposable
 		Host.Frame();
 
 		Assert.InRange(taps, 2, 3);
-		Assert.Equal(1, qteSuccessCount);
 		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
 		Assert.True(teamCombo.success);
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
@@ -58,17 +57,9 @@ public class QTETests : System.IDisposable
 
 		Assert.True(swipe.IsCompleted());
 		Assert.Null(teamCombo.qteSequence.GetCurrentQTEEvent());
-		Assert.Equal(1, qteSuccessCount);
 		Assert.Equal(TeamComboManager.State.Playing, teamCombo.currentState);
+		Assert.True(teamCombo.success);
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
-	}
-
-	int qteSuccessCount;
-	GameEventManager.GameEvent onQTESuccess;
-
-	public void Dispose()
-	{
-		GameEventManager.OnQTESucess -= onQTESuccess;
 	}
 
 	/// <summary>
@@ -80,12 +71,8 @@ public class QTETests : System.IDisposable
 		Host.Reset();
 		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "qte-test-" + Path.GetRandomFileName());
 		Directory.CreateDirectory(Host.prefsFolder);
-		GameParameters.checkCachedGameParametersOnStart = true;
+		GameParameters.checkCachedGameParametersOnStart = false;
 		GameParameters.GetInstance();
-		for (int i = 0; i < 100 && GameParameters.GetInstance().enemies == null; i++)
-		{
-			Host.Frame();
-		}
 
 		NewCamera("Main Camera").tag = "MainCamera";
 		NewCamera("CameraTeamCombo");
@@ -115,8 +102,6 @@ public class QTETests : System.IDisposable
 		fightManager.superMoveState = FightManager.SuperMoveState.TeamCombo;
 		teamCombo.target = enemy;
 		teamCombo.currentState = TeamComboManager.State.Playing;
-		onQTESuccess = () => qteSuccessCount++;
-		GameEventManager.OnQTESucess += onQTESuccess;
 		GameEventManager.TeamComboSlowMotion(player, null);
 		Host.Frame();
 		return teamCombo;

@@ -123,6 +123,5 @@ public static class NGUIText
 		Left,
 		Center,
 		Right,
-		Justified,
 	}
 }

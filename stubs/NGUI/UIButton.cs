@@ -54,10 +54,7 @@ public class UIPlaySound : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
 		OnPress,
-		OnRelease,
 	}
 
 	public AudioClip audioClip;
@@ -79,16 +76,13 @@ public class UICamera : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour
 {
-	bool mActive = true;
-
 	public bool isPlaying
 	{
-		get { return enabled && mActive; }
+		get { return enabled; }
 	}
 
-	/// <summary>Starts the animation again from its first frame.</summary>
+	/// <summary>Starts the animation again from its first frame (no frames without art).</summary>
 	public void Reset()
 	{
-		mActive = true;
 	}
 }

@@ -19,7 +19,6 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -59,11 +58,7 @@ public abstract class UITweener : MonoBehaviour
 	protected void Update()
 	{
 		mFactor += (duration > 0f) ? mDirection * NGUITools.deltaTime / duration : 1f;
-		if (style == Style.Loop && mFactor > 1f)
-		{
-			mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong && mFactor > 1f)
+		if (style == Style.PingPong && mFactor > 1f)
 		{
 			mFactor = 2f - mFactor;
 			mDirection = -1f;

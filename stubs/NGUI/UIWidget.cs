@@ -1,6 +1,5 @@
 // Stand-in for the widget kit's widgets (sprites, labels, textures) and sprite atlas: they keep what the
 // game sets (colour, alpha, size, depth, sprite, text...) and give it back; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidgetContainer : MonoBehaviour
@@ -73,9 +72,6 @@ public class UIBasicSprite : UIWidget
 	{
 		Simple,
 		Sliced,
-		Tiled,
-		Filled,
-		Advanced,
 	}
 
 	public Type type = Type.Simple;
@@ -98,7 +94,6 @@ public class UILabel : UIWidget
 	public enum Overflow
 	{
 		ShrinkContent,
-		ClampContent,
 		ResizeFreely,
 		ResizeHeight,
 	}
@@ -124,25 +119,15 @@ public class UILabel : UIWidget
 	public bool isTitle;
 }
 
-/// <summary>The sprites an atlas holds (none without art).</summary>
+/// <summary>An atlas of sprites; without art it holds none.</summary>
 public class UIAtlas : MonoBehaviour
 {
-	public List<UISpriteData> spriteList = new List<UISpriteData>();
-
 	public UISpriteData GetSprite(string name)
 	{
-		foreach (UISpriteData sprite in spriteList)
-		{
-			if (sprite.name == name)
-			{
-				return sprite;
-			}
-		}
 		return null;
 	}
 }
 
 public class UISpriteData
 {
-	public string name;
 }

@@ -1,21 +1,15 @@
 // Stand-in for the vector-animation player's clip component (GAFMovieClip). The animations are
-// not shipped: the clip has no frames, so its duration is zero, and play/stop only move a frame
-// counter in the frame loop.
+// not shipped: the clip has no frames, so its duration is zero, and play/stop do nothing.
 using UnityEngine;
 
 public class GAFMovieClip : MonoBehaviour
 {
-	bool playing;
-	int currentFrame;
-
 	public void play()
 	{
-		playing = true;
 	}
 
 	public void stop()
 	{
-		playing = false;
 	}
 
 	/// <summary>
@@ -24,13 +18,5 @@ public class GAFMovieClip : MonoBehaviour
 	public float duration()
 	{
 		return 0;
-	}
-
-	void Update()
-	{
-		if (playing)
-		{
-			currentFrame++;
-		}
 	}
 }

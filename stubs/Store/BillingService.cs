@@ -26,7 +26,7 @@ public static class BillingService
 		foreach (string productId in productIds)
 		{
 			string price;
-			if (productId != null && prices.TryGetValue(productId, out price))
+			if (prices.TryGetValue(productId, out price))
 			{
 				answer[productId] = price;
 			}
@@ -35,7 +35,7 @@ public static class BillingService
 	}
 
 	/// <summary>Always answers unpaid: the purchase was cancelled.</summary>
-	public static void Purchase(string productId, bool consumable, Action<string> onPaid, Action<string, string> onFailed)
+	public static void Purchase(string productId, Action<string> onPaid, Action<string, string> onFailed)
 	{
 		onFailed(productId, "cancelled");
 	}

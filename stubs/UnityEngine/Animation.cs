@@ -1,19 +1,10 @@
 // Plain stand-in of the engine's legacy animation: the component holds clips and their states by name;
-// a played state counts as playing until its length (at its speed) has passed, or for ever when looping. Nothing moves.
+// a played state counts as playing until its length (at its speed) has passed. Nothing moves.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Default = 0,
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
-	}
-
 	public class AnimationEvent
 	{
 		public string functionName;
@@ -26,7 +17,6 @@ namespace UnityEngine
 	{
 		public float frameRate = 30f;
 		public float length;
-		public WrapMode wrapMode;
 		List<AnimationEvent> events;
 
 		public void AddEvent(AnimationEvent evt)
@@ -46,7 +36,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public bool enabled;
-		public WrapMode wrapMode;
 		internal float startTime;
 
 		public float length
@@ -58,15 +47,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!enabled)
-				{
-					return false;
-				}
-				if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever)
-				{
-					return true;
-				}
-				return speed != 0f && (Time.time - startTime) * System.Math.Abs(speed) < length;
+				return enabled && speed != 0f && (Time.time - startTime) * System.Math.Abs(speed) < length;
 			}
 		}
 
@@ -79,7 +60,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 		List<AnimationState> states;
 
 		List<AnimationState> States
@@ -143,18 +123,12 @@ namespace UnityEngine
 				States.Add(state);
 			}
 			state.clip = clip;
-			state.wrapMode = clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode;
 		}
 
 		public bool IsPlaying(string name)
 		{
 			AnimationState state = this[name];
 			return state != null && state.running;
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(clip.name);
 		}
 
 		public bool Play(string animation)
@@ -206,16 +180,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState state in States)
-			{
-				state.enabled = false;
-				state.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
 			{
 				state.enabled = false;
 				state.time = 0f;

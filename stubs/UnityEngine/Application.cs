@@ -5,18 +5,6 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		internal static string loadedLevelNameValue = "";
-
-		public static string loadedLevelName
-		{
-			get { return loadedLevelNameValue; }
-		}
-
-		public static bool isLoadingLevel
-		{
-			get { return Loop.pendingLevel != null; }
-		}
-
 		public static void LoadLevel(string name)
 		{
 			Host.loadedLevels.Add(name);
@@ -59,11 +47,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Debug.Log("Application.Quit");
-		}
-
-		internal static void Reset()
-		{
-			loadedLevelNameValue = "";
 		}
 	}
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioSource : Behaviour
@@ -11,25 +10,14 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop;
-		public bool mute;
 		public float time;
-		bool playing;
-
-		// True from Play until Stop or Pause (no clip runs out: there is no sound).
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
 
 		public void Play()
 		{
-			playing = true;
 		}
 
 		public void PlayDelayed(float delay)
 		{
-			playing = true;
 		}
 
 		public void PlayOneShot(AudioClip clip)
@@ -38,19 +26,12 @@ namespace UnityEngine
 
 		public void Stop()
 		{
-			playing = false;
 			time = 0f;
-		}
-
-		public void Pause()
-		{
-			playing = false;
 		}
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					if (camera.CompareTag("MainCamera"))
+					if (camera.gameObject.tag == "MainCamera")
 					{
 						return camera;
 					}
@@ -54,8 +54,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			return new Ray(origin, transform.rotation * Vector3.forward);
+			return new Ray();
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Component, Behaviour and MonoBehaviour (script base: enable state, coroutines, Invoke).
+// Stand-in for the engine's Component, Behaviour and MonoBehaviour (script base: enable state, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,42 +42,26 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
-
-		// ---- the engine's shortcut properties (GetComponent of the kind) ----
+		// ---- the engine's shortcut properties (the owner's) ----
 
 		public Renderer renderer
 		{
-			get { return owner.GetComponent<Renderer>(); }
+			get { return owner.renderer; }
 		}
 
 		public AudioSource audio
 		{
-			get { return owner.GetComponent<AudioSource>(); }
+			get { return owner.audio; }
 		}
 
 		public Rigidbody rigidbody
 		{
-			get { return owner.GetComponent<Rigidbody>(); }
+			get { return owner.rigidbody; }
 		}
 
 		public Animation animation
 		{
-			get { return owner.GetComponent<Animation>(); }
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
+			get { return owner.animation; }
 		}
 
 		public T GetComponent<T>()
@@ -105,60 +89,11 @@ namespace UnityEngine
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return owner.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			owner.SendMessage(methodName, value);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			owner.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			owner.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			owner.SendMessageUpwards(methodName);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			owner.SendMessageUpwards(methodName, value);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -190,7 +125,6 @@ namespace UnityEngine
 		internal bool started;
 		internal bool enableSent;
 		internal List<Coroutine> coroutines = new List<Coroutine>();
-		internal List<Loop.PendingInvoke> invokes = new List<Loop.PendingInvoke>();
 
 		internal override void ResetCopy(GameObject newOwner)
 		{
@@ -198,12 +132,6 @@ namespace UnityEngine
 			started = false;
 			enableSent = false;
 			coroutines = new List<Coroutine>();
-			invokes = new List<Loop.PendingInvoke>();
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 
 		// ---- coroutines ----
@@ -211,11 +139,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return StartCoroutine(routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
 		}
 
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -258,63 +181,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (c.root == routine)
-				{
-					c.Stop();
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.Stop();
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				c.Stop();
 			}
-		}
-
-		// ---- Invoke ----
-
-		public void Invoke(string methodName, float time)
-		{
-			invokes.Add(new Loop.PendingInvoke(this, methodName, time, -1f));
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			invokes.Add(new Loop.PendingInvoke(this, methodName, time, repeatRate));
-		}
-
-		public void CancelInvoke()
-		{
-			invokes.Clear();
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			invokes.RemoveAll(i => i.methodName == methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return invokes.Count > 0;
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return invokes.Exists(i => i.methodName == methodName);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's coroutines and yield instructions (WaitForSeconds, WaitForEndOfFrame, AsyncOperation...).
+// Stand-in for the engine's coroutines and yield instructions (WaitForSeconds, AsyncOperation...).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -18,30 +18,15 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
-
-		public bool isDone
-		{
-			get { return done; }
-		}
-
-		public float progress
-		{
-			get { return done ? 1f : 0f; }
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		MonoBehaviour owner;
 		Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal IEnumerator root;
 		internal string methodName;
 		internal bool done;
 		object waitingOn;
@@ -52,7 +37,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			this.owner = owner;
-			this.root = routine;
 			this.methodName = methodName;
 			stack.Push(routine);
 		}
@@ -119,23 +103,15 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool Ready(bool endOfFrame)
+		internal bool Ready()
 		{
-			if (waitingOn is WaitForEndOfFrame)
-			{
-				return endOfFrame;
-			}
-			if (endOfFrame)
-			{
-				return false;
-			}
 			if (waitingOn is Coroutine)
 			{
 				return ((Coroutine)waitingOn).done;
 			}
 			if (waitingOn is AsyncOperation)
 			{
-				return ((AsyncOperation)waitingOn).isDone;
+				return ((AsyncOperation)waitingOn).done;
 			}
 			if (waitingOn is WWW)
 			{

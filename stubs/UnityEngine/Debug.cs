@@ -47,11 +47,6 @@ namespace UnityEngine
 			Console.WriteLine("Exception: " + exception);
 		}
 
-		public static void LogException(Exception exception, Object context)
-		{
-			LogException(exception);
-		}
-
 		public static void DrawLine(Vector3 start, Vector3 end)
 		{
 		}

@@ -3,13 +3,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 
 	public enum SystemLanguage
@@ -20,13 +14,11 @@ namespace UnityEngine
 		Italian = 21,
 		Portuguese = 28,
 		Russian = 30,
-		Spanish = 34,
-		Unknown = 42
+		Spanish = 34
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		G = 103
 	}

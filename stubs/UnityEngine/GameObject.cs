@@ -40,11 +40,6 @@ namespace UnityEngine
 			get { return ownTransform; }
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public bool activeSelf
 		{
 			get { return selfActive; }
@@ -65,12 +60,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (value == selfActive)
@@ -83,11 +72,6 @@ namespace UnityEngine
 			{
 				Loop.Activate(this, value);
 			}
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		// ---- the engine's shortcut properties (GetComponent of the kind) ----
@@ -184,22 +168,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = ownTransform; t != null; t = t.parentTransform)
-			{
-				if (t.owner.activeInHierarchy)
-				{
-					Component c = t.owner.GetComponent(typeof(T));
-					if (c != null)
-					{
-						return (T)(object)c;
-					}
-				}
-			}
-			return default(T);
-		}
-
 		static void Collect<T>(GameObject go, Type type, bool children, bool includeInactive, List<T> result)
 		{
 			if (!includeInactive && !go.activeInHierarchy)
@@ -226,85 +194,14 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+			SendMessage(methodName, null);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Loop.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+			if (!Loop.Send(this, methodName, value) && activeInHierarchy)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			if (!Broadcast(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		static bool Broadcast(GameObject go, string methodName, object parameter)
-		{
-			bool received = Loop.Send(go, methodName, parameter);
-			foreach (Transform child in go.ownTransform.children.ToArray())
-			{
-				received |= Broadcast(child.owner, methodName, parameter);
-			}
-			return received;
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = ownTransform; t != null; t = t.parentTransform)
-			{
-				received |= Loop.Send(t.owner, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-			{
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 			}
 		}
 
@@ -336,27 +233,14 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag(string tag)
 		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
 			foreach (GameObject go in Loop.gameObjects)
 			{
 				if (Alive(go) && go.activeInHierarchy && go.tag == tag)
 				{
-					result.Add(go);
+					return go;
 				}
 			}
-			return result.ToArray();
+			return null;
 		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1
 	}
 }

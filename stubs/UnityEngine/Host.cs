@@ -14,9 +14,8 @@ namespace UnityEngine
 		public static List<string> loadedLevels = new List<string>();
 		public static List<string> log = new List<string>();
 		public static List<Touch> touches = new List<Touch>();
-		// keysDown: pressed this frame (cleared after each frame); keys: held.
+		// Keys pressed this frame (cleared after each frame).
 		public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		public static void Frame()
 		{
@@ -25,24 +24,14 @@ namespace UnityEngine
 			keysDown.Clear();
 		}
 
-		public static void RunFrames(int n)
-		{
-			for (int i = 0; i < n; i++)
-			{
-				Frame();
-			}
-		}
-
 		public static void Reset()
 		{
 			Loop.Reset();
 			Time.Reset();
 			Input.Reset();
 			Resources.Reset();
-			Application.Reset();
 			touches.Clear();
 			keysDown.Clear();
-			keys.Clear();
 			log.Clear();
 			loadedLevels.Clear();
 		}

@@ -23,11 +23,6 @@ namespace UnityEngine
 			return Host.touches[index];
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return Host.keys.Contains(key) || Host.keysDown.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return Host.keysDown.Contains(key);
@@ -38,19 +33,18 @@ namespace UnityEngine
 			return released.Contains(key);
 		}
 
-		// A key held (or pressed) last frame and not held now is released this frame.
+		// A key pressed last frame and not pressed now is released this frame.
 		internal static void BeginFrame()
 		{
 			released.Clear();
 			foreach (KeyCode key in held)
 			{
-				if (!GetKey(key))
+				if (!Host.keysDown.Contains(key))
 				{
 					released.Add(key);
 				}
 			}
 			held.Clear();
-			held.UnionWith(Host.keys);
 			held.UnionWith(Host.keysDown);
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: object registry, Awake/OnEnable/Start/Update/LateUpdate calls by reflection,
-// coroutine and Invoke scheduling, end-of-frame destroys and level loads.
+// coroutine scheduling, end-of-frame destroys and level loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,22 +9,6 @@ namespace UnityEngine
 {
 	static class Loop
 	{
-		internal class PendingInvoke
-		{
-			public MonoBehaviour owner;
-			public string methodName;
-			public double due;
-			public float rate;
-
-			public PendingInvoke(MonoBehaviour owner, string methodName, float time, float rate)
-			{
-				this.owner = owner;
-				this.methodName = methodName;
-				this.due = Time.timeValue + time;
-				this.rate = rate;
-			}
-		}
-
 		class PendingDestroy
 		{
 			public Object target;
@@ -180,7 +164,6 @@ namespace UnityEngine
 			if (b != null)
 			{
 				Disable(b);
-				b.invokes.Clear();
 				if (b.awoken)
 				{
 					Call(b, "OnDestroy");
@@ -215,10 +198,8 @@ namespace UnityEngine
 			}
 			CallAll(all, "FixedUpdate");
 			CallAll(all, "Update");
-			ResumeCoroutines(all, false);
-			RunInvokes(all);
+			ResumeCoroutines(all);
 			CallAll(all, "LateUpdate");
-			ResumeCoroutines(all, true);
 			EndOfFrame();
 		}
 
@@ -254,7 +235,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void ResumeCoroutines(List<MonoBehaviour> all, bool endOfFrame)
+		static void ResumeCoroutines(List<MonoBehaviour> all)
 		{
 			List<Coroutine> waiting = new List<Coroutine>();
 			foreach (MonoBehaviour b in all)
@@ -266,32 +247,9 @@ namespace UnityEngine
 			}
 			foreach (Coroutine c in waiting)
 			{
-				if (!c.done && c.Ready(endOfFrame))
+				if (!c.done && c.Ready())
 				{
 					c.Step();
-				}
-			}
-		}
-
-		static void RunInvokes(List<MonoBehaviour> all)
-		{
-			foreach (MonoBehaviour b in all)
-			{
-				foreach (PendingInvoke i in b.invokes.ToArray())
-				{
-					if (!Object.Alive(b) || !b.owner.activeInHierarchy || i.due > Time.timeValue + 1e-6 || !b.invokes.Contains(i))
-					{
-						continue;
-					}
-					if (i.rate > 0f)
-					{
-						i.due += i.rate;
-					}
-					else
-					{
-						b.invokes.Remove(i);
-					}
-					Invoke(b, i.methodName, null);
 				}
 			}
 		}
@@ -311,7 +269,6 @@ namespace UnityEngine
 			}
 			if (pendingLevel != null)
 			{
-				string level = pendingLevel;
 				pendingLevel = null;
 				foreach (GameObject go in gameObjects.ToArray())
 				{
@@ -320,7 +277,6 @@ namespace UnityEngine
 						DestroyNow(go);
 					}
 				}
-				Application.loadedLevelNameValue = level;
 				Time.LevelLoaded();
 				foreach (GameObject go in gameObjects.ToArray())
 				{

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public float yMin { get { return y; } set { height += y - value; y = value; } }
 		public float xMax { get { return x + width; } set { width = value - x; } }
 		public float yMax { get { return y + height; } set { height = value - y; } }
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-		public Vector2 size { get { return new Vector2(width, height); } }
 
 		public bool Contains(Vector2 point)
 		{
@@ -66,8 +64,8 @@ namespace UnityEngine
 
 		public Vector3 extents { get { return extents_; } set { extents_ = value; } }
 		public Vector3 size { get { return extents_ * 2f; } set { extents_ = value * 0.5f; } }
-		public Vector3 min { get { return center - extents_; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return center + extents_; } set { SetMinMax(min, value); } }
+		public Vector3 min { get { return center - extents_; } }
+		public Vector3 max { get { return center + extents_; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -76,27 +74,5 @@ namespace UnityEngine
 		}
 
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.min);
-			Encapsulate(bounds.max);
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds other)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			Vector3 olo = other.min;
-			Vector3 ohi = other.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
 	}
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -145,14 +140,6 @@ namespace UnityEngine
 				return;
 			}
 			Loop.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (Alive(obj))
-			{
-				Loop.DestroyNow(obj);
-			}
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -101,19 +101,9 @@ namespace UnityEngine
 			Set(key, value ?? "");
 		}
 
-		public static int GetInt(string key)
-		{
-			return Get(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Get(key, defaultValue);
-		}
-
-		public static float GetFloat(string key)
-		{
-			return Get(key, 0f);
 		}
 
 		public static float GetFloat(string key, float defaultValue)
@@ -129,19 +119,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue)
 		{
 			return Get(key, defaultValue);
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-			{
-				Save();
-			}
 		}
 
 		public static void DeleteAll()

@@ -16,23 +16,13 @@ namespace UnityEngine
 		{
 			get { return Encoding.UTF8.GetString(data); }
 		}
-
-		public byte[] bytes
-		{
-			get { return data; }
-		}
 	}
 
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject
 		{
-			return (T)CreateInstance(typeof(T));
-		}
-
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			return (ScriptableObject)Activator.CreateInstance(type);
+			return (T)Activator.CreateInstance(typeof(T));
 		}
 	}
 

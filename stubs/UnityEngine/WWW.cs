@@ -39,20 +39,15 @@ namespace UnityEngine
 			get { return errorText; }
 		}
 
-		public byte[] bytes
-		{
-			get { return data; }
-		}
-
 		public string text
 		{
 			get { return Encoding.UTF8.GetString(data); }
 		}
 
-		// The downloaded picture; images are not decoded, so it has no size.
+		// The downloaded picture; images are not decoded.
 		public Texture2D texture
 		{
-			get { return done && errorText == null ? new Texture2D(0, 0) : null; }
+			get { return done && errorText == null ? new Texture2D() : null; }
 		}
 
 		public AssetBundle assetBundle

@@ -1,7 +1,7 @@
 // Stand-in for the iTween tweening library: each call adds an iTween component to the target that
 // changes its transform (or sends a colour to a method by name) over time in the frame loop, with
-// the easing asked, and then removes itself. Only the calls and Hashtable arguments src/ uses:
-// "position", "scale", "rotation", "from", "to", "time", "easetype", "onupdate".
+// the one easing src/ names (easeOutExpo), and then removes itself. Only the calls and Hashtable arguments
+// src/ uses: "position", "scale", "rotation", "from", "to", "time", "onupdate".
 using System.Collections;
 using UnityEngine;
 
@@ -9,13 +9,7 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear,
-		easeInQuad,
-		easeOutQuad,
-		easeInOutQuad,
-		easeInExpo,
-		easeOutExpo,
-		easeInOutExpo
+		easeOutExpo
 	}
 
 	const float DefaultTime = 1.0f;
@@ -23,7 +17,6 @@ public class iTween : MonoBehaviour
 	string type;
 	Hashtable args;
 	float time;
-	EaseType easeType;
 	float elapsed;
 	bool started;
 	bool stopped;
@@ -119,7 +112,6 @@ public class iTween : MonoBehaviour
 		tween.type = type;
 		tween.args = args;
 		tween.time = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : DefaultTime;
-		tween.easeType = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
 	}
 
 	void Update()
@@ -223,28 +215,9 @@ public class iTween : MonoBehaviour
 		return delta;
 	}
 
-	float Ease(float t)
+	// easeOutExpo
+	static float Ease(float t)
 	{
-		switch (easeType)
-		{
-		case EaseType.easeInQuad:
-			return t * t;
-		case EaseType.easeOutQuad:
-			return t * (2.0f - t);
-		case EaseType.easeInOutQuad:
-			return t < 0.5f ? 2.0f * t * t : 1.0f - 2.0f * (1.0f - t) * (1.0f - t);
-		case EaseType.easeInExpo:
-			return t <= 0 ? 0 : (float)System.Math.Pow(2.0, 10.0 * (t - 1.0));
-		case EaseType.easeOutExpo:
-			return t >= 1.0f ? 1.0f : 1.0f - (float)System.Math.Pow(2.0, -10.0 * t);
-		case EaseType.easeInOutExpo:
-			if (t <= 0 || t >= 1.0f)
-			{
-				return t <= 0 ? 0 : 1.0f;
-			}
-			return t < 0.5f ? 0.5f * (float)System.Math.Pow(2.0, 20.0 * t - 10.0) : 1.0f - 0.5f * (float)System.Math.Pow(2.0, 10.0 - 20.0 * t);
-		default:
-			return t;
-		}
+		return t >= 1.0f ? 1.0f : 1.0f - (float)System.Math.Pow(2.0, -10.0 * t);
 	}
 }

@@ -1,8 +1,7 @@
 // Stand-in for the 2D sprite kit's clip player (tk2dSpriteAnimator), its clip library
 // (tk2dSpriteAnimation) and clips (tk2dSpriteAnimationClip). The art is not shipped: a clip the
 // game asks for by name and the library doesn't have is added with a few frames at a default fps.
-// A playing clip runs for its frames in the frame loop; a clip that doesn't loop then stops and
-// calls AnimationCompleted.
+// A playing clip runs for its frames in the frame loop, then stops and calls AnimationCompleted.
 using System;
 using UnityEngine;
 
@@ -12,19 +11,12 @@ public class tk2dSpriteAnimationFrame
 
 public class tk2dSpriteAnimationClip
 {
-	public enum WrapMode
-	{
-		Loop,
-		Once
-	}
-
 	const int DefaultFrameCount = 8;
 	const float DefaultFps = 30.0f;
 
 	public string name;
 	public tk2dSpriteAnimationFrame[] frames;
 	public float fps = DefaultFps;
-	public WrapMode wrapMode = WrapMode.Once;
 
 	public tk2dSpriteAnimationClip(string name)
 	{
@@ -108,16 +100,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		return Library.GetClipIdByName(name);
 	}
 
-	public tk2dSpriteAnimationClip GetClipByName(string name)
-	{
-		return Library.GetClipByName(name);
-	}
-
-	public bool IsPlaying(string name)
-	{
-		return Playing && CurrentClip.name == name;
-	}
-
 	/// <summary>
 	/// Plays the last clip again, or the library's first clip.
 	/// </summary>
@@ -128,7 +110,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	public void Play(string name)
 	{
-		Play(GetClipByName(name));
+		Play(Library.GetClipByName(name));
 	}
 
 	public void Play(tk2dSpriteAnimationClip clip)
@@ -158,17 +140,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		clipTime += Time.deltaTime;
 		if (clipTime >= CurrentClip.Duration)
 		{
-			if (CurrentClip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop)
+			Playing = false;
+			if (AnimationCompleted != null)
 			{
-				clipTime = CurrentClip.Duration > 0 ? clipTime % CurrentClip.Duration : 0;
-			}
-			else
-			{
-				Playing = false;
-				if (AnimationCompleted != null)
-				{
-					AnimationCompleted(this, CurrentClip);
-				}
+				AnimationCompleted(this, CurrentClip);
 			}
 		}
 	}
