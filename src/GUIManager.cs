@@ -76,7 +76,9 @@ public class GUIManager : MonoBehaviour
 		previousTimeScale = 1.0f;
 		shouldPause = false;
 
-        Helper.UltimateCheat();
+        // The cheat is for builds with the cheat codes on, like every other cheat of the game.
+        if (Tweakables.activeCheatCodes)
+            Helper.UltimateCheat();
 	}
 
 	private void OnDestroy()

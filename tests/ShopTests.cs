@@ -1,0 +1,71 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The ninjutsu screen's buy button on the game's data: mick's fourth power move is locked and
+/// costs 1200 coins.
+/// </summary>
+[Collection("Engine")]
+public class ShopTests
+{
+	PlayerAttack SelectLockedPowerMove(string attackName)
+	{
+		Host.Reset();
+		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Host.prefsFolder);
+		GameParameters.checkCachedGameParametersOnStart = false;
+		GameParameters.GetInstance();
+		TurtlesLairScrollMenu.specialSelectedItemType = TurtlesLairScrollMenu.ESpecialSelectedItemType.None;
+
+		// The profile outlives a test: the move is locked again, as in a new profile.
+		PlayerAttack attack = PlayerParameters.getInstance().getCharacter("mick").attackList.Find(a => a.attackName == attackName);
+		attack.statusLocked = PlayerParameters.EStatusLocked.Locked;
+		Assert.Equal(1200, attack.cost);
+		Assert.False(attack.costsFistos);
+		// As the scroll menu's tap on the move does.
+		MenuNinja.currentSelectedAttack = attack;
+		return attack;
+	}
+
+	[Fact]
+	public void BuyingAPowerMoveWithItsPriceInCoinsUnlocksIt()
+	{
+		PlayerAttack attack = SelectLockedPowerMove("mick_pm4");
+		PlayerParameters player = PlayerParameters.getInstance();
+		player.addMoneyCoin(1200 - player.getMoneyCoin());
+		int fists = player.getMoneyFist();
+		// The lair's scroll menu, refreshed after the purchase (nothing to refresh outside the
+		// ninjutsu state, which these bare objects are not in).
+		TurtlesLairManager lair = new GameObject("TurtlesLairManager").AddComponent<TurtlesLairManager>();
+		lair.enabled = false;
+		lair.scrollMenu = new GameObject("ScrollMenu").AddComponent<TurtlesLairScrollMenu>();
+
+		new GameObject("MenuNinja").AddComponent<MenuNinja>().OnBuy();
+
+		Assert.Equal(0, player.getMoneyCoin());
+		Assert.Equal(fists, player.getMoneyFist());
+		Assert.Equal(PlayerParameters.EStatusLocked.Unlocked, attack.statusLocked);
+		Assert.True(player.DidPlayerBuyAPM());
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void BuyingAPowerMoveShortOfCoinsChangesNothingAndOpensTheShortMoneyPopUp()
+	{
+		PlayerAttack attack = SelectLockedPowerMove("mick_pm4");
+		PlayerParameters player = PlayerParameters.getInstance();
+		player.addMoneyCoin(1199 - player.getMoneyCoin());
+		int fists = player.getMoneyFist();
+
+		new GameObject("MenuNinja").AddComponent<MenuNinja>().OnBuy();
+
+		Assert.Equal(1199, player.getMoneyCoin());
+		Assert.Equal(fists, player.getMoneyFist());
+		Assert.Equal(PlayerParameters.EStatusLocked.Locked, attack.statusLocked);
+		Assert.Equal(PopUpMainPanel.EPopUpType.ShortMoney, MenuManager.getInstance().popUpType);
+		Assert.True(PopUpManager.instance.mainPanel.gameObject.activeSelf);
+		Assert.Equal(TurtlesLairScrollMenu.ESpecialSelectedItemType.LightMoney, TurtlesLairScrollMenu.specialSelectedItemType);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
+}
