@@ -18,7 +18,7 @@ public class iTween : MonoBehaviour
 	Hashtable args;
 	float time;
 	float elapsed;
-	bool started;
+	bool begun;
 	bool stopped;
 
 	Vector3 from;
@@ -95,7 +95,7 @@ public class iTween : MonoBehaviour
 		{
 			if (tween.gameObject == target && tween.type == type && !tween.stopped)
 			{
-				if (tween.started && (type == "shake" || type == "punch"))
+				if (tween.begun && (type == "shake" || type == "punch"))
 				{
 					tween.Apply(1.0f);
 				}
@@ -120,7 +120,7 @@ public class iTween : MonoBehaviour
 		{
 			return;
 		}
-		if (!started)
+		if (!begun)
 		{
 			Begin();
 		}
@@ -135,7 +135,7 @@ public class iTween : MonoBehaviour
 
 	void Begin()
 	{
-		started = true;
+		begun = true;
 		switch (type)
 		{
 		case "move":
