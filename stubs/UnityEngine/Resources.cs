@@ -1,9 +1,8 @@
 // Stand-in for the engine's Resources loader and TextAsset: data files from Host.resourcesFolder, ".prefab" templates
-// (one component type name per line), and blank placeholders for missing art.
+// (read by Prefab), and blank placeholders for missing art.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -125,7 +124,7 @@ namespace UnityEngine
 			string prefab = FindPath(path + ".prefab");
 			if (wantsObject && prefab != null && File.Exists(prefab))
 			{
-				GameObject template = MakeTemplate(name, File.ReadAllLines(prefab));
+				GameObject template = Prefab.Read(name, File.ReadAllLines(prefab));
 				if (typeof(Component).IsAssignableFrom(type))
 				{
 					return template.GetComponent(type);
@@ -152,51 +151,6 @@ namespace UnityEngine
 			Object other = (Object)Activator.CreateInstance(type);
 			other.name = name;
 			return other;
-		}
-
-		static GameObject MakeTemplate(string name, string[] lines)
-		{
-			GameObject template = new GameObject(name, false);
-			foreach (string line in lines)
-			{
-				string typeName = line.Trim();
-				if (typeName.Length == 0 || typeName.StartsWith("#"))
-				{
-					continue;
-				}
-				Type type = FindType(typeName);
-				if (type == null)
-				{
-					Debug.LogWarning("Prefab " + name + ": unknown component " + typeName);
-					continue;
-				}
-				template.AddComponent(type);
-			}
-			return template;
-		}
-
-		static Type FindType(string name)
-		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try
-				{
-					types = assembly.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					types = e.Types;
-				}
-				foreach (Type type in types)
-				{
-					if (type != null && (type.Name == name || type.FullName == name) && typeof(Component).IsAssignableFrom(type))
-					{
-						return type;
-					}
-				}
-			}
-			return null;
 		}
 
 		// Resource paths ignore case, as on the engine's own players.
