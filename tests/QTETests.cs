@@ -66,7 +66,7 @@ public class QTETests
 	/// The fight's managers and cameras, the player pawn (the given turtle) and its target, with the
 	/// team combo playing when the player's animation raises the slow motion event.
 	/// </summary>
-	TeamComboManager StartTeamComboQTE(string turtle)
+	internal static TeamComboManager StartTeamComboQTE(string turtle)
 	{
 		Host.Reset();
 		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "qte-test-" + Path.GetRandomFileName());
@@ -107,7 +107,7 @@ public class QTETests
 		return teamCombo;
 	}
 
-	static GameObject NewCamera(string name)
+	internal static GameObject NewCamera(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<Camera>();
@@ -117,7 +117,7 @@ public class QTETests
 	/// <summary>
 	/// Made inactive so that its name is set before it wakes, as a prefab's would be.
 	/// </summary>
-	static T NewPawn<T>(string pawnName) where T : Pawn
+	internal static T NewPawn<T>(string pawnName) where T : Pawn
 	{
 		GameObject go = new GameObject(pawnName);
 		go.SetActive(false);
@@ -129,7 +129,7 @@ public class QTETests
 		return pawn;
 	}
 
-	static void Touch(TouchPhase phase, Vector3 position)
+	internal static void Touch(TouchPhase phase, Vector3 position)
 	{
 		Touch touch = new Touch();
 		touch.fingerId = 0;
