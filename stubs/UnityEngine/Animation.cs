@@ -1,5 +1,7 @@
-// Plain stand-in of the engine's legacy animation: the component holds clips and their states by name;
-// a played state counts as playing until its length (at its speed) has passed. Nothing moves.
+// Plain stand-in of the engine's legacy animation: the component holds clips and their states by name.
+// Each frame (after the scripts' Update) a played state's time moves on by the scaled frame time at its
+// speed: a looping clip starts over, another one stops playing at its end, and the clip's events whose
+// time is passed are sent (SendMessage) to the animation's object. Nothing moves.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,11 +15,19 @@ namespace UnityEngine
 		public float time;
 	}
 
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Loop = 2
+	}
+
 	public class AnimationClip : Object
 	{
 		public float frameRate = 30f;
 		public float length;
-		List<AnimationEvent> events;
+		public WrapMode wrapMode;
+		internal List<AnimationEvent> events;
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -36,18 +46,47 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public bool enabled;
-		internal float startTime;
 
 		public float length
 		{
 			get { return clip != null ? clip.length : 0f; }
 		}
 
+		internal bool loops
+		{
+			get { return clip != null && clip.wrapMode == WrapMode.Loop && length > 0f; }
+		}
+
 		internal bool running
 		{
-			get
+			get { return enabled && (loops || time < length); }
+		}
+
+		// Moves the time on and sends the events passed on the way; a looping clip wraps round.
+		internal void Step(GameObject go, float deltaTime)
+		{
+			float from = time;
+			time += deltaTime * speed;
+			while (true)
 			{
-				return enabled && speed != 0f && (Time.time - startTime) * System.Math.Abs(speed) < length;
+				bool wraps = loops && time >= length;
+				float to = wraps ? length : time;
+				if (clip != null && clip.events != null)
+				{
+					foreach (AnimationEvent evt in clip.events.ToArray())
+					{
+						if (enabled && evt.time >= from && evt.time < to)
+						{
+							Loop.Send(go, evt.functionName, evt);
+						}
+					}
+				}
+				if (!wraps || !enabled)
+				{
+					return;
+				}
+				time -= length;
+				from = 0f;
 			}
 		}
 
@@ -173,7 +212,6 @@ namespace UnityEngine
 			if (state != null)
 			{
 				state.time = 0f;
-				state.startTime = Time.time;
 			}
 		}
 
@@ -190,7 +228,18 @@ namespace UnityEngine
 		{
 			state.enabled = true;
 			state.time = 0f;
-			state.startTime = Time.time;
+		}
+
+		// The engine's animation step: the playing states of an enabled animation on an active object.
+		internal void Step(float deltaTime)
+		{
+			foreach (AnimationState state in States.ToArray())
+			{
+				if (state.running && enabled && gameObject.activeInHierarchy)
+				{
+					state.Step(gameObject, deltaTime);
+				}
+			}
 		}
 	}
 }

@@ -52,9 +52,10 @@ namespace UnityEngine
 			return new Vector3(local.x / k + Screen.width * 0.5f, local.y / k + Screen.height * 0.5f, local.z);
 		}
 
+		// From the screen point on the camera's plane, along the camera's view.
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return new Ray();
+			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.rotation * Vector3.forward);
 		}
 	}
 }

@@ -197,8 +197,13 @@ namespace UnityEngine
 				}
 			}
 			CallAll(all, "FixedUpdate");
+			Physics.Step(Time.deltaTime);
 			CallAll(all, "Update");
 			ResumeCoroutines(all);
+			foreach (Animation animation in Live<Animation>())
+			{
+				animation.Step(Time.deltaTime);
+			}
 			CallAll(all, "LateUpdate");
 			EndOfFrame();
 		}
@@ -213,6 +218,26 @@ namespace UnityEngine
 					if (c is MonoBehaviour)
 					{
 						result.Add((MonoBehaviour)c);
+					}
+				}
+			}
+			return result;
+		}
+
+		// The live components of a type on active objects.
+		internal static List<T> Live<T>() where T : Component
+		{
+			List<T> result = new List<T>();
+			foreach (GameObject go in gameObjects.ToArray())
+			{
+				if (Object.Alive(go) && go.activeInHierarchy)
+				{
+					foreach (Component c in go.components)
+					{
+						if (c is T && Object.Alive(c))
+						{
+							result.Add((T)c);
+						}
 					}
 				}
 			}
@@ -302,6 +327,7 @@ namespace UnityEngine
 			destroys.Clear();
 			pendingDownloads.Clear();
 			pendingLevel = null;
+			Physics.Reset();
 		}
 
 		// ---- messages by reflection ----

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Resources loader and TextAsset: data files from Host.resourcesFolder, ".prefab" templates
-// (read by Prefab), and blank placeholders for missing art.
+// (read by Prefab), and blank placeholders for missing art (a model's animation gets a blank clip).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -138,6 +138,15 @@ namespace UnityEngine
 			if (wantsObject)
 			{
 				GameObject blank = new GameObject(name, false);
+				if (type == typeof(Animation))
+				{
+					// A blank model's animation (model@Clip) holds a blank clip of a second.
+					Animation animation = blank.AddComponent<Animation>();
+					animation.clip = new AnimationClip();
+					animation.clip.name = name.Substring(name.IndexOf('@') + 1);
+					animation.clip.length = 1f;
+					return animation;
+				}
 				if (typeof(Component).IsAssignableFrom(type))
 				{
 					return blank.AddComponent(type);
