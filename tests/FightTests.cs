@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A story fight from the map's launch: the fight scene's own objects (cameras, and the
+/// SceneLoaderManager with its managers and HUD prefabs) build the round from the game's data
+/// and prefabs; the player plays it with taps that go through GameController.
+/// </summary>
+[Collection("Engine")]
+public class FightTests
+{
+	[Fact]
+	public void StoryRoundOneIsWonByTappingTheEnemies()
+	{
+		bool won = false;
+		GameEventManager.GameEvent onWin = () => won = true;
+		GameEventManager.OnGameWin += onWin;
+		try
+		{
+			StartStoryRound(1, "leo");
+			PawnManager pawns = PawnManager.GetInstance();
+			FightManager fight = FightManager.GetInstance();
+			Assert.Equal(GUIManager.MenuState.GameRunning, GUIManager.GetInstance().menuState);
+
+			// The first wave falls from the sky, lands and comes to fight.
+			Assert.Equal(1, fight.currentWave);
+			Assert.Equal(2, pawns.enemyPawns.Count);
+			Pawn first = pawns.enemyPawns[0];
+			Assert.True(first.transform.position.y > 0f);
+			RunFrames(60);
+			Assert.All(pawns.enemyPawns, enemy => Assert.Equal(0f, enemy.transform.position.y));
+			PawnPlayer player = pawns.GetPlayerPawn();
+			int hp = player.hp;
+			RunUntil(() => player.hp < hp, 600);
+
+			// Pause stops the fight's time.
+			GUIManager.GetInstance().OnPause();
+			Host.Frame();
+			Vector3 frozen = first.transform.position;
+			float idle = player.idleTime;
+			RunFrames(30);
+			Assert.Equal(GUIManager.MenuState.GamePaused, GUIManager.GetInstance().menuState);
+			Assert.Equal(frozen, first.transform.position);
+			Assert.Equal(idle, player.idleTime);
+			// The pause screen's Continue.
+			GUIManager.GetInstance().onEndPause();
+
+			// Taps on the enemies until both waves are down.
+			int taps = 0;
+			while (!won && taps < 400)
+			{
+				Pawn target = pawns.GetClosestEnemyPawn(player.transform.position);
+				if (target != null && player.pawnState == Pawn.PawnState.Idle)
+				{
+					Tap(target);
+					taps++;
+				}
+				Host.Frame();
+			}
+
+			Assert.True(won);
+			Assert.Equal(2, fight.currentWave);
+			Assert.Empty(pawns.enemyPawns);
+			Assert.True(player.hp > 0);
+			Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+		}
+		finally
+		{
+			GameEventManager.OnGameWin -= onWin;
+		}
+	}
+
+	/// <summary>
+	/// The map launches the round; the fight scene's objects are built; the story dialog and the
+	/// inventory are passed as their buttons do, until the fight runs.
+	/// </summary>
+	static void StartStoryRound(int round, string turtle)
+	{
+		Host.Reset();
+		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "fight-test-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Host.prefsFolder);
+		GameParameters.checkCachedGameParametersOnStart = false;
+		GameParameters.GetInstance();
+		MenuGamesManager.getInstance().LaunchNewGameStory(round, turtle, null);
+		Host.Frame();
+
+		GameObject mainCamera = NewCamera("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.position = new Vector3(0f, 6f, -10f);
+		mainCamera.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
+		mainCamera.AddComponent<CameraManager>();
+		NewCamera("CameraTeamCombo");
+		NewCamera("CameraTeamComboUI");
+		new GameObject("AnimatedCamera").AddComponent<Animation>();
+		new GameObject("AnimatedPawnLocator").AddComponent<Animation>();
+
+		// The scene's prefabs: kept under an inactive holder, as assets are not in the scene.
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		GameObject managers = Child(assets, "Managers");
+		managers.AddComponent<PawnManager>();
+		managers.AddComponent<FightManager>().arenaLimits = new Rect(-5f, -4f, 10f, 8f);
+		managers.AddComponent<HitableManager>();
+		managers.AddComponent<ScoreManager>();
+		managers.AddComponent<BoostersManager>();
+		managers.AddComponent<GameController>();
+		GameObject hud = Child(assets, "HUD");
+		hud.AddComponent<GUIManager>();
+
+		GameObject scene = new GameObject("SceneLoader");
+		scene.SetActive(false);
+		SceneLoaderManager loader = scene.AddComponent<SceneLoaderManager>();
+		loader.managers = managers;
+		loader.HUD = hud;
+		loader.loadBasicStructures = true;
+		scene.SetActive(true);
+
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog, 100);
+		// The dialog's Skip, then the inventory's Done with nothing chosen.
+		GameEventManager.StoryDialogScreenEnd();
+		Assert.Equal(GUIManager.MenuState.InventoryConstitution, GUIManager.GetInstance().menuState);
+		BoostersManager.currentInventory = new Dictionary<string, object>();
+		GUIManager.GetInstance().OnInventoryEnd();
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
+		Host.Frame();
+	}
+
+	/// <summary>
+	/// A finger down and up on the enemy, where the camera shows it on the floor.
+	/// </summary>
+	static void Tap(Pawn enemy)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(Hitable.GetFloorProjection(enemy.transform.position, Tweakables.pawnHalfHeight));
+		Touch(TouchPhase.Began, point);
+		Touch(TouchPhase.Ended, point);
+	}
+
+	static void Touch(TouchPhase phase, Vector3 position)
+	{
+		Touch touch = new Touch();
+		touch.fingerId = 0;
+		touch.phase = phase;
+		touch.position = new Vector2(position.x, position.y);
+		Host.touches.Add(touch);
+		Host.Frame();
+		Host.touches.Clear();
+	}
+
+	static void RunFrames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Host.Frame();
+		}
+	}
+
+	static void RunUntil(System.Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			Host.Frame();
+		}
+		Assert.True(done());
+	}
+
+	static GameObject NewCamera(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<Camera>();
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+}
