@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -108,6 +108,7 @@ public class FightTests
 		managers.AddComponent<GameController>();
 		GameObject hud = Child(assets, "HUD");
 		hud.AddComponent<GUIManager>();
+		Wire(hud.AddComponent<HUDManager>(), 3);
 
 		GameObject scene = new GameObject("SceneLoader");
 		scene.SetActive(false);
@@ -118,11 +119,8 @@ public class FightTests
 		scene.SetActive(true);
 
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog, 100);
-		// The dialog's Skip, then the inventory's Done with nothing chosen.
+		// The dialog's Skip (a new profile is not asked for its boosters).
 		GameEventManager.StoryDialogScreenEnd();
-		Assert.Equal(GUIManager.MenuState.InventoryConstitution, GUIManager.GetInstance().menuState);
-		BoostersManager.currentInventory = new Dictionary<string, object>();
-		GUIManager.GetInstance().OnInventoryEnd();
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
 	}
@@ -170,6 +168,49 @@ public class FightTests
 		GameObject go = new GameObject(name);
 		go.AddComponent<Camera>();
 		return go;
+	}
+
+	/// <summary>
+	/// A HUD widget as its prefab holds it: each widget or object that a field names is a child
+	/// object with that component, wired in the same way.
+	/// </summary>
+	static void Wire(Component component, int depth)
+	{
+		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			System.Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+			if (depth == 0 || field.GetValue(component) != null && !field.FieldType.IsArray || type.IsAbstract || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			{
+				continue;
+			}
+			GameObject child = Child(component.gameObject, field.Name);
+			object value = child;
+			if (type != typeof(GameObject))
+			{
+				// What a widget reads from its own object or its children.
+				if (type == typeof(IncrementingLabel))
+				{
+					child.AddComponent<UILabel>();
+				}
+				else if (type == typeof(HUDParticlesSystem))
+				{
+					Child(child, "Particle").AddComponent<UISprite>().gameObject.AddComponent<HUDParticleElement>();
+				}
+				Component part = child.AddComponent(type);
+				Wire(part, depth - 1);
+				value = part;
+			}
+			if (field.FieldType.IsArray)
+			{
+				System.Array array = System.Array.CreateInstance(type, 4);
+				for (int i = 0; i < array.Length; i++)
+				{
+					array.SetValue(value, i);
+				}
+				value = array;
+			}
+			field.SetValue(component, value);
+		}
 	}
 
 	static GameObject Child(GameObject parent, string name)
