@@ -609,7 +609,7 @@ public class Challenge
             // The reward feedback plays at the moment of completion only in Story mode.
             if ((playedOccurences + currentOccurences) == totalOccurences && this.mode == MenuGame.EMenuGameMode.Story)
             {
-                RewardFeedbackManager.instance.PlayReward(itemNumber.ToString(), RewardFeedbackManager.ERewardType.Challenge);
+                SOLRALIORewardFeedbackManager.instance.PlayReward(this);
             }
         }
     }
