@@ -7,8 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public class OnlineScoreManager
 {
-	// Story rounds count from 1, so 0 stands for the survival mode.
-	public const int SURVIVAL_SCORE_TYPE = 0;
+	// The victory screen's leaderboards page is given -1 for the survival mode (story rounds count from 1).
+	public const int SURVIVAL_SCORE_TYPE = -1;
 
 	public delegate void ScoreEvent(string level);
 
