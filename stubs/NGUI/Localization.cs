@@ -22,6 +22,11 @@ public static class Localization
 		{
 			Load();
 			int column = Array.IndexOf(mLanguages, value);
+			if (column >= 0)
+			{
+				// The chosen language is kept for the next start (the game reads it back from "Language").
+				PlayerPrefs.SetString("Language", value);
+			}
 			if (column >= 0 && column != mColumn)
 			{
 				mColumn = column;
