@@ -11,28 +11,11 @@ public class IAPManager
 {
 	public delegate void IAPEvent();
 
-	private IAPEvent productsListLoaded;
-
 	/// <summary>
 	/// Raised when the store's answer with the product prices arrives. A shop screen subscribes
-	/// when it opens; while the store has listed nothing yet (e.g. it was offline), the list is
-	/// asked again then.
+	/// when it opens.
 	/// </summary>
-	public event IAPEvent ProductsListLoaded
-	{
-		add
-		{
-			productsListLoaded += value;
-			if (productPrices.Count == 0)
-			{
-				LoadProductsList();
-			}
-		}
-		remove
-		{
-			productsListLoaded -= value;
-		}
-	}
+	public event IAPEvent ProductsListLoaded;
 
 	private static IAPManager _instance = null;
 
@@ -85,9 +68,9 @@ public class IAPManager
 	{
 		productPrices = prices;
 		Logger.Log(Logger.Mask_Menus, "IAP: " + prices.Count + " products listed by the store");
-		if (productsListLoaded != null)
+		if (ProductsListLoaded != null)
 		{
-			productsListLoaded();
+			ProductsListLoaded();
 		}
 	}
 

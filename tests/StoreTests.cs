@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,8 @@ public class StoreTests
 		}
 		string productId = Tweakables.GetIapBundleId() + "." + (string)pack[GameParameters.GetIapGoogleIdKey()];
 		BillingService.SetPrice(productId, "0.99");
+		// A new start of the game: its store side asks for the prices again.
+		typeof(IAPManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		try
 		{
 			PlayerParameters player = PlayerParameters.getInstance();
@@ -36,7 +39,17 @@ public class StoreTests
 			int fists = player.getMoneyFist();
 			int owned = player.GetItemAmount(packName);
 
+			// The bank screen as its scene holds it; the store answers the price list on a later frame.
 			MenuBank bank = new GameObject("MenuBank").AddComponent<MenuBank>();
+			bank.itemSprite = new GameObject("ItemSprite").AddComponent<UISprite>();
+			bank.purchaseNameLabel = new GameObject("Name").AddComponent<UILabel>();
+			bank.purchaseDescriptionLabel = new GameObject("Description").AddComponent<UILabel>();
+			bank.costLabel = new GameObject("Cost").AddComponent<UILabel>();
+			bank.buyButton = new GameObject("BuyButton");
+			Host.Frame();
+			Assert.Equal("0.99", bank.costLabel.text);
+			Assert.Equal(Localization.Get("bank_" + packName + "_name"), bank.purchaseNameLabel.text);
+			Assert.NotEqual("bank_" + packName + "_name", bank.purchaseNameLabel.text);
 			bank.OnPurchase();
 
 			Assert.Contains(Host.log, line => line.Contains("IAP: purchase of " + productId + " not paid: cancelled"));

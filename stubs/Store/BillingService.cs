@@ -1,6 +1,7 @@
 // Stand-in for the platform's billing (in-app purchase) service. Nothing is sold here: every
 // purchase answers that it was cancelled (the player is not charged and gets nothing) and a
-// restore finds no purchase. A product's price is unknown unless a test's own call gives one.
+// restore finds no purchase. The product list is answered on the next frame, as a store answers
+// later. A product's price is unknown unless a test's own call gives one.
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +20,7 @@ public static class BillingService
 		prices.Clear();
 	}
 
-	/// <summary>Answers the asked products that have a price, with their price.</summary>
+	/// <summary>Answers the asked products that have a price, with their price, on the next frame.</summary>
 	public static void QueryProducts(IEnumerable<string> productIds, Action<Dictionary<string, string>> onLoaded)
 	{
 		Dictionary<string, string> answer = new Dictionary<string, string>();
@@ -31,7 +32,7 @@ public static class BillingService
 				answer[productId] = price;
 			}
 		}
-		onLoaded(answer);
+		UnityEngine.Loop.nextFrameCalls.Add(() => onLoaded(answer));
 	}
 
 	/// <summary>Always answers unpaid: the purchase was cancelled.</summary>

@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal static List<GameObject> gameObjects = new List<GameObject>();
 		static List<PendingDestroy> destroys = new List<PendingDestroy>();
 		internal static List<WWW> pendingDownloads = new List<WWW>();
+		// Answers of outside services (e.g. the store), given at the start of the next frame.
+		internal static List<Action> nextFrameCalls = new List<Action>();
 		internal static string pendingLevel;
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
@@ -182,6 +184,18 @@ namespace UnityEngine
 				www.Complete();
 			}
 			pendingDownloads.Clear();
+			foreach (Action call in nextFrameCalls.ToArray())
+			{
+				nextFrameCalls.Remove(call);
+				try
+				{
+					call();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 
 			List<MonoBehaviour> all = LiveBehaviours();
 			foreach (MonoBehaviour b in all)
@@ -301,6 +315,7 @@ namespace UnityEngine
 			gameObjects.Clear();
 			destroys.Clear();
 			pendingDownloads.Clear();
+			nextFrameCalls.Clear();
 			pendingLevel = null;
 		}
 
