@@ -98,15 +98,3 @@ public class UISpriteAnimation : MonoBehaviour
 	{
 	}
 }
-
-/// <summary>A button's message: on a click (the camera's OnClick) it calls functionName on the target object.</summary>
-public class UIButtonMessage : MonoBehaviour
-{
-	public GameObject target;
-	public string functionName;
-
-	void OnClick()
-	{
-		(target != null ? target : gameObject).SendMessage(functionName, gameObject);
-	}
-}
