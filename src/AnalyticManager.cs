@@ -101,16 +101,19 @@ public class AnalyticManager : MonoBehaviour
 	// Start session
     private void StartSession()
     {
+		AnalyticsService.StartSession();
 	}
 	
 	// Send event
     private void SendEvent ( string eventName )
     {
+		AnalyticsService.LogEvent(eventName, null);
 	}
 	
 	// Send event with params
     private void SendEventWithParams ( string eventName, Dictionary<string, string> dict )
     {
+		AnalyticsService.LogEvent(eventName, dict);
 	}
 	
 	// --- Event handling --------------------------------

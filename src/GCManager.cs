@@ -36,21 +36,31 @@ public class GCManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		GameEventManager.OnAuthenticateAndroidGameService += Authenticate;
 		GameEventManager.OnResetAchievements += OnResetAchievements;
+		GameEventManager.OnShowAchievements += OnShowAchievements;
+		GameEventManager.OnShowLeaderboards += OnShowLeaderboards;
+		CreateAchievementsAndLeaderboards();
 	}
 
 	private void OnDestroy()
 	{
 		GameEventManager.OnAuthenticateAndroidGameService -= Authenticate;
 		GameEventManager.OnResetAchievements -= OnResetAchievements;
+		GameEventManager.OnShowAchievements -= OnShowAchievements;
+		GameEventManager.OnShowLeaderboards -= OnShowLeaderboards;
+		foreach (Achievement achievement in achievementList)
+		{
+			achievement.Disable();
+		}
 		_instance = null;
 	}
 
 	/// <summary>
-	/// Achievements and leaderboards are made here, once the game parameters are loaded. An
-	/// achievement is the class named by a key of the game service ids; a story leaderboard is
-	/// one "leaderboard_story_round_NN" key.
+	/// Achievements and leaderboards are made with the manager, at start once the game parameters
+	/// are loaded, so that an achievement completed in play is unlocked then. An achievement is
+	/// the class named by a key of the game service ids; a story leaderboard is one
+	/// "leaderboard_story_round_NN" key.
 	/// </summary>
-	private void Start()
+	private void CreateAchievementsAndLeaderboards()
 	{
 		achievementList = new List<Achievement>();
 		leaderboardList = new List<Leaderboard>();
@@ -159,6 +169,30 @@ public class GCManager : MonoBehaviour
 		foreach (Leaderboard leaderboard in leaderboardList)
 		{
 			leaderboard.Report();
+		}
+	}
+
+	private void OnShowAchievements()
+	{
+		if (Tweakables.useAmazonIAPInsteadOfGooglePlay)
+		{
+			AGSAchievementsClient.ShowAchievements();
+		}
+		else
+		{
+			PlayGameServices.showAchievements();
+		}
+	}
+
+	private void OnShowLeaderboards()
+	{
+		if (Tweakables.useAmazonIAPInsteadOfGooglePlay)
+		{
+			AGSLeaderboardsClient.ShowLeaderboards();
+		}
+		else
+		{
+			PlayGameServices.showLeaderboards();
 		}
 	}
 

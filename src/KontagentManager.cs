@@ -1,9 +1,48 @@
+using System.Collections.Generic;
+using System.Globalization;
+
 /// <summary>
-/// The names the game gives its analytics events: the first-time user experience steps and the
-/// categories of virtual good sales.
+/// Sends the first-time user experience steps and the virtual good sales to the analytics service;
+/// made at start. Holds the names of the steps and of the categories of sales.
 /// </summary>
 public class KontagentManager
 {
+	private static KontagentManager _instance;
+
+	public static KontagentManager instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new KontagentManager();
+			}
+			return _instance;
+		}
+	}
+
+	private KontagentManager()
+	{
+		GameEventManager.OnFTUECompleteStep += OnFTUECompleteStep;
+		GameEventManager.OnVirtualGoodSale += OnVirtualGoodSale;
+	}
+
+	private void OnFTUECompleteStep(FTUESteps step)
+	{
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters["Step"] = ((int)step + 1).ToString("00", CultureInfo.InvariantCulture) + "_" + step;
+		AnalyticsService.LogEvent("FTUE", parameters);
+	}
+
+	private void OnVirtualGoodSale(string itemName, string itemCategory, int cost)
+	{
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters["ItemName"] = itemName;
+		parameters["Category"] = itemCategory;
+		parameters["Cost"] = cost.ToString(CultureInfo.InvariantCulture);
+		AnalyticsService.LogEvent("VirtualGoodSale", parameters);
+	}
+
 	// Categories of virtual good sales
 	public const string BOOST_CATEGORY = "Boost";
 	public const string WEAPONS_CATEGORY = "Weapons";

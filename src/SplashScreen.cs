@@ -65,6 +65,12 @@ public class SplashScreen : MonoBehaviour
 		//Create state machine
 		MenuManager.getInstance();
 		WrapUpHintsManager hints = WrapUpHintsManager.instance;
+		GCManager gcManager = GCManager.instance;
+		if (AnalyticManager.GetInstance() == null)
+		{
+			new GameObject("AnalyticManager").AddComponent<AnalyticManager>();
+		}
+		KontagentManager kontagent = KontagentManager.instance;
 
 		LoadNextScene();
 	}

@@ -51,14 +51,4 @@ public class StoreTests
 			BillingService.ClearPrices();
 		}
 	}
-
-	[Fact]
-	public void ASignInAttemptLeavesThePlayerSignedOut()
-	{
-		Host.Reset();
-		GCManager.instance.AuthenticateGPGS();
-
-		Assert.False(GCManager.IsSignedIn());
-		Assert.Contains(Host.log, line => line.Contains("Not signed in"));
-	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Kindle games-services plug-in (AGSClient, AGSLeaderboardsClient,
 // AGSAchievementsClient, AGSPlayerProfile). Not rebuilt: the service is never ready, and scores
-// and achievement progress go nowhere.
+// and achievement progress go nowhere, and its screens are not shown.
 public class AGSPlayerProfile
 {
 	public string playerId;
@@ -35,11 +35,22 @@ public static class AGSLeaderboardsClient
 	public static void SubmitScore(string leaderboardId, long score, int userData)
 	{
 	}
+
+	// The service's leaderboards screen: not shown while the service isn't ready.
+	public static void ShowLeaderboards()
+	{
+		UnityEngine.Debug.Log("Amazon games services: leaderboards not shown, service not ready");
+	}
 }
 
 public static class AGSAchievementsClient
 {
 	public static void UpdateAchievementProgress(string achievementId, float progress, int userData)
 	{
+	}
+
+	public static void ShowAchievements()
+	{
+		UnityEngine.Debug.Log("Amazon games services: achievements not shown, service not ready");
 	}
 }

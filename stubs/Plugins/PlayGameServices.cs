@@ -1,6 +1,6 @@
 // Stand-in for the Android games-services plug-in (PlayGameServices, GPGScore,
 // GPGAchievementMetadata, GPGPlayerInfo). Not rebuilt: the player is never signed in, scores and
-// achievements go nowhere, and the service has nothing to load.
+// achievements go nowhere, the service has nothing to load and its screens are not shown.
 using System;
 using System.Collections.Generic;
 
@@ -82,5 +82,19 @@ public static class PlayGameServices
 
 	public static void incrementAchievement(string achievementId, int numSteps)
 	{
+	}
+
+	/// <summary>
+	/// The service's own achievements and leaderboards screens: not shown to a player who isn't
+	/// signed in.
+	/// </summary>
+	public static void showAchievements()
+	{
+		UnityEngine.Debug.Log("Google Play games services: achievements not shown, not signed in");
+	}
+
+	public static void showLeaderboards()
+	{
+		UnityEngine.Debug.Log("Google Play games services: leaderboards not shown, not signed in");
 	}
 }
