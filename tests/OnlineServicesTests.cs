@@ -85,4 +85,89 @@ public class OnlineServicesTests
 		Assert.False(trophy.trophieSprite.GetComponent<BoxCollider>().enabled);
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 	}
+
+	// The voice-over scene's own objects; its download button's call.
+	static void DownloadVoiceOver()
+	{
+		DownloadVOScene.downloadImmediately = false;
+		DownloadVOScene scene = new GameObject("DownloadVOScene").AddComponent<DownloadVOScene>();
+		scene.questionPanel = new GameObject("Question");
+		scene.downloadingPanel = new GameObject("Downloading");
+		scene.downloadingSprite = new GameObject("Bar").AddComponent<UISprite>();
+		scene.downloadingSpriteBg = new GameObject("BarBackground").AddComponent<UISprite>();
+		Host.Frame();
+		scene.OnDownloadSoundTrack();
+		for (int i = 0; i < 30 && AssetBundleManager.instance.downloadProgressInfo.isDownloading; i++)
+		{
+			Host.Frame();
+		}
+	}
+
+	[Fact]
+	public void TheVoiceOverBundlesAreDownloadedOnceFromTheServerAndFoundInTheCacheAtTheNextStart()
+	{
+		Host.Reset();
+		Host.prefsFolder = NewFolder("vo-test");
+		Host.serverFolder = NewFolder("vo-server");
+		GameParameters.checkCachedGameParametersOnStart = false;
+		string language = AssetBundleManager.instance.GetCurrentVOLanguage();
+		for (int i = 0; i < (int)AssetBundleManager.AssetBundleName.Max; i++)
+		{
+			string name = ((AssetBundleManager.AssetBundleName)i) + "_" + language;
+			string file = Path.Combine(Host.serverFolder, new System.Uri(Tweakables.GetBundleRemotePath(name)).AbsolutePath.TrimStart('/'));
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			using (ZipArchive bundle = ZipFile.Open(file, ZipArchiveMode.Create))
+			{
+				bundle.CreateEntry("VO_" + name + ".ogg");
+			}
+		}
+		try
+		{
+			DownloadVoiceOver();
+		}
+		finally
+		{
+			Directory.Delete(Host.serverFolder, true);
+			Host.serverFolder = null;
+		}
+
+		Assert.Contains(Host.log, line => line.Contains("OnDownloadAllAssetBundleDone: True"));
+		Assert.Contains("TurtlesLair", Host.loadedLevels);
+
+		// The next start, with no server: the bundles are in the cache, and a bundle asked for
+		// comes from there.
+		Host.Reset();
+		Assert.Equal(0, AssetBundleManager.instance.GetAssetBundleToDownloadCount());
+		AssetBundle loaded = null;
+		GameEventManager.AssetBundleEvent onDone = (type, success, bundle) => loaded = bundle;
+		GameEventManager.OnAssetBundleCacheOrDownloadDone += onDone;
+		try
+		{
+			AssetBundleManager.instance.CacheOrDownloadAssetBundle(AssetBundleManager.AssetBundleName.InGameAudio, AssetBundleManager.RequestAssetBundleType.InGame);
+			Host.Frame();
+			Host.Frame();
+		}
+		finally
+		{
+			GameEventManager.OnAssetBundleCacheOrDownloadDone -= onDone;
+		}
+		Assert.True(loaded.Contains("VO_InGameAudio_" + language));
+		Assert.IsType<AudioClip>(loaded.mainAsset);
+	}
+
+	[Fact]
+	public void WithoutTheServerTheVoiceOverDownloadOpensTheErrorPopUp()
+	{
+		Host.Reset();
+		Host.prefsFolder = NewFolder("vo-test");
+		Host.serverFolder = null;
+		GameParameters.checkCachedGameParametersOnStart = false;
+		MenuManager.getInstance().popUpType = PopUpMainPanel.EPopUpType.NoPopUp;
+
+		DownloadVoiceOver();
+
+		Assert.Contains(Host.log, line => line.Contains("OnDownloadAllAssetBundleDone: False"));
+		Assert.Equal(PopUpMainPanel.EPopUpType.DownloadVoError, MenuManager.getInstance().popUpType);
+		Assert.Empty(Host.loadedLevels);
+	}
 }

@@ -1,7 +1,8 @@
-// Stand-in for the expansion-file downloader plug-in (GooglePlayDownloader). The game's data ship
-// with the program, so the expansion folder is the program's own folder and the main expansion
-// file counts as there; nothing is downloaded.
+// Stand-in for the expansion-file downloader plug-in (GooglePlayDownloader). The expansion folder is
+// the program's own folder; the main expansion file is a "main.*.obb" file there, if one is. Nothing
+// is downloaded.
 using System;
+using System.IO;
 
 public static class GooglePlayDownloader
 {
@@ -10,12 +11,15 @@ public static class GooglePlayDownloader
 		return AppContext.BaseDirectory;
 	}
 
+	// The main expansion file's path, or null when the folder has none.
 	public static string GetMainOBBPath(string expansionFilePath)
 	{
-		return expansionFilePath;
+		string[] files = Directory.Exists(expansionFilePath) ? Directory.GetFiles(expansionFilePath, "main.*.obb") : new string[0];
+		return files.Length > 0 ? files[0] : null;
 	}
 
 	public static void FetchOBB()
 	{
+		UnityEngine.Debug.Log("Expansion file not fetched: no store to fetch it from");
 	}
 }

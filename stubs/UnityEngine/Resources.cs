@@ -27,7 +27,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] dataExtensions = { ".json", ".txt", ".bytes", ".xml" };
+		internal static readonly string[] dataExtensions = { ".json", ".txt", ".bytes", ".xml" };
 		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path)

@@ -1,5 +1,6 @@
 // Stand-in for the engine's WWW download: nothing leaves the machine. http(s) URLs answer from Host.serverFolder
-// (the URL's path under it), file:// URLs read the file; the answer is there after one frame.
+// (the URL's path under it), file:// URLs read the file; the answer is there after one frame. LoadFromCacheOrDownload
+// answers from the engine's cache (Caching) when the version is there, and caches a downloaded bundle.
 using System;
 using System.IO;
 using System.Text;
@@ -12,6 +13,7 @@ namespace UnityEngine
 		bool done;
 		string errorText;
 		byte[] data = new byte[0];
+		string cachedFile;
 
 		public WWW(string url)
 		{
@@ -21,7 +23,9 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			return new WWW(url);
+			WWW www = new WWW(url);
+			www.cachedFile = Caching.CachedFile(url, version);
+			return www;
 		}
 
 		public bool isDone
@@ -58,9 +62,7 @@ namespace UnityEngine
 				{
 					return null;
 				}
-				AssetBundle bundle = new AssetBundle();
-				bundle.name = Path.GetFileNameWithoutExtension(new Uri(requestUrl).AbsolutePath);
-				return bundle;
+				return AssetBundle.FromData(Path.GetFileNameWithoutExtension(new Uri(requestUrl).AbsolutePath), data);
 			}
 		}
 
@@ -72,6 +74,11 @@ namespace UnityEngine
 		internal void Complete()
 		{
 			done = true;
+			if (cachedFile != null && File.Exists(cachedFile))
+			{
+				data = File.ReadAllBytes(cachedFile);
+				return;
+			}
 			string file = null;
 			Uri uri;
 			if (!Uri.TryCreate(requestUrl, UriKind.Absolute, out uri))
@@ -103,6 +110,11 @@ namespace UnityEngine
 				return;
 			}
 			data = File.ReadAllBytes(file);
+			if (cachedFile != null && AssetBundle.FromData(string.Empty, data) != null)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(cachedFile));
+				File.WriteAllBytes(cachedFile, data);
+			}
 		}
 	}
 }
