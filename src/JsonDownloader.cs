@@ -8,6 +8,7 @@ using UnityEngine;
 /// cross-promotion texts and the "see the movie" picture. A download that answers also tells
 /// that the device is connected to the internet.
 /// News file: {"version": n, "news": [text or {"en": text, ...}], "seeTheMovieLink": url}.
+/// Cross-promotion file: {"version": n, "popUpTitle": text or {"en": text, ...}, "popUpContent": the same}.
 /// The movie picture page answers the picture's address, or nothing where the picture is not shown.
 /// </summary>
 public class JsonDownloader : MonoBehaviour
@@ -83,6 +84,7 @@ public class JsonDownloader : MonoBehaviour
 			Logger.Log(Logger.Mask_JsonDownloader, "News not downloaded: " + www.error);
 			yield break;
 		}
+		isConnectedToInternet = true;
 		Dictionary<string, object> newsDict = (Dictionary<string, object>)Json.Deserialize(www.text);
 		PlayerParameters player = PlayerParameters.getInstance();
 		int version = newsDict.ContainsKey("version") ? (int)(long)newsDict["version"] : 0;
@@ -107,6 +109,15 @@ public class JsonDownloader : MonoBehaviour
 			yield break;
 		}
 		crossPromoDict = (Dictionary<string, object>)Json.Deserialize(www.text);
+		// Each version of the cross promotion is shown once.
+		int version = crossPromoDict.ContainsKey("version") ? (int)(long)crossPromoDict["version"] : 0;
+		PlayerParameters player = PlayerParameters.getInstance();
+		if (!player.HasAppShowCrossPromo(version))
+		{
+			player.UserWasShowCrossPromo(version);
+			player.Save();
+			MenuManager.getInstance().OpenPopUp(PopUpMainPanel.EPopUpType.CrossPromo);
+		}
 	}
 
 	private IEnumerator DownloadSeeTheMoviePicture()

@@ -17,6 +17,7 @@ public class PopUpMainPanel : MonoBehaviour
 		ResetGameConfirmation,
 		DeleteSurvivalConfirmation,
 		DownloadVoError,
+		CrossPromo,
 	}
 
 	public enum EPopUpButtonType
@@ -50,6 +51,10 @@ public class PopUpMainPanel : MonoBehaviour
 		foreach (PopUpPanel panel in panels)
 		{
 			NGUITools.SetActive(panel.gameObject, panel.popUpType == type);
+			if (panel.popUpType == type && panel is CrossPromoPanel)
+			{
+				((CrossPromoPanel)panel).Init();
+			}
 		}
 		// Without the window's art (no labels) only the state is kept.
 		if (type == EPopUpType.Information && informationTitleLabel)

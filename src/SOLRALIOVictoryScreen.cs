@@ -558,7 +558,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 						((SOLRALIOVictoryScreenLeaderboards)lbPanel).Init(
 							this,
 							panelsLoaded == beginAlreadySpawned,
-							game.mode == MenuGame.EMenuGameMode.Survival ? -1 : round
+							game.mode == MenuGame.EMenuGameMode.Survival ? OnlineScoreManager.SURVIVAL_SCORE_TYPE : round
 						);
 					}
 					else if(state == EVictoryScreenState.hint)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using UnityEngine;
@@ -169,5 +170,30 @@ public class OnlineServicesTests
 		Assert.Contains(Host.log, line => line.Contains("OnDownloadAllAssetBundleDone: False"));
 		Assert.Equal(PopUpMainPanel.EPopUpType.DownloadVoError, MenuManager.getInstance().popUpType);
 		Assert.Empty(Host.loadedLevels);
+	}
+
+	[Fact]
+	public void TheEndOfAStoryRoundIsRecordedByTheAnalyticsService()
+	{
+		Host.Reset();
+		Host.prefsFolder = NewFolder("analytics-test");
+		StartGame();
+		Assert.Contains("Analytics session started", Host.log);
+
+		// Floor 1 launched from the map; the fight scene's managers.
+		string character = new List<string>(GameParameters.GetInstance().characters.Keys)[0];
+		MenuGamesManager.getInstance().LaunchNewGameStory(1, character, new Dictionary<string, object>());
+		Host.Frame();
+		GameObject managers = new GameObject("Managers");
+		managers.AddComponent<TeamComboManager>().enabled = false;
+		managers.AddComponent<PawnManager>().enabled = false;
+		ScoreManager score = managers.AddComponent<ScoreManager>();
+
+		// As ScoreManager ends a won round with its final score.
+		score.scoreTotal = 25008;
+		score.gameStatus = ScoreManager.GameStatus.Silver;
+		GameEventManager.GameEnd();
+
+		Assert.Contains(Host.log, line => line.StartsWith("Analytics event: KOTResult_Floor_01 (Result=Silver, Score=20,000, FirstTimePlayed="));
 	}
 }
