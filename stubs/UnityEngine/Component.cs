@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		internal GameObject owner;
 		internal bool awoken;
+		internal bool destroySent;
 
 		internal virtual void ResetCopy(GameObject newOwner)
 		{

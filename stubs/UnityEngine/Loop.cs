@@ -142,13 +142,18 @@ namespace UnityEngine
 
 		static void DestroyTree(GameObject go)
 		{
+			// As in the engine, each script's OnDestroy runs while the object's other components are still there.
 			foreach (Component c in go.components.ToArray())
 			{
-				DestroyComponent(c);
+				SendDestroy(c);
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				DestroyTree(child.owner);
+			}
+			foreach (Component c in go.components.ToArray())
+			{
+				c.destroyed = true;
 			}
 			go.destroyed = true;
 			gameObjects.Remove(go);
@@ -156,10 +161,17 @@ namespace UnityEngine
 
 		static void DestroyComponent(Component c)
 		{
-			if (c.destroyed)
+			SendDestroy(c);
+			c.destroyed = true;
+		}
+
+		static void SendDestroy(Component c)
+		{
+			if (c.destroyed || c.destroySent)
 			{
 				return;
 			}
+			c.destroySent = true;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
@@ -169,7 +181,6 @@ namespace UnityEngine
 					Call(b, "OnDestroy");
 				}
 			}
-			c.destroyed = true;
 		}
 
 		// ---- the frame ----
