@@ -1,5 +1,6 @@
 // Stand-in for the widget kit's input pieces (button, slider, button sound, camera touch state, sprite
-// animation): they keep what the game sets; touches are not routed to them.
+// animation): they keep what the game sets; touches are not routed to them. A click (the OnClick message
+// the kit's camera sends to the touched object) calls the button's onClick delegates.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,12 +19,23 @@ public class UIButton : UIWidgetContainer
 	public string hoverSprite;
 	public string pressedSprite;
 	public string disabledSprite;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	void Awake()
 	{
 		if (tweenTarget == null)
 		{
 			tweenTarget = gameObject;
+		}
+	}
+
+	void OnClick()
+	{
+		if (isEnabled)
+		{
+			current = this;
+			EventDelegate.Execute(onClick);
+			current = null;
 		}
 	}
 }
@@ -84,5 +96,17 @@ public class UISpriteAnimation : MonoBehaviour
 	/// <summary>Starts the animation again from its first frame (no frames without art).</summary>
 	public void Reset()
 	{
+	}
+}
+
+/// <summary>A button's message: on a click (the camera's OnClick) it calls functionName on the target object.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		(target != null ? target : gameObject).SendMessage(functionName, gameObject);
 	}
 }
