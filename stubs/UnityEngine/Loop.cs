@@ -144,13 +144,18 @@ namespace UnityEngine
 
 		static void DestroyTree(GameObject go)
 		{
+			// As in the engine, each script's OnDestroy runs while the object's other components are still there.
 			foreach (Component c in go.components.ToArray())
 			{
-				DestroyComponent(c);
+				SendDestroy(c);
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				DestroyTree(child.owner);
+			}
+			foreach (Component c in go.components.ToArray())
+			{
+				c.destroyed = true;
 			}
 			go.destroyed = true;
 			gameObjects.Remove(go);
@@ -158,10 +163,17 @@ namespace UnityEngine
 
 		static void DestroyComponent(Component c)
 		{
-			if (c.destroyed)
+			SendDestroy(c);
+			c.destroyed = true;
+		}
+
+		static void SendDestroy(Component c)
+		{
+			if (c.destroyed || c.destroySent)
 			{
 				return;
 			}
+			c.destroySent = true;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
@@ -171,7 +183,6 @@ namespace UnityEngine
 					Call(b, "OnDestroy");
 				}
 			}
-			c.destroyed = true;
 		}
 
 		// ---- the frame ----
