@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal static List<GameObject> gameObjects = new List<GameObject>();
 		static List<PendingDestroy> destroys = new List<PendingDestroy>();
 		internal static List<WWW> pendingDownloads = new List<WWW>();
+		// Answers of outside services (e.g. the store), given at the start of the next frame.
+		internal static List<Action> nextFrameCalls = new List<Action>();
 		internal static string pendingLevel;
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
@@ -142,13 +144,18 @@ namespace UnityEngine
 
 		static void DestroyTree(GameObject go)
 		{
+			// As in the engine, each script's OnDestroy runs while the object's other components are still there.
 			foreach (Component c in go.components.ToArray())
 			{
-				DestroyComponent(c);
+				SendDestroy(c);
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				DestroyTree(child.owner);
+			}
+			foreach (Component c in go.components.ToArray())
+			{
+				c.destroyed = true;
 			}
 			go.destroyed = true;
 			gameObjects.Remove(go);
@@ -156,10 +163,17 @@ namespace UnityEngine
 
 		static void DestroyComponent(Component c)
 		{
-			if (c.destroyed)
+			SendDestroy(c);
+			c.destroyed = true;
+		}
+
+		static void SendDestroy(Component c)
+		{
+			if (c.destroyed || c.destroySent)
 			{
 				return;
 			}
+			c.destroySent = true;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
@@ -169,7 +183,6 @@ namespace UnityEngine
 					Call(b, "OnDestroy");
 				}
 			}
-			c.destroyed = true;
 		}
 
 		// ---- the frame ----
@@ -182,6 +195,18 @@ namespace UnityEngine
 				www.Complete();
 			}
 			pendingDownloads.Clear();
+			foreach (Action call in nextFrameCalls.ToArray())
+			{
+				nextFrameCalls.Remove(call);
+				try
+				{
+					call();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 
 			List<MonoBehaviour> all = LiveBehaviours();
 			foreach (MonoBehaviour b in all)
@@ -197,8 +222,13 @@ namespace UnityEngine
 				}
 			}
 			CallAll(all, "FixedUpdate");
+			Physics.Step(Time.deltaTime);
 			CallAll(all, "Update");
 			ResumeCoroutines(all);
+			foreach (Animation animation in Live<Animation>())
+			{
+				animation.Step(Time.deltaTime);
+			}
 			CallAll(all, "LateUpdate");
 			EndOfFrame();
 		}
@@ -213,6 +243,26 @@ namespace UnityEngine
 					if (c is MonoBehaviour)
 					{
 						result.Add((MonoBehaviour)c);
+					}
+				}
+			}
+			return result;
+		}
+
+		// The live components of a type on active objects.
+		internal static List<T> Live<T>() where T : Component
+		{
+			List<T> result = new List<T>();
+			foreach (GameObject go in gameObjects.ToArray())
+			{
+				if (Object.Alive(go) && go.activeInHierarchy)
+				{
+					foreach (Component c in go.components)
+					{
+						if (c is T && Object.Alive(c))
+						{
+							result.Add((T)c);
+						}
 					}
 				}
 			}
@@ -301,7 +351,9 @@ namespace UnityEngine
 			gameObjects.Clear();
 			destroys.Clear();
 			pendingDownloads.Clear();
+			nextFrameCalls.Clear();
 			pendingLevel = null;
+			Physics.Reset();
 		}
 
 		// ---- messages by reflection ----
