@@ -15,8 +15,17 @@ public class FightTests
 	public void StoryRoundOneIsWonByTappingTheEnemies()
 	{
 		bool won = false;
+		int playerHits = 0;
 		GameEventManager.GameEvent onWin = () => won = true;
+		GameEventManager.HitableHitableIntBoolIntEvent onHit = (instigator, target, last, charged, info, damage, critical) =>
+		{
+			if (instigator.pawn != null && !instigator.pawn.isEnemy && damage > 0)
+			{
+				playerHits++;
+			}
+		};
 		GameEventManager.OnGameWin += onWin;
+		GameEventManager.OnTargetHit += onHit;
 		try
 		{
 			StartStoryRound(1, "leo");
@@ -61,6 +70,7 @@ public class FightTests
 			}
 
 			Assert.True(won);
+			Assert.True(playerHits >= taps / 2);
 			Assert.Equal(2, fight.currentWave);
 			Assert.Empty(pawns.enemyPawns);
 			Assert.True(player.hp > 0);
@@ -69,6 +79,7 @@ public class FightTests
 		finally
 		{
 			GameEventManager.OnGameWin -= onWin;
+			GameEventManager.OnTargetHit -= onHit;
 		}
 	}
 
@@ -118,9 +129,12 @@ public class FightTests
 		loader.loadBasicStructures = true;
 		scene.SetActive(true);
 
-		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog, 100);
-		// The dialog's Skip (a new profile is not asked for its boosters).
-		GameEventManager.StoryDialogScreenEnd();
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog || GUIManager.GetInstance().menuState == GUIManager.MenuState.TempBeforeTuto, 100);
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
+		{
+			// The dialog's Skip (a new profile is not asked for its boosters).
+			GameEventManager.StoryDialogScreenEnd();
+		}
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
 	}
