@@ -140,8 +140,17 @@ namespace UnityEngine
 			}
 		}
 
+		// The scripts' OnDestroy run first, while the object's engine components (its audio source,
+		// body, ...) are still there to be read, as on the engine.
 		static void DestroyTree(GameObject go)
 		{
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c is MonoBehaviour)
+				{
+					DestroyComponent(c);
+				}
+			}
 			foreach (Component c in go.components.ToArray())
 			{
 				DestroyComponent(c);
