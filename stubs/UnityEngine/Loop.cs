@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal static List<GameObject> gameObjects = new List<GameObject>();
 		static List<PendingDestroy> destroys = new List<PendingDestroy>();
 		internal static List<WWW> pendingDownloads = new List<WWW>();
+		// Answers of outside services (e.g. the store), given at the start of the next frame.
+		internal static List<Action> nextFrameCalls = new List<Action>();
 		internal static string pendingLevel;
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
@@ -140,24 +142,20 @@ namespace UnityEngine
 			}
 		}
 
-		// The scripts' OnDestroy run first, while the object's engine components (its audio source,
-		// body, ...) are still there to be read, as on the engine.
 		static void DestroyTree(GameObject go)
 		{
+			// As in the engine, each script's OnDestroy runs while the object's other components are still there.
 			foreach (Component c in go.components.ToArray())
 			{
-				if (c is MonoBehaviour)
-				{
-					DestroyComponent(c);
-				}
-			}
-			foreach (Component c in go.components.ToArray())
-			{
-				DestroyComponent(c);
+				SendDestroy(c);
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				DestroyTree(child.owner);
+			}
+			foreach (Component c in go.components.ToArray())
+			{
+				c.destroyed = true;
 			}
 			go.destroyed = true;
 			gameObjects.Remove(go);
@@ -165,10 +163,17 @@ namespace UnityEngine
 
 		static void DestroyComponent(Component c)
 		{
-			if (c.destroyed)
+			SendDestroy(c);
+			c.destroyed = true;
+		}
+
+		static void SendDestroy(Component c)
+		{
+			if (c.destroyed || c.destroySent)
 			{
 				return;
 			}
+			c.destroySent = true;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
@@ -178,7 +183,6 @@ namespace UnityEngine
 					Call(b, "OnDestroy");
 				}
 			}
-			c.destroyed = true;
 		}
 
 		// ---- the frame ----
@@ -191,6 +195,18 @@ namespace UnityEngine
 				www.Complete();
 			}
 			pendingDownloads.Clear();
+			foreach (Action call in nextFrameCalls.ToArray())
+			{
+				nextFrameCalls.Remove(call);
+				try
+				{
+					call();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 
 			List<MonoBehaviour> all = LiveBehaviours();
 			foreach (MonoBehaviour b in all)
@@ -335,6 +351,7 @@ namespace UnityEngine
 			gameObjects.Clear();
 			destroys.Clear();
 			pendingDownloads.Clear();
+			nextFrameCalls.Clear();
 			pendingLevel = null;
 			Physics.Reset();
 		}
