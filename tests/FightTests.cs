@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>
 /// A story fight from the map's launch: the fight scene's own objects (cameras, and the
 /// SceneLoaderManager with its managers and HUD prefabs) build the round from the game's data
-/// and prefabs; the player plays it with taps that go through GameController.
+/// and prefabs; the player plays it with taps that go through GameController and the screens'
+/// buttons.
 /// </summary>
 [Collection("Engine")]
 public class FightTests
@@ -54,7 +55,7 @@ public class FightTests
 			Assert.Equal(frozen, first.transform.position);
 			Assert.Equal(idle, player.idleTime);
 			// The pause screen's Continue.
-			GUIManager.GetInstance().onEndPause();
+			((SOLRALIOPauseScreen)Object.FindObjectOfType(typeof(SOLRALIOPauseScreen))).OnContinue();
 
 			// Taps on the enemies until both waves are down.
 			int taps = 0;
@@ -133,7 +134,7 @@ public class FightTests
 		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
 		{
 			// The dialog's Skip (a new profile is not asked for its boosters).
-			GameEventManager.StoryDialogScreenEnd();
+			((KotDialogScreen)Object.FindObjectOfType(typeof(KotDialogScreen))).OnSkip();
 		}
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
