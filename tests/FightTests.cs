@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>
 /// A story fight from the map's launch: the fight scene's own objects (cameras, and the
 /// SceneLoaderManager with its managers and HUD prefabs) build the round from the game's data
-/// and prefabs; the player plays it with taps that go through GameController.
+/// and prefabs; the player plays it with taps that go through GameController and the screens'
+/// buttons.
 /// </summary>
 [Collection("Engine")]
 public class FightTests
@@ -15,8 +16,17 @@ public class FightTests
 	public void StoryRoundOneIsWonByTappingTheEnemies()
 	{
 		bool won = false;
+		int playerHits = 0;
 		GameEventManager.GameEvent onWin = () => won = true;
+		GameEventManager.HitableHitableIntBoolIntEvent onHit = (instigator, target, last, charged, info, damage, critical) =>
+		{
+			if (instigator.pawn != null && !instigator.pawn.isEnemy && damage > 0)
+			{
+				playerHits++;
+			}
+		};
 		GameEventManager.OnGameWin += onWin;
+		GameEventManager.OnTargetHit += onHit;
 		try
 		{
 			StartStoryRound(1, "leo");
@@ -45,7 +55,7 @@ public class FightTests
 			Assert.Equal(frozen, first.transform.position);
 			Assert.Equal(idle, player.idleTime);
 			// The pause screen's Continue.
-			GUIManager.GetInstance().onEndPause();
+			((SOLRALIOPauseScreen)Object.FindObjectOfType(typeof(SOLRALIOPauseScreen))).OnContinue();
 
 			// Taps on the enemies until both waves are down.
 			int taps = 0;
@@ -61,6 +71,7 @@ public class FightTests
 			}
 
 			Assert.True(won);
+			Assert.True(playerHits >= taps / 2);
 			Assert.Equal(2, fight.currentWave);
 			Assert.Empty(pawns.enemyPawns);
 			Assert.True(player.hp > 0);
@@ -69,6 +80,7 @@ public class FightTests
 		finally
 		{
 			GameEventManager.OnGameWin -= onWin;
+			GameEventManager.OnTargetHit -= onHit;
 		}
 	}
 
@@ -118,9 +130,12 @@ public class FightTests
 		loader.loadBasicStructures = true;
 		scene.SetActive(true);
 
-		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog, 100);
-		// The dialog's Skip (a new profile is not asked for its boosters).
-		GameEventManager.StoryDialogScreenEnd();
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog || GUIManager.GetInstance().menuState == GUIManager.MenuState.TempBeforeTuto, 100);
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
+		{
+			// The dialog's Skip (a new profile is not asked for its boosters).
+			((KotDialogScreen)Object.FindObjectOfType(typeof(KotDialogScreen))).OnSkip();
+		}
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
 	}
