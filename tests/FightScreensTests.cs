@@ -76,48 +76,66 @@ public class FightScreensTests
 	}
 
 	/// <summary>
-	/// Tuto round 1 starts with CounterTuto: once an enemy is down its explanation shows, the
-	/// counters count on the reminder, then the enemies are to be finished and the step ends.
+	/// Tuto round 1 in the fight scene: once the first wave's enemies have landed, CounterTuto's
+	/// explanation stops the fight; read, it leaves its reminder, which counts the player's counters
+	/// (taps on a flashing enemy), then asks to finish the enemies; with them down the round goes on
+	/// to its next step.
 	/// </summary>
 	[Fact]
 	public void TheCounterTutoExplainsOnceAnEnemyIsDownCountsTheCountersAndEndsWhenTheEnemiesAreFinished()
 	{
 		StartEngine();
 		MenuGamesManager.getInstance().LaunchNewGameTuto("mick", 1);
-		GUIManager gui = LoadFightScene();
-		gui.menuState = GUIManager.MenuState.GameRunning;
-		PawnPlayer player = QTETests.NewPawn<PawnPlayer>("mick");
-		player.gameObject.SetActive(true);
-		PawnAI enemy = QTETests.NewPawn<PawnAI>("Punk");
-		enemy.gameObject.SetActive(true);
-		PawnManager.GetInstance().enemyPawns.Add(enemy);
-
-		// As FightManager does when it spawns the round's first wave.
-		GameEventManager.NewEnnemyWave(1, 2);
 		Host.Frame();
-		SOLRALIOTutosScreen screen = (SOLRALIOTutosScreen)Object.FindObjectOfType(typeof(SOLRALIOTutosScreen));
+		LoadFightSceneWithPawns();
+		SOLRALIOTutosScreen screen = null;
+		for (int i = 0; i < 300 && screen == null; i++)
+		{
+			Host.Frame();
+			screen = (SOLRALIOTutosScreen)Object.FindObjectOfType(typeof(SOLRALIOTutosScreen));
+		}
+		PawnManager pawns = PawnManager.GetInstance();
+		Assert.All(pawns.enemyPawns, enemy => Assert.Equal(0f, enemy.transform.position.y));
 		Assert.True(screen.explanationPopup.activeSelf);
-		Assert.Equal(GUIManager.MenuState.TutoShown, gui.menuState);
+		Assert.Equal(GUIManager.MenuState.TutoShown, GUIManager.GetInstance().menuState);
 		Assert.Equal(0f, Time.timeScale);
 
 		screen.explanationPopup.SendMessage("OnClick");
-		Assert.Equal(GUIManager.MenuState.GameRunning, gui.menuState);
-		Assert.True(screen.reminderPanel.activeSelf);
+		Assert.Equal(GUIManager.MenuState.GameRunning, GUIManager.GetInstance().menuState);
+		Assert.Equal("Counter the attacks 0/10", screen.reminderLabel.text);
 
-		for (int i = 0; i < 10; i++)
+		Hitable flashing = null;
+		GameEventManager.HitableEvent onCounterable = hitable => flashing = hitable;
+		GameEventManager.OnCounterableSet += onCounterable;
+		try
 		{
-			GameEventManager.TargetCounterHit(enemy.GetComponent<Hitable>(), player.GetComponent<Hitable>());
+			for (int i = 0; i < 600 && screen.reminderLabel.text != "Finish them!"; i++)
+			{
+				if (flashing != null)
+				{
+					FightTests.Tap(flashing.GetComponent<Pawn>());
+					flashing = null;
+				}
+				Host.Frame();
+			}
+		}
+		finally
+		{
+			GameEventManager.OnCounterableSet -= onCounterable;
 		}
 		Assert.Equal("Finish them!", screen.reminderLabel.text);
-		Assert.NotNull(Object.FindObjectOfType(typeof(CounterTuto)));
 
-		enemy.hp = 0;
+		// The enemies finished (their fall is the fight's part).
+		foreach (Pawn enemy in pawns.enemyPawns)
+		{
+			enemy.hp = 0;
+		}
 		for (int i = 0; i < 60; i++)
 		{
 			Host.Frame();
 		}
 		Assert.Null(Object.FindObjectOfType(typeof(CounterTuto)));
-		Assert.Null(Object.FindObjectOfType(typeof(SOLRALIOTutosScreen)));
+		Assert.False(screen);
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 	}
 
@@ -159,6 +177,43 @@ public class FightScreensTests
 		Host.Frame();
 		Assert.Equal(GUIManager.MenuState.GamePaused, gui.menuState);
 		return (SOLRALIOPauseScreen)Object.FindObjectOfType(typeof(SOLRALIOPauseScreen));
+	}
+
+	/// <summary>
+	/// The fight scene's own objects, as FightTests builds them: cameras, and the SceneLoaderManager
+	/// with its managers and HUD (whose camera the tutorials' hand reads).
+	/// </summary>
+	static void LoadFightSceneWithPawns()
+	{
+		GameObject mainCamera = FightTests.NewCamera("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.position = new Vector3(0f, 6f, -10f);
+		mainCamera.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
+		mainCamera.AddComponent<CameraManager>();
+		FightTests.NewCamera("CameraTeamCombo");
+		FightTests.NewCamera("CameraTeamComboUI");
+		new GameObject("AnimatedCamera").AddComponent<Animation>();
+		new GameObject("AnimatedPawnLocator").AddComponent<Animation>();
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		GameObject managers = FightTests.Child(assets, "Managers");
+		managers.AddComponent<PawnManager>();
+		managers.AddComponent<FightManager>().arenaLimits = new Rect(-5f, -4f, 10f, 8f);
+		managers.AddComponent<HitableManager>();
+		managers.AddComponent<ScoreManager>();
+		managers.AddComponent<BoostersManager>();
+		managers.AddComponent<GameController>();
+		GameObject hud = FightTests.Child(assets, "HUD");
+		hud.AddComponent<GUIManager>();
+		FightTests.Wire(hud.AddComponent<HUDManager>(), 3);
+		FightTests.NewCamera("HUDCamera").transform.parent = hud.transform;
+		GameObject scene = new GameObject("SceneLoader");
+		scene.SetActive(false);
+		SceneLoaderManager loader = scene.AddComponent<SceneLoaderManager>();
+		loader.managers = managers;
+		loader.HUD = hud;
+		loader.loadBasicStructures = true;
+		scene.SetActive(true);
 	}
 
 	static void RunUntil(GUIManager gui, GUIManager.MenuState state)

@@ -143,7 +143,7 @@ public class FightTests
 	/// <summary>
 	/// A finger down and up on the enemy, where the camera shows it on the floor.
 	/// </summary>
-	static void Tap(Pawn enemy)
+	internal static void Tap(Pawn enemy)
 	{
 		Vector3 point = Camera.main.WorldToScreenPoint(Hitable.GetFloorProjection(enemy.transform.position, Tweakables.pawnHalfHeight));
 		Touch(TouchPhase.Began, point);
@@ -178,7 +178,7 @@ public class FightTests
 		Assert.True(done());
 	}
 
-	static GameObject NewCamera(string name)
+	internal static GameObject NewCamera(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<Camera>();
@@ -189,7 +189,7 @@ public class FightTests
 	/// A HUD widget as its prefab holds it: each widget or object that a field names is a child
 	/// object with that component, wired in the same way.
 	/// </summary>
-	static void Wire(Component component, int depth)
+	internal static void Wire(Component component, int depth)
 	{
 		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
@@ -228,7 +228,7 @@ public class FightTests
 		}
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	internal static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;

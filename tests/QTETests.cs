@@ -108,7 +108,7 @@ public class QTETests
 		return teamCombo;
 	}
 
-	internal static GameObject NewCamera(string name)
+	static GameObject NewCamera(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<Camera>();
@@ -118,7 +118,7 @@ public class QTETests
 	/// <summary>
 	/// Made inactive so that its name is set before it wakes, as a prefab's would be.
 	/// </summary>
-	internal static T NewPawn<T>(string pawnName) where T : Pawn
+	static T NewPawn<T>(string pawnName) where T : Pawn
 	{
 		GameObject go = new GameObject(pawnName);
 		go.SetActive(false);
