@@ -1,22 +1,12 @@
 // Stand-in for the widget kit's event delegate: a callback kept in a list and called when the event fires.
-// One set in a prefab names its target script and the method, without arguments, to call on it.
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine;
 
-[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	public Callback callback;
 	public bool oneShot;
-	public MonoBehaviour target;
-	public string methodName;
-
-	public EventDelegate()
-	{
-	}
 
 	public EventDelegate(Callback callback)
 	{
@@ -28,10 +18,6 @@ public class EventDelegate
 		if (callback != null)
 		{
 			callback();
-		}
-		else if (target != null && !string.IsNullOrEmpty(methodName))
-		{
-			target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null).Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 	}
 

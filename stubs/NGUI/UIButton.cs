@@ -1,6 +1,5 @@
 // Stand-in for the widget kit's input pieces (button, slider, button sound, camera touch state, sprite
-// animation): they keep what the game sets; touches are not routed to them. A click (the OnClick message
-// the kit's camera sends to the touched object) calls the button's onClick delegates.
+// animation): they keep what the game sets; touches are not routed to them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,23 +18,12 @@ public class UIButton : UIWidgetContainer
 	public string hoverSprite;
 	public string pressedSprite;
 	public string disabledSprite;
-	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	void Awake()
 	{
 		if (tweenTarget == null)
 		{
 			tweenTarget = gameObject;
-		}
-	}
-
-	void OnClick()
-	{
-		if (isEnabled)
-		{
-			current = this;
-			EventDelegate.Execute(onClick);
-			current = null;
 		}
 	}
 }

@@ -248,9 +248,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Fields of a component, or of a serializable object nested in one: references into the copied tree
-		// point at the copies, and nested serializable objects are copied, as the engine's serializer does.
-		static void Remap(object target, Dictionary<Object, Object> map)
+		static void Remap(Object target, Dictionary<Object, Object> map)
 		{
 			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
 			{
@@ -268,10 +266,6 @@ namespace UnityEngine
 						{
 							f.SetValue(target, mapped);
 						}
-					}
-					else if (IsNested(value))
-					{
-						f.SetValue(target, CopyNested(value, map));
 					}
 					else if (value is Array)
 					{
@@ -302,24 +296,7 @@ namespace UnityEngine
 				{
 					list[i] = mapped;
 				}
-				else if (list[i] != null && IsNested(list[i]))
-				{
-					list[i] = CopyNested(list[i], map);
-				}
 			}
-		}
-
-		static bool IsNested(object value)
-		{
-			Type type = value.GetType();
-			return type.IsClass && !(value is Delegate) && type.Assembly != typeof(object).Assembly && type.IsDefined(typeof(SerializableAttribute), false);
-		}
-
-		static object CopyNested(object value, Dictionary<Object, Object> map)
-		{
-			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
-			Remap(copy, map);
-			return copy;
 		}
 	}
 }
