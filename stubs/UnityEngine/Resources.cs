@@ -1,5 +1,5 @@
 // Stand-in for the engine's Resources loader and TextAsset: data files from Host.resourcesFolder, ".prefab" templates
-// (read by Prefab), and blank placeholders for missing art.
+// (read by Prefab), and blank placeholders for missing art (a model's animation gets a blank clip).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] dataExtensions = { ".json", ".txt", ".bytes", ".xml" };
+		internal static readonly string[] dataExtensions = { ".json", ".txt", ".bytes", ".xml" };
 		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
@@ -138,6 +138,15 @@ namespace UnityEngine
 			if (wantsObject)
 			{
 				GameObject blank = new GameObject(name, false);
+				if (type == typeof(Animation))
+				{
+					// A blank model's animation (model@Clip) holds a blank clip of a second.
+					Animation animation = blank.AddComponent<Animation>();
+					animation.clip = new AnimationClip();
+					animation.clip.name = name.Substring(name.IndexOf('@') + 1);
+					animation.clip.length = 1f;
+					return animation;
+				}
 				if (typeof(Component).IsAssignableFrom(type))
 				{
 					return blank.AddComponent(type);
