@@ -119,8 +119,13 @@ public class FightTests
 		scene.SetActive(true);
 
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog, 100);
-		// The dialog's Skip (a new profile is not asked for its boosters).
+		// The dialog's Skip; then, for a profile that has had a booster (the profile is shared by the
+		// tests), the inventory's Done.
 		GameEventManager.StoryDialogScreenEnd();
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.InventoryConstitution)
+		{
+			((InventoryScreen)Object.FindObjectOfType(typeof(InventoryScreen))).OnDone();
+		}
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
 	}
