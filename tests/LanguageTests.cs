@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,20 +5,6 @@ using Xunit;
 [Collection("Engine")]
 public class LanguageTests
 {
-	static string Start(string prefsFolder)
-	{
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "Example.dll \"" + prefsFolder + "\"");
-		info.WorkingDirectory = AppContext.BaseDirectory;
-		info.RedirectStandardOutput = true;
-		using (Process process = Process.Start(info))
-		{
-			string output = process.StandardOutput.ReadToEnd();
-			process.WaitForExit();
-			Assert.Equal(0, process.ExitCode);
-			return output;
-		}
-	}
-
 	static LanguageItem NewLanguageItem(string name)
 	{
 		LanguageItem item = new GameObject(name).AddComponent<LanguageItem>();
@@ -33,7 +17,7 @@ public class LanguageTests
 	public void TheLanguageChosenInTheOptionsIsStillTheLanguageAtTheNextStart()
 	{
 		string prefsFolder = Path.Combine(Path.GetTempPath(), "language-test-" + Path.GetRandomFileName());
-		Assert.Contains("Font set up for English", Start(prefsFolder));
+		Assert.Contains("Font set up for English", StartTests.Start(prefsFolder));
 
 		Host.Reset();
 		Host.prefsFolder = prefsFolder;
@@ -67,7 +51,7 @@ public class LanguageTests
 			Localization.language = "English";
 			Host.Reset();
 		}
-		string second = Start(prefsFolder);
+		string second = StartTests.Start(prefsFolder);
 		Assert.Contains("Font set up for French", second);
 		Assert.DoesNotContain("Exception", second);
 	}

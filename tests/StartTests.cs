@@ -6,7 +6,7 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	static string Start(string prefsFolder)
+	internal static string Start(string prefsFolder)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "Example.dll \"" + prefsFolder + "\"");
 		info.WorkingDirectory = AppContext.BaseDirectory;
