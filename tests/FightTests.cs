@@ -133,8 +133,14 @@ public class FightTests
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog || GUIManager.GetInstance().menuState == GUIManager.MenuState.TempBeforeTuto, 100);
 		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
 		{
-			// The dialog's Skip (a new profile is not asked for its boosters).
+			// The dialog's Skip.
 			((KotDialogScreen)Object.FindObjectOfType(typeof(KotDialogScreen))).OnSkip();
+		}
+		// A profile that has had a booster (the tests share one: a won story round's bonus can give
+		// one) is asked for its inventory: its Done.
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.InventoryConstitution)
+		{
+			((InventoryScreen)Object.FindObjectOfType(typeof(InventoryScreen))).OnDone();
 		}
 		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
 		Host.Frame();
