@@ -57,7 +57,8 @@ public class GameParametersTests
 		Assert.Equal(250, gp.getMaxHealthForCharacter("Rocksteady", true));
 		PlayerCharacter mick = PlayerParameters.getInstance().getCharacter("mick");
 		Assert.Equal(5, mick.attackList.Count);
-		Assert.Equal(3, mick.assignedAttackDict.Count);
+		// One move on each of the four gestures, as the first tutorial teaches them.
+		Assert.Equal(4, mick.assignedAttackDict.Count);
 		Assert.True(mick.attackList[0].damages > 0);
 
 		// A challenge, built by the game's own factory.

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The ninjutsu screen's buy button on the game's data: mick's fourth power move is locked and
-/// costs 1200 coins.
+/// The ninjutsu screen's buy button on the game's data: mick's fifth power move is locked and
+/// costs 1500 coins.
 /// </summary>
 [Collection("Engine")]
 public class ShopTests
@@ -21,7 +21,7 @@ public class ShopTests
 		// The profile outlives a test: the move is locked again, as in a new profile.
 		PlayerAttack attack = PlayerParameters.getInstance().getCharacter("mick").attackList.Find(a => a.attackName == attackName);
 		attack.statusLocked = PlayerParameters.EStatusLocked.Locked;
-		Assert.Equal(1200, attack.cost);
+		Assert.Equal(1500, attack.cost);
 		Assert.False(attack.costsFistos);
 		// As the scroll menu's tap on the move does.
 		MenuNinja.currentSelectedAttack = attack;
@@ -31,9 +31,9 @@ public class ShopTests
 	[Fact]
 	public void BuyingAPowerMoveWithItsPriceInCoinsUnlocksIt()
 	{
-		PlayerAttack attack = SelectLockedPowerMove("mick_pm4");
+		PlayerAttack attack = SelectLockedPowerMove("mick_pm5");
 		PlayerParameters player = PlayerParameters.getInstance();
-		player.addMoneyCoin(1200 - player.getMoneyCoin());
+		player.addMoneyCoin(1500 - player.getMoneyCoin());
 		int fists = player.getMoneyFist();
 		// The lair's scroll menu, refreshed after the purchase (nothing to refresh outside the
 		// ninjutsu state, which these bare objects are not in).
@@ -53,14 +53,14 @@ public class ShopTests
 	[Fact]
 	public void BuyingAPowerMoveShortOfCoinsChangesNothingAndOpensTheShortMoneyPopUp()
 	{
-		PlayerAttack attack = SelectLockedPowerMove("mick_pm4");
+		PlayerAttack attack = SelectLockedPowerMove("mick_pm5");
 		PlayerParameters player = PlayerParameters.getInstance();
-		player.addMoneyCoin(1199 - player.getMoneyCoin());
+		player.addMoneyCoin(1499 - player.getMoneyCoin());
 		int fists = player.getMoneyFist();
 
 		new GameObject("MenuNinja").AddComponent<MenuNinja>().OnBuy();
 
-		Assert.Equal(1199, player.getMoneyCoin());
+		Assert.Equal(1499, player.getMoneyCoin());
 		Assert.Equal(fists, player.getMoneyFist());
 		Assert.Equal(PlayerParameters.EStatusLocked.Locked, attack.statusLocked);
 		Assert.Equal(PopUpMainPanel.EPopUpType.ShortMoney, MenuManager.getInstance().popUpType);
