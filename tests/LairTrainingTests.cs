@@ -6,7 +6,7 @@ using Xunit;
 /// The lair's training screen on the game's data: mick's first perk costs 500 coins.
 /// </summary>
 [Collection("Engine")]
-public class TrainingTests
+public class LairTrainingTests
 {
 	[Fact]
 	public void APerkBoughtInTrainingIsGivenAndTheTurtleOnScreenCheers()
