@@ -16,6 +16,8 @@ public class LairTrainingTests
 		Directory.CreateDirectory(Host.prefsFolder);
 		GameParameters.checkCachedGameParametersOnStart = false;
 		GameParameters.GetInstance();
+		// The profile outlives a test: mick is the last turtle chosen, as after a character selection.
+		PlayerParameters.getInstance().SetLastCharacterChosen("mick");
 		Object.Instantiate(Resources.Load("Sounds/Manager/SoundManager"));
 		MenuManager.getInstance().GoToScene(MenuManager.EMenuState.TurtlesLair, TurtlesLairManager.ETurtlesLairState.Main);
 		Host.Frame();
