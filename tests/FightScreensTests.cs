@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -78,25 +79,22 @@ public class FightScreensTests
 	/// <summary>
 	/// Tuto round 1 in the fight scene: once the first wave's enemies have landed, CounterTuto's
 	/// explanation stops the fight; read, it leaves its reminder, which counts the player's counters
-	/// (taps on a flashing enemy), then asks to finish the enemies; with them down the round goes on
-	/// to its next step.
+	/// (taps on a flashing enemy), then asks to finish the enemies. With them down the second wave
+	/// brings AllComboTypes: three swipes of each of the four gestures, then the enemies finished
+	/// win the round. The player counters a flashing enemy unless Mick's own blow is on its way (a
+	/// counter started then cancels it), and else taps or swipes while Mick is idle.
 	/// </summary>
 	[Fact]
-	public void TheCounterTutoExplainsOnceAnEnemyIsDownCountsTheCountersAndEndsWhenTheEnemiesAreFinished()
+	public void TutoRoundOneTeachesTheCounterThenTheFourGesturesAndIsWon()
 	{
 		StartEngine();
 		MenuGamesManager.getInstance().LaunchNewGameTuto("mick", 1);
 		Host.Frame();
 		LoadFightSceneWithPawns();
-		SOLRALIOTutosScreen screen = null;
-		for (int i = 0; i < 300 && screen == null; i++)
-		{
-			Host.Frame();
-			screen = (SOLRALIOTutosScreen)Object.FindObjectOfType(typeof(SOLRALIOTutosScreen));
-		}
+		SOLRALIOTutosScreen screen = WaitForExplanation();
 		PawnManager pawns = PawnManager.GetInstance();
+		PawnPlayer mick = pawns.GetPlayerPawn();
 		Assert.All(pawns.enemyPawns, enemy => Assert.Equal(0f, enemy.transform.position.y));
-		Assert.True(screen.explanationPopup.activeSelf);
 		Assert.Equal(GUIManager.MenuState.TutoShown, GUIManager.GetInstance().menuState);
 		Assert.Equal(0f, Time.timeScale);
 
@@ -105,38 +103,96 @@ public class FightScreensTests
 		Assert.Equal("Counter the attacks 0/10", screen.reminderLabel.text);
 
 		Hitable flashing = null;
+		bool won = false;
 		GameEventManager.HitableEvent onCounterable = hitable => flashing = hitable;
+		GameEventManager.GameEvent onWin = () => won = true;
 		GameEventManager.OnCounterableSet += onCounterable;
+		GameEventManager.OnGameWin += onWin;
 		try
 		{
-			for (int i = 0; i < 600 && screen.reminderLabel.text != "Finish them!"; i++)
+			// A tap on the flashing enemy, else on the closest one (no attack until "Finish them!").
+			System.Action<System.Func<bool>> tapUntil = done =>
 			{
-				if (flashing != null)
+				for (int i = 0; i < 1500 && !done(); i++)
 				{
-					FightTests.Tap(flashing.GetComponent<Pawn>());
-					flashing = null;
+					Pawn closest = pawns.GetClosestEnemyPawn(mick.transform.position);
+					if (flashing != null && flashing.counterable && mick.pawnState != Pawn.PawnState.Attack)
+					{
+						FightTests.Tap(flashing.GetComponent<Pawn>());
+					}
+					else if (mick.pawnState == Pawn.PawnState.Idle && closest != null)
+					{
+						FightTests.Tap(closest);
+					}
+					Host.Frame();
+				}
+				Assert.True(done());
+			};
+			tapUntil(() => screen.reminderLabel.text == "Finish them!");
+			tapUntil(() => Object.FindObjectOfType(typeof(CounterTuto)) == null);
+			for (int i = 0; i < 60 && screen; i++)
+			{
+				Host.Frame();
+			}
+			Assert.False(screen);
+
+			screen = WaitForExplanation();
+			Assert.NotNull(Object.FindObjectOfType(typeof(AllComboTypes)));
+			screen.explanationPopup.SendMessage("OnClick");
+			// Three swipes of each gesture, the way that the reminder tells, started on an enemy.
+			string[] ways = { "down", "up", "left", "right" };
+			Vector3[] directions = { -Vector3.up, Vector3.up, -Vector3.right, Vector3.right };
+			List<int> taught = new List<int>();
+			for (int i = 0; i < 2000 && screen.reminderLabel.text != "Finish them!"; i++)
+			{
+				if (mick.pawnState == Pawn.PawnState.Idle)
+				{
+					int way = System.Array.FindIndex(ways, w => screen.reminderLabel.text.StartsWith("Swipe " + w + " "));
+					if (!taught.Contains(way))
+					{
+						taught.Add(way);
+					}
+					Swipe(pawns.GetClosestEnemyPawn(mick.transform.position), directions[way]);
 				}
 				Host.Frame();
 			}
+			Assert.Equal(new[] { 0, 1, 2, 3 }, taught);
+			Assert.Equal("Finish them!", screen.reminderLabel.text);
+			tapUntil(() => won);
 		}
 		finally
 		{
 			GameEventManager.OnCounterableSet -= onCounterable;
+			GameEventManager.OnGameWin -= onWin;
 		}
-		Assert.Equal("Finish them!", screen.reminderLabel.text);
+		Assert.Null(Object.FindObjectOfType(typeof(SOLRALIOTutoStep)));
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
 
-		// The enemies finished (their fall is the fight's part).
-		foreach (Pawn enemy in pawns.enemyPawns)
-		{
-			enemy.hp = 0;
-		}
-		for (int i = 0; i < 60; i++)
+	static SOLRALIOTutosScreen WaitForExplanation()
+	{
+		SOLRALIOTutosScreen screen = null;
+		for (int i = 0; i < 300 && (screen == null || !screen.explanationPopup.activeSelf); i++)
 		{
 			Host.Frame();
+			screen = (SOLRALIOTutosScreen)Object.FindObjectOfType(typeof(SOLRALIOTutosScreen));
 		}
-		Assert.Null(Object.FindObjectOfType(typeof(CounterTuto)));
-		Assert.False(screen);
-		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+		Assert.True(screen.explanationPopup.activeSelf);
+		return screen;
+	}
+
+	/// <summary>
+	/// A finger put on the enemy and drawn 200 pixels one way.
+	/// </summary>
+	static void Swipe(Pawn enemy, Vector3 direction)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(Hitable.GetFloorProjection(enemy.transform.position, Tweakables.pawnHalfHeight));
+		QTETests.Touch(TouchPhase.Began, point);
+		for (int i = 1; i <= 4; i++)
+		{
+			QTETests.Touch(TouchPhase.Moved, point + direction * (50f * i));
+		}
+		QTETests.Touch(TouchPhase.Ended, point + direction * 200f);
 	}
 
 	static void StartEngine()
