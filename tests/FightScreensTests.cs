@@ -90,7 +90,7 @@ public class FightScreensTests
 		StartEngine();
 		MenuGamesManager.getInstance().LaunchNewGameTuto("mick", 1);
 		Host.Frame();
-		LoadFightSceneWithPawns();
+		FightTests.LoadFightScene();
 		SOLRALIOTutosScreen screen = WaitForExplanation();
 		PawnManager pawns = PawnManager.GetInstance();
 		PawnPlayer mick = pawns.GetPlayerPawn();
@@ -233,43 +233,6 @@ public class FightScreensTests
 		Host.Frame();
 		Assert.Equal(GUIManager.MenuState.GamePaused, gui.menuState);
 		return (SOLRALIOPauseScreen)Object.FindObjectOfType(typeof(SOLRALIOPauseScreen));
-	}
-
-	/// <summary>
-	/// The fight scene's own objects, as FightTests builds them: cameras, and the SceneLoaderManager
-	/// with its managers and HUD (whose camera the tutorials' hand reads).
-	/// </summary>
-	static void LoadFightSceneWithPawns()
-	{
-		GameObject mainCamera = FightTests.NewCamera("Main Camera");
-		mainCamera.tag = "MainCamera";
-		mainCamera.transform.position = new Vector3(0f, 6f, -10f);
-		mainCamera.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
-		mainCamera.AddComponent<CameraManager>();
-		FightTests.NewCamera("CameraTeamCombo");
-		FightTests.NewCamera("CameraTeamComboUI");
-		new GameObject("AnimatedCamera").AddComponent<Animation>();
-		new GameObject("AnimatedPawnLocator").AddComponent<Animation>();
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		GameObject managers = FightTests.Child(assets, "Managers");
-		managers.AddComponent<PawnManager>();
-		managers.AddComponent<FightManager>().arenaLimits = new Rect(-5f, -4f, 10f, 8f);
-		managers.AddComponent<HitableManager>();
-		managers.AddComponent<ScoreManager>();
-		managers.AddComponent<BoostersManager>();
-		managers.AddComponent<GameController>();
-		GameObject hud = FightTests.Child(assets, "HUD");
-		hud.AddComponent<GUIManager>();
-		FightTests.Wire(hud.AddComponent<HUDManager>(), 3);
-		FightTests.NewCamera("HUDCamera").transform.parent = hud.transform;
-		GameObject scene = new GameObject("SceneLoader");
-		scene.SetActive(false);
-		SceneLoaderManager loader = scene.AddComponent<SceneLoaderManager>();
-		loader.managers = managers;
-		loader.HUD = hud;
-		loader.loadBasicStructures = true;
-		scene.SetActive(true);
 	}
 
 	static void RunUntil(GUIManager gui, GUIManager.MenuState state)

@@ -98,6 +98,30 @@ public class FightTests
 		MenuGamesManager.getInstance().LaunchNewGameStory(round, turtle, null);
 		Host.Frame();
 
+		LoadFightScene();
+
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog || GUIManager.GetInstance().menuState == GUIManager.MenuState.TempBeforeTuto, 100);
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
+		{
+			// The dialog's Skip.
+			((KotDialogScreen)Object.FindObjectOfType(typeof(KotDialogScreen))).OnSkip();
+		}
+		// A profile that has had a booster (the tests share one: a won story round's bonus can give
+		// one) is asked for its inventory: its Done.
+		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.InventoryConstitution)
+		{
+			((InventoryScreen)Object.FindObjectOfType(typeof(InventoryScreen))).OnDone();
+		}
+		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
+		Host.Frame();
+	}
+
+	/// <summary>
+	/// The fight scene's own objects: cameras, and the SceneLoaderManager with its managers and HUD
+	/// (whose camera the tutorials' hand reads).
+	/// </summary>
+	internal static void LoadFightScene()
+	{
 		GameObject mainCamera = NewCamera("Main Camera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.transform.position = new Vector3(0f, 6f, -10f);
@@ -121,6 +145,7 @@ public class FightTests
 		GameObject hud = Child(assets, "HUD");
 		hud.AddComponent<GUIManager>();
 		Wire(hud.AddComponent<HUDManager>(), 3);
+		NewCamera("HUDCamera").transform.parent = hud.transform;
 
 		GameObject scene = new GameObject("SceneLoader");
 		scene.SetActive(false);
@@ -129,21 +154,6 @@ public class FightTests
 		loader.HUD = hud;
 		loader.loadBasicStructures = true;
 		scene.SetActive(true);
-
-		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog || GUIManager.GetInstance().menuState == GUIManager.MenuState.TempBeforeTuto, 100);
-		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.KotDialog)
-		{
-			// The dialog's Skip.
-			((KotDialogScreen)Object.FindObjectOfType(typeof(KotDialogScreen))).OnSkip();
-		}
-		// A profile that has had a booster (the tests share one: a won story round's bonus can give
-		// one) is asked for its inventory: its Done.
-		if (GUIManager.GetInstance().menuState == GUIManager.MenuState.InventoryConstitution)
-		{
-			((InventoryScreen)Object.FindObjectOfType(typeof(InventoryScreen))).OnDone();
-		}
-		RunUntil(() => GUIManager.GetInstance().menuState == GUIManager.MenuState.GameRunning, 300);
-		Host.Frame();
 	}
 
 	/// <summary>

@@ -75,9 +75,9 @@ public class QTETests
 		GameParameters.checkCachedGameParametersOnStart = false;
 		GameParameters.GetInstance();
 
-		NewCamera("Main Camera").tag = "MainCamera";
-		NewCamera("CameraTeamCombo");
-		NewCamera("CameraTeamComboUI");
+		FightTests.NewCamera("Main Camera").tag = "MainCamera";
+		FightTests.NewCamera("CameraTeamCombo");
+		FightTests.NewCamera("CameraTeamComboUI");
 		new GameObject("AnimatedCamera").AddComponent<Animation>();
 		new GameObject("AnimatedPawnLocator").AddComponent<Animation>();
 
@@ -106,13 +106,6 @@ public class QTETests
 		GameEventManager.TeamComboSlowMotion(player, null);
 		Host.Frame();
 		return teamCombo;
-	}
-
-	static GameObject NewCamera(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<Camera>();
-		return go;
 	}
 
 	/// <summary>
