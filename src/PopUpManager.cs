@@ -27,15 +27,24 @@ public class PopUpManager : MonoBehaviour
 	{
 		_instance = this;
 		// The window is hidden until a pop-up opens.
+		MakeWindow();
+		NGUITools.SetActive(mainPanel.gameObject, false);
+	}
+
+	void MakeWindow()
+	{
 		GameObject panel = (GameObject)Instantiate(Resources.Load("PopUps/PopUpMainPanel"));
 		panel.transform.parent = transform;
 		mainPanel = panel.GetComponent<PopUpMainPanel>();
-		NGUITools.SetActive(panel, false);
 	}
 
+	/// <summary>
+	/// Each pop-up gets a new window, so that its panel starts anew (panels set their texts in Start).
+	/// </summary>
 	public void Open(PopUpMainPanel.EPopUpType type)
 	{
-		NGUITools.SetActive(mainPanel.gameObject, true);
+		Destroy(mainPanel.gameObject);
+		MakeWindow();
 		mainPanel.Show(type);
 	}
 

@@ -58,7 +58,7 @@ public class ShopTests
 		player.addMoneyCoin(1499 - player.getMoneyCoin());
 		int fists = player.getMoneyFist();
 
-		new GameObject("MenuNinja").AddComponent<MenuNinja>().OnBuy();
+		Screen<MenuNinja>().OnBuy();
 
 		Assert.Equal(1499, player.getMoneyCoin());
 		Assert.Equal(fists, player.getMoneyFist());
@@ -66,6 +66,32 @@ public class ShopTests
 		Assert.Equal(PopUpMainPanel.EPopUpType.ShortMoney, MenuManager.getInstance().popUpType);
 		Assert.True(PopUpManager.instance.mainPanel.gameObject.activeSelf);
 		Assert.Equal(TurtlesLairScrollMenu.ESpecialSelectedItemType.LightMoney, TurtlesLairScrollMenu.specialSelectedItemType);
+		AssertShortMoneyTitleAndClose("pop_up_short_money_title");
+
+		// Then a perk priced in fists (mick's charge, 10 fists), then the power move again: each
+		// pop-up names the currency that was short.
+		player.addMoneyFist(9 - player.getMoneyFist());
+		MenuTraining.selectedPurchaseItemName = "mick_charge";
+		Screen<MenuTraining>().OnPurchase();
+		AssertShortMoneyTitleAndClose("pop_up_short_money_title_hard");
+		Screen<MenuNinja>().OnBuy();
+		AssertShortMoneyTitleAndClose("pop_up_short_money_title");
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
+
+	// A lair screen's script whose buttons are pressed; the screen itself is not shown.
+	static T Screen<T>() where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	void AssertShortMoneyTitleAndClose(string titleKey)
+	{
+		Host.Frame();
+		PopUpShortMoneyPanel panel = PopUpManager.instance.mainPanel.GetComponentInChildren<PopUpShortMoneyPanel>();
+		Assert.Equal(Localization.Get(titleKey), panel.titleLabel.text);
+		PopUpManager.instance.mainPanel.OnNo();
 	}
 }
