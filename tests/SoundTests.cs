@@ -51,4 +51,30 @@ public class SoundTests
 			GameEventManager.OnGameAudioReady -= onReady;
 		}
 	}
+
+	/// <summary>
+	/// The tutorials' voice-over, loaded as the lair's start and tuto round 3's fight scene load it:
+	/// each cue that a step raises plays from the container of its own type only.
+	/// </summary>
+	[Fact]
+	public void EachTutorialCuePlaysFromItsOwnVoiceOverOnly()
+	{
+		Host.Reset();
+		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "tuto-audio-test-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Host.prefsFolder);
+		GameParameters.checkCachedGameParametersOnStart = false;
+		Object.Instantiate(Resources.Load("Sounds/Manager/SoundManager"));
+		SoundManager.Instance.MenuTutoAudioLoad();
+		RoundInfo round = GameParameters.GetInstance().tutoRoundLists[2];
+		SoundManager.Instance.InGameAudioLoad("mick", round);
+		SoundManager.Instance.InGameTutoAudioLoad(round);
+		Host.Frame();
+
+		// As the lair's first tutorial, QTETuto and CounterTuto (a tuto round 1 cue) raise them.
+		GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.honeskills01);
+		GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.SwipeArrows);
+		GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.TapToCounter);
+		Assert.Equal(new[] { "TutoAudioMenu(Clone) PlayOneShot honeskills01", "TutoAudioLevel3(Clone) PlayOneShot SwipeArrows" },
+			Host.log.FindAll(line => line.Contains(" PlayOneShot ")));
+	}
 }

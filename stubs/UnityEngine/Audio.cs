@@ -1,4 +1,5 @@
-// Plain stand-in of the engine's audio: clips, sources and the listener hold what the game sets; nothing is heard.
+// Plain stand-in of the engine's audio: clips, sources and the listener hold what the game sets; nothing is heard;
+// a one-shot play is recorded in Host.log.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -22,6 +23,7 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip)
 		{
+			Host.log.Add(gameObject.name + " PlayOneShot " + (clip != null ? clip.name : "null"));
 		}
 
 		public void Stop()
