@@ -143,10 +143,10 @@ public class SOLRALIOVictoryScreenTutoVictory : SOLRALIOVictoryScreenScorePanel
 			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelBasics);
 			break;
 		case 2:
-			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelTurtlePower);
+			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelGuardBreak);
 			break;
 		case 3:
-			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelGuardBreak);
+			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelTurtlePower);
 			break;
 		case 4:
 			GameEventManager.PlayTutoAudioEvent(TutoAudioController.TutoAudioEvent.endLevelAirAttack);
