@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The ninjutsu screen's buy button on the game's data: mick's fifth power move is locked and
+/// The ninjutsu screen's buy button on the game's data: leo's fifth power move is locked and
 /// costs 1500 coins.
 /// </summary>
 [Collection("Engine")]
@@ -19,7 +19,7 @@ public class ShopTests
 		TurtlesLairScrollMenu.specialSelectedItemType = TurtlesLairScrollMenu.ESpecialSelectedItemType.None;
 
 		// The profile outlives a test: the move is locked again, as in a new profile.
-		PlayerAttack attack = PlayerParameters.getInstance().getCharacter("mick").attackList.Find(a => a.attackName == attackName);
+		PlayerAttack attack = PlayerParameters.getInstance().getCharacter("leo").attackList.Find(a => a.attackName == attackName);
 		attack.statusLocked = PlayerParameters.EStatusLocked.Locked;
 		Assert.Equal(1500, attack.cost);
 		Assert.False(attack.costsFistos);
@@ -31,7 +31,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingAPowerMoveWithItsPriceInCoinsUnlocksIt()
 	{
-		PlayerAttack attack = SelectLockedPowerMove("mick_pm5");
+		PlayerAttack attack = SelectLockedPowerMove("leo_pm5");
 		PlayerParameters player = PlayerParameters.getInstance();
 		player.addMoneyCoin(1500 - player.getMoneyCoin());
 		int fists = player.getMoneyFist();
@@ -53,7 +53,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingAPowerMoveShortOfCoinsChangesNothingAndOpensTheShortMoneyPopUp()
 	{
-		PlayerAttack attack = SelectLockedPowerMove("mick_pm5");
+		PlayerAttack attack = SelectLockedPowerMove("leo_pm5");
 		PlayerParameters player = PlayerParameters.getInstance();
 		player.addMoneyCoin(1499 - player.getMoneyCoin());
 		int fists = player.getMoneyFist();

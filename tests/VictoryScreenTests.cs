@@ -17,10 +17,10 @@ public class VictoryScreenTests
 		ScoreManager scoreManager = StartStoryRound1();
 		int coinsBefore = PlayerParameters.getInstance().getMoneyCoin();
 
-		// As ScoreManager does when the last wave is beaten: 2500 points (bronze 1000, silver
-		// 2000, gold 4000) and 120 coins.
-		scoreManager.score = 2500;
-		scoreManager.scoreTotal = 2500;
+		// As ScoreManager does when the last wave is beaten: 100,000 points (bronze 26,000, silver
+		// 81,000, gold 140,000) and 120 coins.
+		scoreManager.score = 100000;
+		scoreManager.scoreTotal = 100000;
 		scoreManager.earnedCoins = 120;
 		GameEventManager.GameWin();
 		Seconds(1f);
@@ -29,19 +29,19 @@ public class VictoryScreenTests
 
 		SOLRALIOVictoryScreenStoryScorePanel score = Assert.IsType<SOLRALIOVictoryScreenStoryScorePanel>(Page());
 		Assert.Equal(SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.ended, score.state);
-		Assert.Equal("2,500", score.scoreLabel.text);
+		Assert.Equal("100,000", score.scoreLabel.text);
 		Assert.Equal("120", score.earnedCoins.GetComponent<UILabel>().text);
 		Assert.Equal(1f, score.silverShortcut.alpha);
 		Assert.True(score.goldShortcut.alpha < 1f);
 		Assert.Equal("Make a 10 hit combo", score.challengeItem.challengeTextContainer.GetComponentInChildren<UILabel>().text);
-		Assert.Equal(2500, PlayerParameters.getInstance().getBestScoreStoryForFloor(1));
+		Assert.Equal(100000, PlayerParameters.getInstance().getBestScoreStoryForFloor(1));
 		Assert.Equal(new[] { "OnContinue" }, Buttons());
 
 		Click("OnContinue");
 		Seconds(1f);
 		SOLRALIOVictoryScreenLeaderboards leaderboards = Assert.IsType<SOLRALIOVictoryScreenLeaderboards>(Page());
 		SOLRALIOVictoryLeaderboardItem me = leaderboards.GetComponentInChildren<SOLRALIOVictoryLeaderboardItem>();
-		Assert.Equal("2,500", me.playerScoreLabel.text);
+		Assert.Equal("100,000", me.playerScoreLabel.text);
 		Click("OnContinue");
 		Seconds(1f);
 
@@ -96,10 +96,66 @@ public class VictoryScreenTests
 	}
 
 	/// <summary>
+	/// Round 3, won with a silver medal: its score page shows its story challenge and lets the
+	/// player on; its reward, Mick's fifth power move, is given with its page.
+	/// </summary>
+	[Fact]
+	public void AWonStoryRoundThreeGoesOnFromItsChallengeAndGivesItsRewardAttack()
+	{
+		ScoreManager scoreManager = StartStoryRound(3);
+		// The profile outlives a test: the move is as a new profile has it, from the data.
+		PlayerAttack attack = PlayerParameters.getInstance().GetAttack("mick_pm5");
+		Dictionary<string, object> data = (Dictionary<string, object>)((Dictionary<string, object>)GameParameters.GetInstance().attackList["mick"])["mick_pm5"];
+		attack.statusLocked = (PlayerParameters.EStatusLocked)(int)(long)data["status_locked"];
+		RoundInfo round = GameParameters.GetInstance().roundLists[2];
+		scoreManager.score = round.silverScore;
+		scoreManager.scoreTotal = round.silverScore;
+		GameEventManager.GameWin();
+		Seconds(11f);
+
+		SOLRALIOVictoryScreenStoryScorePanel score = Assert.IsType<SOLRALIOVictoryScreenStoryScorePanel>(Page());
+		Assert.Equal(SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.ended, score.state);
+		Assert.Equal(1f, score.silverShortcut.alpha);
+		Assert.True(score.goldShortcut.alpha < 1f);
+		Assert.Equal(new[] { "OnContinue" }, Buttons());
+		Click("OnContinue");
+		Seconds(1f);
+		Assert.IsType<SOLRALIOVictoryScreenLeaderboards>(Page());
+		Click("OnContinue");
+		Seconds(1f);
+		// The bonus reward (drawn at random) may come first; the round's own reward comes last.
+		SOLRALIOVictoryScreenRoundRewardPanel reward = Assert.IsType<SOLRALIOVictoryScreenRoundRewardPanel>(Page());
+		if (!reward.rewardDescriptionLabel.text.EndsWith(Localization.Get("attack_name_mick_pm5")))
+		{
+			OpenBox();
+			Click("OnContinue");
+			Seconds(1f);
+			reward = Assert.IsType<SOLRALIOVictoryScreenRoundRewardPanel>(Page());
+		}
+		Assert.EndsWith(Localization.Get("attack_name_mick_pm5"), reward.rewardDescriptionLabel.text);
+		OpenBox();
+		Assert.Equal(new[] { "OnContinue", "OnMenu" }, Buttons());
+		// Given, the secret move shows in the ninjutsu screen (as one to buy), where the page's
+		// button leads.
+		Assert.Equal(PlayerParameters.EStatusLocked.Locked, attack.statusLocked);
+		Assert.True(reward.checkInShopButton.activeSelf);
+		reward.checkInShopButton.SendMessage("OnClick");
+		Host.Frame();
+		Assert.Equal(MenuManager.EMenuState.TurtlesLair, MenuManager.getInstance().menuState);
+		Assert.Equal(TurtlesLairManager.ETurtlesLairState.Ninjas, TurtlesLairManager.initialState);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
+
+	/// <summary>
 	/// A story round 1 launched from the map, and the fight scene's objects that its end reads (the
 	/// managers, and the player's pawn with hp left), with the round running.
 	/// </summary>
 	static ScoreManager StartStoryRound1()
+	{
+		return StartStoryRound(1);
+	}
+
+	static ScoreManager StartStoryRound(int round)
 	{
 		Host.Reset();
 		Host.prefsFolder = Path.Combine(Path.GetTempPath(), "victory-test-" + Path.GetRandomFileName());
@@ -108,9 +164,9 @@ public class VictoryScreenTests
 		GameParameters.GetInstance();
 		// Made at the start of the game by the splash screen.
 		Object.Instantiate(Resources.Load("Sounds/Manager/SoundManager"));
-		PlayerParameters.getInstance().SaveChallenge("challenge_story_01", string.Empty);
+		PlayerParameters.getInstance().SaveChallenge("challenge_story_" + round.ToString("00"), string.Empty);
 		ChallengesManager.instance.Initialize();
-		MenuGamesManager.getInstance().LaunchNewGameStory(1, "mick", null);
+		MenuGamesManager.getInstance().LaunchNewGameStory(round, "mick", null);
 		Host.Frame();
 
 		GameObject managers = new GameObject("Managers");
