@@ -234,7 +234,7 @@ public class AchievementOvertimeLord : Achievement
     
     int totalFloor = GameParameters.GetInstance().roundLists.Count;
     // The bound is Count + 1, one more floor than the divisor below, so the count can reach Count
-    // + 1 and the percentage can pass 100. Floor does not clamp it.
+    // + 1. The result is clamped to 100 on return.
     for (int floor = 1; floor <= totalFloor + 1; floor++)
     {
       Challenge challenge = ChallengesManager.instance.GetStoryChallenge(floor);
@@ -247,7 +247,7 @@ public class AchievementOvertimeLord : Achievement
     
     percentage = (100.0f * wonChallengeCount) / totalFloor;
 
-    return Mathf.Floor(percentage);
+    return Mathf.Clamp(Mathf.Floor(percentage), 0.0f, 100.0f);
   }
 
 	private void OnStoryChallengeWon()
@@ -365,7 +365,7 @@ public class AchievementCampaign : Achievement
     
     percentage = (100.0f * wonLevelCount) / totalFloor;
 
-    return Mathf.Floor(percentage);
+    return Mathf.Clamp(Mathf.Floor(percentage), 0.0f, 100.0f);
   }
 
 	private void OnStoryLevelWon()
