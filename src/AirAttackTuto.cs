@@ -144,7 +144,7 @@ public class AirAttackTuto : SOLRALIOTutoStep
 			if(!inEnemyInTheAirPhase && !pawn.isEnemy)
 			{
 				Pawn.AttackInput pawnInput = pawn.attackInfo.attackInput;
-				if(Helper.GetTouchTypeFromPowerMoveType(pawnInput)==attackWithJuggle.touchType)
+				if(attackWithJuggle!=null && Helper.GetTouchTypeFromPowerMoveType(pawnInput)==attackWithJuggle.touchType)
 				{
 					StopHand();
 				}
@@ -204,12 +204,12 @@ public class AirAttackTuto : SOLRALIOTutoStep
 	
 	protected override string GetExplanation ()
 	{
-		return string.Format(Localization.Get("tuto_"+tutoId+"_explanation"),Localization.Get("attack_name_"+attackWithJuggle.attackName));
+		return string.Format(Localization.Get("tuto_"+tutoId+"_explanation"),attackWithJuggle!=null ? Localization.Get("attack_name_"+attackWithJuggle.attackName) : "");
 	}
 
 	protected override string GetExplanationSpecialSpriteName()
 	{
-		return Helper.GetGestureSpriteName(attackWithJuggle.touchType);
+		return Helper.GetGestureSpriteName(attackWithJuggle!=null ? attackWithJuggle.touchType : PlayerAttack.EPowerMoveTouchType.Default);
 	}
 	
 	protected override ETutoHandType GetHandType ()
@@ -251,7 +251,7 @@ public class AirAttackTuto : SOLRALIOTutoStep
 			}
 			if(enemyToShow!=null)
 			{
-				tutosScreen.ShowHand(enemyToShow, attackWithJuggle.touchType);
+				tutosScreen.ShowHand(enemyToShow, attackWithJuggle!=null ? attackWithJuggle.touchType : PlayerAttack.EPowerMoveTouchType.Default);
 				return true;
 			}
 		}
