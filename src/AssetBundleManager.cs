@@ -180,7 +180,7 @@ public class AssetBundleManager : MonoBehaviour
 	public bool HasAssetBundleToDownload()
 	{
 		// English never downloads, because bundles are only fetched for other VO languages.
-		return Tweakables.allowDownloadOfVO && ! Localization.language.Equals("English") && ! HasAllAssetBundleCached();
+		return Tweakables.allowDownloadOfVO && ! GetCurrentVOLanguage().Equals("English") && ! HasAllAssetBundleCached();
 	}
 	
 	/// <summary>
