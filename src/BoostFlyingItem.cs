@@ -15,6 +15,7 @@ public class BoostFlyingItem : MonoBehaviour {
 	private float g = -3924.0002f;
 	private float timeLife;
 	private bool disappearing;
+	private bool arrived;
 	private string itemName;
 	private MenuScene manager;
 	
@@ -42,6 +43,7 @@ public class BoostFlyingItem : MonoBehaviour {
 		timeLife -= deltaTime;
 		if (timeLife < 0)
         {
+			arrived = true;
 			manager.FlyingItemArrived(itemName);
 			NGUITools.Destroy(gameObject);
 		}
@@ -57,6 +59,9 @@ public class BoostFlyingItem : MonoBehaviour {
 	/// </summary>
 	void OnDisable()
 	{
+		if (arrived)
+			return;
+		arrived = true;
 		manager.FlyingItemArrived(itemName);
 		NGUITools.Destroy(gameObject);
 	}
