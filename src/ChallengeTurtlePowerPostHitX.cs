@@ -52,6 +52,7 @@ public class ChallengeTurtlePowerPostHitX : Challenge
 				{
 					OnValidOccurence();
 				}
+				hitCount = 0;
 			}break;
 		}
     }
