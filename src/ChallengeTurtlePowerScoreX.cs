@@ -43,6 +43,7 @@ public class ChallengeTurtlePowerScoreX : Challenge
 			{
 				if (bValid)
 				{
+					bValid = false;
 					long currentScore = ScoreManager.GetInstance().score;
 					long differenceScore = currentScore - scoreBeforeTurtlePower;
 					// The gain must be strictly greater. For example, a start of 1000 and an end
