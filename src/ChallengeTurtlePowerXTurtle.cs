@@ -31,8 +31,7 @@ public class ChallengeTurtlePowerXTurtle : Challenge
 				// Checks the turtle count once the team combo is over.
 				if (TeamComboManager.GetInstance().turtleCount >= additionnalIntParameter)
 				{
-					// bValid is never cleared, so after one success every later None state reports
-					// again.
+					// bValid is cleared once the following None state has reported the occurrence.
 					bValid = true;
 				}
 			}break;
@@ -42,6 +41,7 @@ public class ChallengeTurtlePowerXTurtle : Challenge
 				if (bValid)
 				{
 					OnValidOccurence();
+					bValid = false;
 				}
 			}break;
 		}
