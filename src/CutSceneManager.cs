@@ -97,7 +97,7 @@ public class CutSceneManager : MonoBehaviour
     {
         AsyncOperation async = Application.LoadLevelAdditiveAsync(sceneName);
         yield return async;
-        OnLoadAdditiveSceneEnd();
+        shouldCallLoadAdditiveSceneEndFrame = 1;
     }
 
     private void OnLoadAdditiveSceneEnd()
