@@ -579,9 +579,9 @@ public class DetectionCase
 
 	private void OnMoneyCoinChanged()
 	{
-		if(PlayerParameters.getInstance().getMoneyCoin() > 0)
+		if(PlayerParameters.getInstance().getMoneyCoin() > 0 && !isValid)
 			Validate();
-		else
+		else if(PlayerParameters.getInstance().getMoneyCoin() <= 0 && isValid)
 			Unvalidate();
 
 	}
