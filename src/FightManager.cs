@@ -880,9 +880,14 @@ public class FightManager : MonoBehaviour
                         superMoveTimer = 0;
                         superMoveState = SuperMoveState.Execution;
                     }
-                    else
+                    else if (PawnManager.GetInstance().GetEnemyWithMaxHpMax() != null)
                     {
                         SuperMoveTriggered();
+                    }
+                    else
+                    {
+                        superMoveTimer = 0;
+                        SuperMoveFinished();
                     }
                 }
             }
