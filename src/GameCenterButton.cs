@@ -10,6 +10,7 @@ public class GameCenterButton : MonoBehaviour
 	public		bool		opensAchievements = true;
 	public		bool		hideIfNotConnected = true;
 	private		float		notConnectedIconAlpha = 0.3F;
+	private		float		connectedIconAlpha = 1F;
 
 	void Start()
 	{
@@ -40,6 +41,7 @@ public class GameCenterButton : MonoBehaviour
 			GameEventManager.OnStuffEnabledStatusChanged += OnStuffEnabledStatusChanged;
 			GameEventManager.OnSetUserAge += HandleOnSetUserAge;
 
+			connectedIconAlpha = icon.alpha;
 			initialized = true;
 		}
 
@@ -105,6 +107,10 @@ public class GameCenterButton : MonoBehaviour
 				}
 				else
 					{
+					NGUITools.SetActive(gameObject, true);
+					icon.alpha = connectedIconAlpha;
+					if(col != null)
+					   col.enabled = true;
 					UIButton	button = gameObject.GetComponent<UIButton>();
 
 					icon.spriteName = "iconGpgs_loggedin";
@@ -144,6 +150,9 @@ public class GameCenterButton : MonoBehaviour
 				else
 					{
 					NGUITools.SetActive(gameObject, true);
+					icon.alpha = connectedIconAlpha;
+					if(col != null)
+					   col.enabled = true;
 					UIButton	button = gameObject.GetComponent<UIButton>();
 
 					icon.spriteName = "iconGpgs_loggedout";
