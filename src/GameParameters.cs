@@ -704,7 +704,11 @@ public class GameParameters : MonoBehaviour
 	public void GetAnimNameList (string pawnName, Pawn.PawnState pawnState, out List<AnimInfo> animList)
 	{
 		string animId = GetAnimId(pawnName, pawnState);
-		GetAnimNameList (pawnName, animId, out animList);
+		if (animId == null) {
+			animList = null;
+		} else {
+			GetAnimNameList (pawnName, animId, out animList);
+		}
 	}
 
 	public void LoadTriggerDictionaries(Dictionary<string, object> triggerSettings_)
@@ -1372,6 +1376,10 @@ public class GameParameters : MonoBehaviour
                 }
                 else
                 {
+                    if (!enemiesForMission.Any(e => currentWave.GetCountForType((string)e[GP_ID_KEY]) < (int)(long)e[GP_ENDLESS_SPAWN_MAX_PER_WAVE_KEY]))
+                    {
+                        break;
+                    }
                     bool enemyAddedCorrectly = false;
                     while (!enemyAddedCorrectly)
                     {
