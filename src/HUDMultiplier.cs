@@ -86,6 +86,10 @@ public class HUDMultiplier : MonoBehaviour
 				for (int i = length-1; i >= 0; --i)
 					DisplayNewValue(numberString[length-1-i].ToString(), i, style);
 				
+				// Removing the higher digits left from a longer value
+				for (int i = length; i < 4; ++i)
+					DisplayNewValue(string.Empty, i, ETransitionStyle.Remove);
+				
 				// Adapting the X
 				Vector3 targetPosition = xMaxPosition;
 				Vector3 targetRotation = xMaxRotation;
