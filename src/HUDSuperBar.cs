@@ -150,7 +150,7 @@ public class HUDSuperBar : MonoBehaviour {
 	/// </summary>
 	private void InitGrowth()
 	{
-		if (increaseCounter <= 0)
+		if (increaseCounter <= 0 || !fillEffectSprite.gameObject.activeSelf)
 		{
 			NGUITools.SetActive(fillEffectSprite.gameObject, true);
 			fillEffectSprite.width = 0;
@@ -229,13 +229,13 @@ public class HUDSuperBar : MonoBehaviour {
 			}
 			posX += leftOffset;
 			
-			fillEffectSprite.width = width;
-			fillEffectSprite.transform.localPosition = new Vector3(posX, 0.0f, 0.0f);
-			
 			if (fillEffectSprite.width <= fillEffectSimpleToSlicedThreshold && width > fillEffectSimpleToSlicedThreshold)
 			{
 				fillEffectSprite.type = UIBasicSprite.Type.Sliced;
 			}
+			
+			fillEffectSprite.width = width;
+			fillEffectSprite.transform.localPosition = new Vector3(posX, 0.0f, 0.0f);
 			
 			// Stores the final size so a later InitGrowth resumes from it.
 			if (effectCounter <= 0)
