@@ -50,7 +50,8 @@ public class HiddenRewardPanel : MonoBehaviour
 	{
 		if(rewardType == RewardFeedbackManager.ERewardType.Challenge)
 		{
-			NGUITools.Destroy(rewardLabel.gameObject);
+			if(rewardLabel != null)
+				NGUITools.Destroy(rewardLabel.gameObject);
 			ChallengesManager.instance.AddChallengeDescription(challengeContainer, 
 			                                                   ChallengesManager.instance.GetChallenge(int.Parse(text)),
 			                                                   1480f,
