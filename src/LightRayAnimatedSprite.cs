@@ -111,8 +111,11 @@ public class LightRayAnimatedSprite : SfxAnimatedSprite {
         }
         for (int i = 0; i < skinnedMat.Length; i++)
         {
-            // A second trigger before restart would record meshTexture as the original.
-            originalTextures[i] = skinnedMat[i].mainTexture;
+            // A second trigger before restart keeps the textures recorded by the first.
+            if (!textureChanged)
+            {
+                originalTextures[i] = skinnedMat[i].mainTexture;
+            }
             skinnedMat[i].mainTexture = meshTexture;
         }
         textureChanged = true;
