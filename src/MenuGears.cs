@@ -265,8 +265,22 @@ public class MenuGears : MenuScene
 			var currentCharacterName = TurtlesLairManager.instance.currentCharacter;
 			PlayerCharacter currentCharacter = PlayerParameters.getInstance().getCharacter(currentCharacterName);
 			
-			// This loop never ends if no unlocked attack exists apart from lastAttackIndex, for
-			// example a character with a single unlocked attack that has already played.
+			// If no unlocked attack exists apart from lastAttackIndex, for example a character with
+			// a single unlocked attack that has already played, that attack may be repeated.
+			bool hasOtherAttack = false;
+			for(int i = 0; i < currentCharacter.attackList.Count; i++)
+			{
+				if(i != lastAttackIndex && currentCharacter.attackList[i].statusLocked == PlayerParameters.EStatusLocked.Unlocked)
+				{
+					hasOtherAttack = true;
+					break;
+				}
+			}
+			if(!hasOtherAttack)
+			{
+				lastAttackIndex = -1;
+			}
+			
 			while(chosenAttack == null)
 			{
 				int randomIndex = Random.Range(0, currentCharacter.attackList.Count);
