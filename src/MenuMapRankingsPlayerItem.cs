@@ -29,9 +29,9 @@ public class MenuMapRankingsPlayerItem : MonoBehaviour
 		int playerScoreWidth = playerScoreLabel.width;
 		int maxWidth = (int)(playerScoreLabel.transform.localPosition.x - playerNameLabel.transform.localPosition.x - 50f);
 		// Each pass drops four characters and adds "..." (net one shorter) until the name fits,
-		// but stops if the score alone takes three quarters of the width or the name has 7
-		// characters or fewer.
-		while(playerNameWidth + playerScoreWidth > maxWidth && playerScoreWidth < maxWidth * 3 / 4 && playerName.Length > 7)
+		// but stops if the score alone takes three quarters of the width, the name has 7
+		// characters or fewer, or the text is down to 7 characters.
+		while(playerNameWidth + playerScoreWidth > maxWidth && playerScoreWidth < maxWidth * 3 / 4 && playerName.Length > 7 && playerNameText.Length > 7)
 		{
 			playerNameText = playerNameText.Substring(0, playerNameText.Length - 4) + "...";
 			playerNameLabel.text = playerNameText;
