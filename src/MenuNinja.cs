@@ -483,7 +483,7 @@ public class MenuNinja : MenuScene {
 		}
 		
 		// Properties
-		if(currentSelectedAttack != null) {
+		if(currentSelectedAttack != null && PlayerParameters.getInstance().getCharacter(TurtlesLairManager.instance.currentDisplayedPawnName).attackList.Contains(currentSelectedAttack)) {
 			// With strength 10000000 the spring snaps the list back to its origin practically at
 			// once.
 			SpringPanel.Begin(propertiesScrollList, Vector3.zero, 10000000);
