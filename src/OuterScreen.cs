@@ -68,8 +68,8 @@ public class OuterScreen : MonoBehaviour {
 	}
 	void OnGoOut(float limitX){
 		pawn.isOutsideCamera = true;
-		// The side comes from the sign of the limit, so a positive limit counts as the right edge.
-		if(limitX > 0){
+		// The side comes from where the pawn stands against the crossed limit: beyond it on the right means the right edge.
+		if(transform.position.x > limitX){
 			pawn.outRightSide = true;
 		}else{
 			pawn.outRightSide = false;
