@@ -774,6 +774,7 @@ public class Pawn : MonoBehaviour
 	public virtual void ResetVariables()
 	{
 		// get max health from tweakables
+		hpMaxBonus = 0;
 
 		if (isEnemy)
 		{
@@ -799,7 +800,6 @@ public class Pawn : MonoBehaviour
 		characterVoiceType = SoundManager.GetVoiceTypeFromString(voiceType);
 		
 		MenuGame menuGame = MenuManager.getInstance().currentMenuGame;
-		hpMaxBonus = 0;
 
 		// When the menu's current character is this pawn, carried-over health replaces a full
 		// refill. This value is not clamped to hpMax.
@@ -1074,8 +1074,8 @@ public class Pawn : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Holds 12 colours while AttackInput has 17 values, so any input from BigSlap (14) onward
-	/// indexes past the end and throws.
+	/// Holds 12 colours while AttackInput has 17 values, so any input from Jump (12) onward
+	/// falls past the end and reads as white.
 	/// </summary>
 	private static Color[] attackInputColors = new Color[]
 	{
@@ -1095,7 +1095,8 @@ public class Pawn : MonoBehaviour
 
 	public static Color GetAttackInputColor(AttackInput attackInput)
 	{
-		return attackInputColors[(int)attackInput];
+		int index = (int)attackInput;
+		return index < attackInputColors.Length ? attackInputColors[index] : Color.white;
 	}
 	
 	public static bool IsAttackInputPowerMoveA(AttackInput attackInput)
