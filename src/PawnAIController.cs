@@ -266,6 +266,7 @@ public class PawnAIController : PawnController {
 						MoveWithSpeed(exitPosition, pawnAI.moveSpeedAttack);
 						bystandExiting = true;
 						GameEventManager.BossEscape();
+						canEscape = false;
 						isEscaping = true;
 					}
 				}
