@@ -336,11 +336,12 @@ public class PawnAnimControllerBase : MonoBehaviour
 		//we initialize the list of anims to Play with the default list of the pawnState
 		List<AnimInfo> animList = playingAnimList;
 		// The out parameter overwrites the initial value, so a missing list leaves animList null.
-		// The error is logged, but the loop below then throws on the null list.
+		// The error is logged and an empty list is used instead.
 		GetAnimListForState(pawnState, out animList);
 		if(animList == null)
 		{
 			Debug.LogError(pawnModel.ToString() + " no anims found for pawnState " + Pawn.GetPawnStateString(pawnState));
+			animList = new List<AnimInfo>();
 		}
 		playingAnimList = animList;
 
