@@ -223,7 +223,7 @@ public class PawnPlayer : Pawn {
 	
 	public override float GetDamageAdderFromAttackInfo( AttackInfo ai )
 	{
-		return GetDamageAdder( attackInfo.attackType, attackInfo.ordinalHitPosition );
+		return GetDamageAdder( ai.attackType, ai.ordinalHitPosition );
 	}
 	
 	public override float GetDamageAdder( AttackType attackType, int ordinalHitPosition = 1 )
