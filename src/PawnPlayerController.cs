@@ -606,7 +606,7 @@ public class PawnPlayerController : PawnController {
 		if( shouldDoVariableSpeedMotion == false && Tweakables.enableVariableSpeedMotion && PawnManager.GetInstance().IsOnlyLastEnemyRemaining() && FightManager.GetInstance().superMoveState != FightManager.SuperMoveState.TeamCombo )
 		{
 			int damage = 0;
-			if( playerPawn.moveDamage.TryGetValue( attackInput, out damage ) && damage >= target.hp && target.IsVulnerable() )
+			if( target != null && playerPawn.moveDamage.TryGetValue( attackInput, out damage ) && damage >= target.hp && target.IsVulnerable() )
 			{
 				shouldDoVariableSpeedMotion = true;
 			}
