@@ -243,10 +243,18 @@ public class PlayerParameters
         volumeRatio = GetVolumeMusic();
         GameEventManager.AudioVolumeChange(VolumeSetter.AudioType.Music, volumeRatio);
         
+        GameEventManager.OnAudioVolumeChange -= OnAudioVolumeChange;
         GameEventManager.OnAudioVolumeChange += OnAudioVolumeChange;
         
         // These handlers turn game events into achievement counters, and each counter update saves
         // the profile.
+        GameEventManager.OnBreakableBreak -= OnBreakableBreak;
+        GameEventManager.OnTeamComboReadyToLaunchAnim -= OnTeamComboReadyToLaunchAnim;
+        GameEventManager.OnSurvivalRoundFailed -= OnSurvivalRoundFailed;
+        GameEventManager.OnPlayerTargetHitSuccess -= OnPlayerTargetHitSuccess;
+        GameEventManager.OnTargetHit -= OnTargetHit;
+        GameEventManager.OnGameReadyToStart -= OnGameReadyToStart;
+		GameEventManager.OnPlayerLaunchedASurvivalGame -= OnPlayerLaunchedASurvivalGame;
         GameEventManager.OnBreakableBreak += OnBreakableBreak;
         GameEventManager.OnTeamComboReadyToLaunchAnim += OnTeamComboReadyToLaunchAnim;
         GameEventManager.OnSurvivalRoundFailed += OnSurvivalRoundFailed;
@@ -2684,7 +2692,7 @@ public class PlayerParameters
         RoundInfo roundInfo = GameParameters.GetInstance().tutoRoundLists[round - 1];
 
         // Bad shortcut EVIL
-        if ((roundInfo.thresholdThumbs > 0 && roundInfo.thresholdThumbs < thumbs)
+        if ((roundInfo.thresholdThumbs > 0 && roundInfo.thresholdThumbs > thumbs)
                     || (roundInfo.thresholdStoryOrTuto > 0 && getBestScoreStoryForFloor(roundInfo.thresholdStoryOrTuto) <= 0) ||
                     (round > 1 && !HasTutoRoundBeenPlayed(round - 1)))
         {
