@@ -47,6 +47,7 @@ public class RewardInfo
 		if(!foundType)
 		{
 			Logger.LogWarning(Logger.Mask_Others, "Invalid reward type: " + rewardString);	
+			returnType = Type.Invalid;
 		}
 		return returnType;
 	}
