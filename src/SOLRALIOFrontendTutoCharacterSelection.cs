@@ -78,9 +78,9 @@ public class SOLRALIOFrontendTutoCharacterSelection : SOLRALIOFrontendTuto
 	protected override void Update()
 	{
 		base.Update();
-		// Completion is detected by the player opening the character picker, not by a tap
-		// callback.
-		if(isActive && TurtlesLairManager.instance.isSelectingCharacter)
+		// Completion is detected by the player opening the character picker while this tuto runs,
+		// not by a tap callback.
+		if(isActive && TurtlesLairManager.instance.isSelectingCharacter && manager.IsThisTutoInProgress(this))
 		{
 			// Remove depth tuto change
 			pawnsCamera.depth = currentPawnCameraDepth;
