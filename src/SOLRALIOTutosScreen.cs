@@ -94,6 +94,7 @@ public class SOLRALIOTutosScreen : MonoBehaviour
 		}
 		else
 		{
+			NGUITools.SetActive(specialExplanationSprite.gameObject,true);
 			specialExplanationSprite.spriteName = specialSpriteName;
 			specialExplanationSprite.MakePixelPerfect();
 		}
@@ -160,7 +161,7 @@ public class SOLRALIOTutosScreen : MonoBehaviour
 
 		if(ingame)
 		{
-			GUIManager.GetInstance().PresentingTutoBegan();
+			GUIManager.GetInstance().PresentingTutoEnded();
 		}
 	}
 	
