@@ -31,8 +31,8 @@ public class SOLRALIOVictoryLeaderboardItem : MonoBehaviour
 
         // Each pass drops four characters and appends "...", so the text gets one shorter per
         // pass. The loop stops once it fits, when the score label takes 3/4 or more of the space,
-        // or for names of seven characters or fewer.
-        while (nameLabelWidth + playerScoreLabelWidth > availableWidth && playerScoreLabelWidth < availableWidth * 3/4 && (playerName.Length > 7))
+        // for names of seven characters or fewer, or once the text is down to seven characters.
+        while (nameLabelWidth + playerScoreLabelWidth > availableWidth && playerScoreLabelWidth < availableWidth * 3/4 && (playerName.Length > 7) && (truncatedName.Length > 7))
         {
             truncatedName = truncatedName.Substring(0, truncatedName.Length - 4) + "...";
             playerNameLabel.text = truncatedName;
