@@ -882,7 +882,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 				
 				// In case player doesn't want to replay the story mode, plays the next survival or story cinemat
 				// Go to the next checkpoint
-				if(firstRound || !allLevelsUnlocked || game.round >= GameParameters.GetInstance().roundListsSurvival.Count)
+				if(firstRound || !allLevelsUnlocked || game.round >= GameParameters.GetInstance().roundLists.Count)
 				{
 					MenuManager.getInstance().GoToCutScene(ri.endCutscene, MenuManager.EMenuState.TurtlesLair, TurtlesLairManager.ETurtlesLairState.Map);
 				}
