@@ -573,8 +573,8 @@ public class SOLRALIOVictoryScreenSurvivalScore : SOLRALIOVictoryScreenScorePane
 
 	public override void OnAndroidBackButton()
 	{
-		// The first back press skips; once the panel has been skipped, back goes to the base
-		// panel.
+		// The first back press skips; once the panel has been skipped or has ended, back goes to
+		// the base panel.
 		if(!didSkipToEnd)
 		{
 			if (state != EMedalCompletionState.ended
@@ -586,6 +586,10 @@ public class SOLRALIOVictoryScreenSurvivalScore : SOLRALIOVictoryScreenScorePane
 			{
 				SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.ButtonBack);
 				SkipToEnd();
+			}
+			else if (state == EMedalCompletionState.ended)
+			{
+				base.OnAndroidBackButton();
 			}
 		}
 		else
