@@ -846,6 +846,7 @@ public class TeamComboManager : MonoBehaviour
     void OnQTETimeOut()
     {
         success = false;
+        currentState = State.Playing;
         cameraUI.enabled = false;
         OnQTEEnd();
         shouldTeamComboTransitionOut = true;
