@@ -556,12 +556,13 @@ public class TurtlesLairManager : MonoBehaviour
 			PlayerParameters.getInstance().Save();
 			currentCharacter	=	newCharacterName;
 			
-			// Counted once; the scroll menu refresh started below is not counted.
+			// Counted once; the scroll menu refresh started below is counted separately.
 			newSceneObjectsLoadingAmount++;
 			screen.StartCoroutine(screen.OnNewCharacterChosen());
 			
 			if(DoesCurrentMenuScrollViewDependsOnCharacter())
 			{
+				newSceneObjectsLoadingAmount++;
 				scrollMenu.StartCoroutine(scrollMenu.RefreshItems());
 			}
 		}
