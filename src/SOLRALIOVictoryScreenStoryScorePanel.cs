@@ -714,8 +714,8 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 	}
 
 	/// <summary>
-	/// The first back press skips the animation; once skipped, it falls through to the base
-	/// handling.
+	/// The first back press skips the animation; once skipped or ended, it falls through to the
+	/// base handling.
 	/// </summary>
 	public override void OnAndroidBackButton()
 	{
@@ -725,6 +725,10 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			{
 				SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.ButtonBack);
 				this.SkipToEnd();
+			}
+			else if (this.state == SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.ended)
+			{
+				base.OnAndroidBackButton();
 			}
 		}
 		else
