@@ -304,7 +304,7 @@ public class AchievementCompleteStory : Achievement
     
     percentage = (100.0f * wonLevelCount) / totalFloor;
 
-    return Mathf.Floor(percentage);
+    return Mathf.Clamp(Mathf.Floor(percentage), 0.0f, 100.0f);
   }
 
 	private void OnStoryLevelWon()
