@@ -97,7 +97,7 @@ public class VictoryScreenTests
 
 	/// <summary>
 	/// Round 3, won with a silver medal: its score page shows its story challenge and lets the
-	/// player on; its reward, Mick's fifth power move, is given with its page.
+	/// player on with the back key; its reward, Mick's fifth power move, is given with its page.
 	/// </summary>
 	[Fact]
 	public void AWonStoryRoundThreeGoesOnFromItsChallengeAndGivesItsRewardAttack()
@@ -118,7 +118,9 @@ public class VictoryScreenTests
 		Assert.Equal(1f, score.silverShortcut.alpha);
 		Assert.True(score.goldShortcut.alpha < 1f);
 		Assert.Equal(new[] { "OnContinue" }, Buttons());
-		Click("OnContinue");
+		// The back key on the ended page goes on, as its button does.
+		Host.keysDown.Add(KeyCode.Escape);
+		Host.Frame();
 		Seconds(1f);
 		Assert.IsType<SOLRALIOVictoryScreenLeaderboards>(Page());
 		Click("OnContinue");
