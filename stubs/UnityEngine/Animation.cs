@@ -190,7 +190,7 @@ namespace UnityEngine
 			Play(animation);
 		}
 
-		// Queued states start at once here: nothing is really playing ahead of them.
+		// Queued states start at once here: the state playing before is cut, not waited for.
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
 		{
 			return PlayQueued(animation);

@@ -132,8 +132,7 @@ namespace UnityEngine
 				side = Cross(from, Math.Abs(from.x) < 0.9f ? right : up);
 			}
 			side.Normalize();
-			float step = maxRadiansDelta;
-			Vector3 dir = from * (float)Math.Cos(step) + side * (float)Math.Sin(step);
+			Vector3 dir = from * (float)Math.Cos(maxRadiansDelta) + side * (float)Math.Sin(maxRadiansDelta);
 			return dir * newLength;
 		}
 

@@ -43,7 +43,7 @@ namespace UnityEngine
 			{
 				if (materialList == null)
 				{
-					materialList = new Material[] { new Material((Shader)null) };
+					materialList = new Material[] { new Material(null) };
 				}
 				return materialList;
 			}
