@@ -190,9 +190,7 @@ public class VictoryScreenTests
 		pawn.hp = 50;
 		pawnManager.allyPawns.Add(pawn);
 		Host.Frame();
-		// Only the round's end is checked for exceptions: a SoundManager made after another test's
-		// may meet that test's destroyed volume setters (the engine stand-in destroys their audio
-		// source before their OnDestroy, which then keeps them subscribed).
+		// Only the round's end is checked for exceptions.
 		Host.log.Clear();
 		return scoreManager;
 	}
