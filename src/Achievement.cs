@@ -92,7 +92,7 @@ public class Achievement
 			else
 			{
 				// incremental: get value to increment and apply it
-				float thisMuch			= (float)(percentComplete - lastReported);
+				float thisMuch			= (percentComplete - lastReported);
 				int thisMuchInt			= (int)thisMuch;
 
 				// hack: sometimes an achievement gets incremented by 0.X value, we don't want to increment in this case

@@ -1350,16 +1350,12 @@ public class AchievementAlphaDog : Achievement
 
   private bool HasCrown()
   {
-    bool isOnTopOfAllFloor = this.hasCrown;
-
-    return isOnTopOfAllFloor;
+    return this.hasCrown;
   }
 
   private bool HasEnoughFriends()
   {
-    bool hasEnoughFriends = this.hasEnoughFriends;
-
-    return hasEnoughFriends;
+    return this.hasEnoughFriends;
   }
 }
 

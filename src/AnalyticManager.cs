@@ -27,11 +27,7 @@ public class AnalyticManager : MonoBehaviour
 	private static string KOTResultEventName = "KOTResult";
 	private static string KOTResultParamName = "Result";
 	private static string KOTResultScoreParamName = "Score";
-	/// <summary>
-	/// Parameter name spelled "FirstTimePlayed"; the field name differs but the sent key is this
-	/// string.
-	/// </summary>
-	private static string KOTResultFistTimePlayedParamName = "FirstTimePlayed";
+	private static string KOTResultFirstTimePlayedParamName = "FirstTimePlayed";
 	 
 	// Boosters bought
 	private static string boosterBoughtEventName = "BoosterBought";
@@ -260,11 +256,11 @@ public class AnalyticManager : MonoBehaviour
 		return attackName;
 	}
 	
-	private void ProcessCharacterUsedEvent(PawnPlayer pawnPlayer, int floorNumber, bool solodMode)
+	private void ProcessCharacterUsedEvent(PawnPlayer pawnPlayer, int floorNumber, bool soloMode)
 	{
 		// Build event name
 		string eventName;
-		if(solodMode)
+		if(soloMode)
 		{
 			// Floor is zero-padded to two digits with invariant culture, e.g. floor 1 gives
 			// "CharacterUsedKOT_Floor_01"; floors of 100 or more get three digits.
@@ -345,13 +341,13 @@ public class AnalyticManager : MonoBehaviour
 			// the floor played is the highest one "FirstTimePlayed" value "Yes"
 			if (roundNb > highestStoryFloorPlayed)
 			{
-				dict[KOTResultFistTimePlayedParamName] = "Yes";
+				dict[KOTResultFirstTimePlayedParamName] = "Yes";
 				PlayerParameters.getInstance().SetHighestStoryLevelPlayed(roundNb);
 				PlayerParameters.getInstance().Save();
 			}  
 			else
 			{
-				dict[KOTResultFistTimePlayedParamName] = "No";
+				dict[KOTResultFirstTimePlayedParamName] = "No";
 			}
 			SendEventWithParams (eventName, dict);
 		}
@@ -395,8 +391,7 @@ public class AnalyticManager : MonoBehaviour
 	private long roundScore(long score, int round)
 	{
 		long div = score / round;
-		long computedScore = div * round;
-		return computedScore;
+		return div * round;
 	}
 	
 	private void ProcessPerkBought(string itemName, int perksBought)

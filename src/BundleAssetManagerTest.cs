@@ -18,7 +18,7 @@ public class BundleAssetManagerTest : UnityEngine.MonoBehaviour
         Count
     }
     TestType testType;
-    UnityEngine.WWW w;
+    UnityEngine.WWW currentWWW;
 
     public UnityEngine.AssetBundle assetBundle
     {
@@ -94,8 +94,8 @@ public class BundleAssetManagerTest : UnityEngine.MonoBehaviour
             if (UnityEngine.GUILayout.Button("Clear cache"))
             {
                 // Wipes the whole Unity cache, not just this bundle.
-                bool bFinished = UnityEngine.Caching.CleanCache();
-                UnityEngine.Debug.Log("CleanCache success: " + bFinished);
+                bool success = UnityEngine.Caching.CleanCache();
+                UnityEngine.Debug.Log("CleanCache success: " + success);
             }
 
             if (isCached == true)
@@ -180,8 +180,8 @@ public class BundleAssetManagerTest : UnityEngine.MonoBehaviour
 
         // Placed with absolute coordinates near the bottom of the screen while inside the layout
         // area, and drawn only while a download is running.
-        if (w != null)
-            UnityEngine.GUI.Label(new UnityEngine.Rect(5, UnityEngine.Screen.height - 50, UnityEngine.Screen.width, 20), "DL progress: " + w.progress);
+        if (currentWWW != null)
+            UnityEngine.GUI.Label(new UnityEngine.Rect(5, UnityEngine.Screen.height - 50, UnityEngine.Screen.width, 20), "DL progress: " + currentWWW.progress);
 
         UnityEngine.GUILayout.EndVertical();
         UnityEngine.GUILayout.EndArea();
@@ -213,7 +213,7 @@ public class BundleAssetManagerTest : UnityEngine.MonoBehaviour
         using (UnityEngine.WWW www = UnityEngine.WWW.LoadFromCacheOrDownload(url, 1))
         {
             // Stored in a field so OnGUI can show progress while the request runs.
-            w = www;
+            currentWWW = www;
             
             yield return www;
 
@@ -233,8 +233,8 @@ public class BundleAssetManagerTest : UnityEngine.MonoBehaviour
             // Stored even after an error or a missing bundle, so a failed attempt leaves
             // assetBundle null. The field is cleared inside the using block so OnGUI stops reading
             // the request before it is disposed.
-            assetBundle = w.assetBundle;
-            w = null;
+            assetBundle = currentWWW.assetBundle;
+            currentWWW = null;
         }
     }
 }

@@ -365,14 +365,14 @@ public class GameParameters : MonoBehaviour
 		LoadCutsceneSfxInfo(dict);
 
         dict = LoadDictionaryFromFile("breakableRewards");
-        int broweightTotal = 0;
-        LoadBreakableRewardSettings(dict, ref broweightTotal, ref breakableRewardList);
-        breakableRewardweightTotal = broweightTotal;
+        int weightTotal = 0;
+        LoadBreakableRewardSettings(dict, ref weightTotal, ref breakableRewardList);
+        breakableRewardweightTotal = weightTotal;
 
         dict = LoadDictionaryFromFile("bonusRewards");
-        broweightTotal = 0;
-        LoadBreakableRewardSettings(dict, ref broweightTotal, ref bonusRewardList);
-        bonusRewardweightTotal = broweightTotal;
+        weightTotal = 0;
+        LoadBreakableRewardSettings(dict, ref weightTotal, ref bonusRewardList);
+        bonusRewardweightTotal = weightTotal;
 
         dict = LoadDictionaryFromFile("chaptersSettings");
         LoadChaptersSettings(dict);
@@ -495,10 +495,10 @@ public class GameParameters : MonoBehaviour
 	public float getChargeTimeForCharacter(string characterName)
 	{
 		float time = 1f;
-		object charger;
-		if(characters.TryGetValue(characterName, out charger))
+		object characterEntry;
+		if(characters.TryGetValue(characterName, out characterEntry))
 		{
-			Dictionary<string, object> dict = charger as Dictionary<string, object>;
+			Dictionary<string, object> dict = characterEntry as Dictionary<string, object>;
 			time = (float)(double)dict[GP_CHARGE_TIME];			
 		}
 		else
@@ -1046,14 +1046,12 @@ public class GameParameters : MonoBehaviour
 
     public RewardInfo GetRandomBreakableRewardInfo()
     {
-        RewardInfo rewardInfo = GetRandomRewardInfo(breakableRewardweightTotal, breakableRewardList);
-        return rewardInfo;
+        return GetRandomRewardInfo(breakableRewardweightTotal, breakableRewardList);
     }
 
     public RewardInfo GetRandomBonusRewardInfo()
     {
-        RewardInfo rewardInfo = GetRandomRewardInfo(bonusRewardweightTotal, bonusRewardList);
-        return rewardInfo;
+        return GetRandomRewardInfo(bonusRewardweightTotal, bonusRewardList);
     }
 
     public RewardInfo GetRandomRewardInfo(int totalWeight, List<RewardInfo> rewardInfoList)
@@ -1329,10 +1327,10 @@ public class GameParameters : MonoBehaviour
 		roundInfo.goldScore = 15555;
 
         // Get random background name for the round
-        roundInfo.backgroundPrefabName = backgroundNames[UnityEngine.Random.Range(0, 8)];
+        roundInfo.backgroundPrefabName = backgroundNames[UnityEngine.Random.Range(0, backgroundNames.Length)];
 
         // Get random music name for the round
-        roundInfo.musicPrefabName = musicNames[UnityEngine.Random.Range(0, 2)];
+        roundInfo.musicPrefabName = musicNames[UnityEngine.Random.Range(0, musicNames.Length)];
         //Base enemy difficulty level is floornumber*levelslope.        
 	    int cachedEnemyLevel = (int)(floorNumber * Tweakables.levelSlope) + 1;
         roundInfo.enemyLevelEndless = cachedEnemyLevel;
@@ -1358,7 +1356,7 @@ public class GameParameters : MonoBehaviour
         // Wave generation for round
         int wavecount = UnityEngine.Random.Range(Tweakables.endlessWaveMin, Tweakables.endlessWaveMax + 1);
 
-        for (int roundcount = 0; roundcount < wavecount; roundcount++)
+        for (int waveIndex = 0; waveIndex < wavecount; waveIndex++)
         {
             // We generate each wave
             WaveInfo currentWave = new WaveInfo();
@@ -1368,7 +1366,7 @@ public class GameParameters : MonoBehaviour
             // We have a list of enemies with their configurable spawn raritys        
 			for (int findingcount = 0; findingcount < enemyPerWaveCount; findingcount++)
 			{
-                if ((!bossAdded) && (floorNumber % Tweakables.endlessBossInterval == 0) && (roundcount + 1 == wavecount))
+                if ((!bossAdded) && (floorNumber % Tweakables.endlessBossInterval == 0) && (waveIndex + 1 == wavecount))
                 {
                     // We need to add a boss
                     currentWave.AddEnemy(Tweakables.endlessBossType, cachedEnemyLevel);

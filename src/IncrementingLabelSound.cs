@@ -11,7 +11,7 @@ public class IncrementingLabelSound : MonoBehaviour {
 	}
 
 	public EIncrementingLabelType soundType;
-	IncrementingLabel linkedLabek;
+	IncrementingLabel linkedLabel;
 	/// <summary>
 	/// Minimum change in label value between two sounds, not a time delay; with 10, counting 0→35
 	/// by ones sounds at 0, 10, 20 and 30.
@@ -24,10 +24,10 @@ public class IncrementingLabelSound : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		linkedLabek = GetComponent<IncrementingLabel>();
+		linkedLabel = GetComponent<IncrementingLabel>();
 
-		if(linkedLabek){
-			linkedLabek.labelDidChange+=OnLabelDidChange;
+		if(linkedLabel){
+			linkedLabel.labelDidChange+=OnLabelDidChange;
 		}
 		else{
 			Debug.LogWarning("Missing IncrementingLabel component for use with IncrementingLabelSound");
@@ -35,17 +35,17 @@ public class IncrementingLabelSound : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		if(linkedLabek){
-			linkedLabek.labelDidChange -= OnLabelDidChange;
+		if(linkedLabel){
+			linkedLabel.labelDidChange -= OnLabelDidChange;
 		}
 	}
 
 	void OnLabelDidChange()
 	{
 		// Compares absolute difference, so counting down also triggers sounds.
-		if(Mathf.Abs(linkedLabek.GetCurrentValue() - lastValue ) >= delayBetweenTwoSounds)
+		if(Mathf.Abs(linkedLabel.GetCurrentValue() - lastValue ) >= delayBetweenTwoSounds)
 		{
-			lastValue = linkedLabek.GetCurrentValue();
+			lastValue = linkedLabel.GetCurrentValue();
 
 			// Skips sounds when no SoundManager exists, e.g. a scene run without it.
 			if(SoundManager.Instance){

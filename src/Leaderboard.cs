@@ -39,13 +39,11 @@ public class Leaderboard
 
   public void Report()
   {
-    bool boolTemp = false;
-
-    boolTemp = GCManager.IsSignedIn();
+    bool isSignedIn = GCManager.IsSignedIn();
 
     // Nothing is sent while disabled, signed out, or with a score of 0 or less, so a default score
     // never reaches the service.
-    if (canReport && boolTemp && bestScore > 0)
+    if (canReport && isSignedIn && bestScore > 0)
     {
       //Log global
       GCManager.GCLog("Reporting to leaderboard " + identifier + " score: " + bestScore.ToString());

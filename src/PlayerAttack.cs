@@ -190,14 +190,14 @@ public class PlayerAttack
 	/// </summary>
 	public string GetAttackUnlockCondition()
 	{
-		int indexPunchline = 1;
-		foreach (RoundInfo currentPunchline in GameParameters.GetInstance().roundLists)
+		int roundNumber = 1;
+		foreach (RoundInfo round in GameParameters.GetInstance().roundLists)
 		{
-			if (currentPunchline.rewardInfo != null && currentPunchline.rewardInfo.type == RewardInfo.Type.Attack && currentPunchline.rewardInfo.stringParam.Equals(attackName))
+			if (round.rewardInfo != null && round.rewardInfo.type == RewardInfo.Type.Attack && round.rewardInfo.stringParam.Equals(attackName))
 			{
-				return string.Format(Localization.Get("unlock_on_story_round"), indexPunchline.ToString());
+				return string.Format(Localization.Get("unlock_on_story_round"), roundNumber.ToString());
 			}
-			++indexPunchline;
+			++roundNumber;
 		}
 		foreach (KeyValuePair<string, RewardInfo> currentReward in GameParameters.GetInstance().survivalRewards)
 		{

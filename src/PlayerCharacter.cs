@@ -51,10 +51,10 @@ public class PlayerCharacter
 		// Perks and skin are optional in saved data. Assigned attacks written under "aa" are not
 		// read back here.
 		Dictionary<string, System.Object> dict = (Dictionary<string, System.Object>)Json.Deserialize(jsonCharacter);
-		string n = (string)dict[PLAYER_CHARACTER_NAME_KEY];
+		string characterName = (string)dict[PLAYER_CHARACTER_NAME_KEY];
 		int lockStatus = (int)((long)dict[PLAYER_CHARACTER_STATUS_LOCKED_KEY]);
 		PlayerParameters.EStatusLocked statusLocked = (PlayerParameters.EStatusLocked)lockStatus;
-		PlayerCharacter returnChar = new PlayerCharacter(n, statusLocked);
+		PlayerCharacter returnChar = new PlayerCharacter(characterName, statusLocked);
 		if(dict.ContainsKey(PLAYER_CHARACTER_PERKS_KEY) && dict[PLAYER_CHARACTER_PERKS_KEY] != null)
 		{
 			returnChar.unlockedPerks = (List<System.Object>)dict[PLAYER_CHARACTER_PERKS_KEY];
@@ -70,14 +70,14 @@ public class PlayerCharacter
 		}
 		// Falls back in order: the saved skin, then the configured default_skin, then the first
 		// skin in the settings list.
-		if(!GameParameters.GetInstance().DoesSkinExistForCharacter(n, savedSkin))
+		if(!GameParameters.GetInstance().DoesSkinExistForCharacter(characterName, savedSkin))
 		{
 			// Saved skin does not exist -> revert to default skin.
-			savedSkin = (string)((Dictionary<string, System.Object>)GameParameters.GetInstance ().characters[n])["default_skin"];
-			if(!GameParameters.GetInstance().DoesSkinExistForCharacter(n, savedSkin))
+			savedSkin = (string)((Dictionary<string, System.Object>)GameParameters.GetInstance ().characters[characterName])["default_skin"];
+			if(!GameParameters.GetInstance().DoesSkinExistForCharacter(characterName, savedSkin))
 			{
 				// Default skin in file does not exist. Simply use the first one (also the only one in this case).
-				savedSkin = GameParameters.GetInstance().skinSettingsDictionary[n][0].name;
+				savedSkin = GameParameters.GetInstance().skinSettingsDictionary[characterName][0].name;
 			}
 		}
 		returnChar.currentSkin = savedSkin;
@@ -105,8 +105,7 @@ public class PlayerCharacter
 		containerDict.Add(PLAYER_CHARACTER_ASSIGNED_ATTACKS_KEY, assignedAttacksDictionary);
 		containerDict.Add(PLAYER_CHARACTER_PERKS_KEY, unlockedPerks);
 		containerDict.Add(PLAYER_CHARACTER_SKIN_KEY, currentSkin);
-		string myJson = MiniJSON.Json.Serialize(containerDict);
-		return myJson;
+		return MiniJSON.Json.Serialize(containerDict);
 	}
 
 	public int getMaxHealth()

@@ -652,10 +652,10 @@ public class PlayerParameters
                 //Else, get it from the player parameters.
                 characterObject = PlayerCharacter.PlayerCharacterFromJson(charJson);
 
-                Dictionary<string, object> pc = (Dictionary<string, object>)Json.Deserialize(charJson);
+                Dictionary<string, object> savedCharacterDict = (Dictionary<string, object>)Json.Deserialize(charJson);
                 // "aa" holds the saved attack-to-touch assignments, and a saved character without
                 // it fails here.
-                Dictionary<string, object> characterAssignedAttacks = (Dictionary<string, object>)pc["aa"];
+                Dictionary<string, object> characterAssignedAttacks = (Dictionary<string, object>)savedCharacterDict["aa"];
 
                 if (GameParameters.GetInstance().attackList.ContainsKey(characterName)) {
                     // For an existing character the saved assignments replace initial_setting.
@@ -1108,9 +1108,9 @@ public class PlayerParameters
     public void OnSurvivalRoundFailed(MenuGame game)
     {
         // Saved before the event fires, so listeners read the persisted count.
-        int eomba = getSurvivalFailCount();
-        eomba++; 
-        SetValue(PlayerParameters.PP_SURVIVAL_FAIL_COUNT_KEY, eomba);
+        int failCount = getSurvivalFailCount();
+        failCount++; 
+        SetValue(PlayerParameters.PP_SURVIVAL_FAIL_COUNT_KEY, failCount);
         Save();
         if (SurvivalFailCountChanged != null)
         {
@@ -1769,11 +1769,11 @@ public class PlayerParameters
                     // Localized entries are dictionaries keyed by ISO language code, with "en" as
                     // the fallback. An entry with neither key adds no text but still gets its
                     // separators and tip.
-                    string miniJsonLang = Helper.GetISOLanguage();
+                    string isoLanguage = Helper.GetISOLanguage();
                     
-                    if (localizedMessage.ContainsKey(miniJsonLang))
+                    if (localizedMessage.ContainsKey(isoLanguage))
                     {
-                        returnValue += (string)localizedMessage[miniJsonLang];
+                        returnValue += (string)localizedMessage[isoLanguage];
                     }
                     else if (localizedMessage.ContainsKey("en"))
                     {
@@ -1972,8 +1972,8 @@ public class PlayerParameters
 
     public void DidUnlockNewGear(string gearName)
     {
-        List<object> newAttacksList = new List<object>();
-        List<object> currentList = (List<object>)GetValue(PP_NEW_GEARS, newAttacksList);
+        List<object> newGearsList = new List<object>();
+        List<object> currentList = (List<object>)GetValue(PP_NEW_GEARS, newGearsList);
         currentList.Add(gearName);
         SetValue(PP_NEW_GEARS, currentList);
 
@@ -2039,8 +2039,8 @@ public class PlayerParameters
         {
             if (string.IsNullOrEmpty(characterName))
             {
-                List<object> newGearsList = new List<object>();
-                List<object> currentList = (List<object>)GetValue(PP_NEW_ATTACKS, newGearsList);
+                List<object> newAttacksList = new List<object>();
+                List<object> currentList = (List<object>)GetValue(PP_NEW_ATTACKS, newAttacksList);
                 return currentList.Count > 0;
             }
             else
@@ -2071,8 +2071,8 @@ public class PlayerParameters
 
     public bool IsGearNew(string gearName)
     {
-        List<object> newAttacksList = new List<object>();
-        List<object> currentList = (List<object>)GetValue(PP_NEW_GEARS, newAttacksList);
+        List<object> newGearsList = new List<object>();
+        List<object> currentList = (List<object>)GetValue(PP_NEW_GEARS, newGearsList);
         return currentList.Contains(gearName);
     }
 
@@ -2080,7 +2080,7 @@ public class PlayerParameters
     {
         List<object> newAttacksList = new List<object>();
         List<object> currentList = (List<object>)GetValue(PP_NEW_ATTACKS, newAttacksList);
-        List<string> retiurnValueTemp = new List<string>();
+        List<string> charactersWithNew = new List<string>();
 
         foreach (object val in currentList)
         {
@@ -2090,7 +2090,7 @@ public class PlayerParameters
             {
                 // Each character is listed once, and attack names that match no character add
                 // nothing.
-                if (retiurnValueTemp.Contains(character.Key))
+                if (charactersWithNew.Contains(character.Key))
                 {
                     continue;
                 }
@@ -2099,20 +2099,20 @@ public class PlayerParameters
                 {
                     if (attack.attackName.Equals(attackName))
                     {
-                        retiurnValueTemp.Add(character.Key);
+                        charactersWithNew.Add(character.Key);
                     }
                 }
             }
         }
 
-        return retiurnValueTemp;
+        return charactersWithNew;
     }
 
     public List<string> GetCharactersWithNewGears()
     {
         List<object> newGearsList = new List<object>();
         List<object> currentList = (List<object>)GetValue(PP_NEW_GEARS, newGearsList);
-        List<string> retiurnValueTemp = new List<string>();
+        List<string> charactersWithNew = new List<string>();
 
         foreach (object val in currentList)
         {
@@ -2121,15 +2121,15 @@ public class PlayerParameters
             // in the result.
             string skinCharacter = GetSkinCharacter(gearName);
 
-            if (retiurnValueTemp.Contains(skinCharacter))
+            if (charactersWithNew.Contains(skinCharacter))
             {
                 continue;
             }
 
-            retiurnValueTemp.Add(skinCharacter);
+            charactersWithNew.Add(skinCharacter);
         }
 
-        return retiurnValueTemp;
+        return charactersWithNew;
     }
 
     public void DidUnlockNewLevel(int level)
@@ -2555,20 +2555,20 @@ public class PlayerParameters
         {
             total += 3;
             // Rounds are numbered from 1, the list from 0.
-            RoundInfo chapterInfo = GameParameters.GetInstance().roundLists[i - 1];
+            RoundInfo roundInfo = GameParameters.GetInstance().roundLists[i - 1];
             long roundScore = getBestScoreStoryForFloor(i);
 
             // Thumbs are nested: silver counts only after bronze, and gold only after silver.
             // Example: bronze 100, silver 200, gold 300 and a best of 250 give 2 of the 3.
-            if (roundScore >= chapterInfo.bronzeScore)
+            if (roundScore >= roundInfo.bronzeScore)
             {
                 won++;
 
-                if (roundScore >= chapterInfo.silverScore)
+                if (roundScore >= roundInfo.silverScore)
                 {
                     won++;
 
-                    if (roundScore >= chapterInfo.goldScore)
+                    if (roundScore >= roundInfo.goldScore)
                     {
                         won++;
                     }
@@ -3001,8 +3001,7 @@ public class PlayerParameters
     {
         // GetValue widens the int default to long, matching how the int from
         // SetStatusLockedForSkin is stored.
-        int retr = (int)(long)GetValue(skinName, (int)defaultStatusLocked, PlayerParameters.PP_SKINS_DICT);
-        return (EStatusLocked)retr;
+        return (EStatusLocked)(int)(long)GetValue(skinName, (int)defaultStatusLocked, PlayerParameters.PP_SKINS_DICT);
     }
 
     public void SetStatusLockedForSkin(string skinName, EStatusLocked newStatusLocked)
@@ -3061,8 +3060,7 @@ public class PlayerParameters
 
     public bool GetDidPerfectTeamComboOnStoryRound(int round)
     {
-        bool returnValue = (bool)GetValue(round.ToString(), false, PP_PERFECT_TEAM_COMBO_STORY_MODE);
-        return returnValue;
+        return (bool)GetValue(round.ToString(), false, PP_PERFECT_TEAM_COMBO_STORY_MODE);
     }
 
     public void SetDidPerfectTeamComboOnStoryRound(int round)

@@ -355,8 +355,8 @@ public class SoundManager : MonoBehaviour
 
 		if (mainCharacterOnly)
 		{
-			startCharType = 6;//CharacterVoiceType.Don
-			eventSoundOffset = -6;
+			startCharType = (int)CharacterVoiceType.Don;
+			eventSoundOffset = -(int)CharacterVoiceType.Don;
 		}
 		
 		// Only characters flagged in voiceTypeUsed get a source. Voices for characters absent from
@@ -382,8 +382,7 @@ public class SoundManager : MonoBehaviour
 		
 		if (charPresentInRound)
 		{
-			SoundManager.CharacterVoiceType cvt = voiceType;
-			string path = inGameAudioSourcePath + cvt.ToString() + "/" + audioSourceName;
+			string path = inGameAudioSourcePath + voiceType.ToString() + "/" + audioSourceName;
 			LoadAudioSource(soundEvent, path, LoadingType.InGame, checkBundleAsset);
 		}
 	}
@@ -529,8 +528,8 @@ public class SoundManager : MonoBehaviour
 			{
 				Logger.Log(Logger.Mask_Sound, "AudioSource in bundle asset: "+audioSourceObject.name, gameObject );
 
-				SoundToLoadInfo stliass = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioSource, audioSourceObject.name, loadingType, soundEvent);
-				this.audioToLoadFromAssetBundle.Add(stliass);
+				SoundToLoadInfo soundToLoad = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioSource, audioSourceObject.name, loadingType, soundEvent);
+				this.audioToLoadFromAssetBundle.Add(soundToLoad);
 				process = false;
 			}
 		}
@@ -558,8 +557,8 @@ public class SoundManager : MonoBehaviour
 					string bundleAssetName = audioSourcePrefabPath.Substring(endIndex+1);
 					if (this.audioAssetBundle.Contains(bundleAssetName))
 					{
-						SoundToLoadInfo stliass = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioSource, bundleAssetName, loadingType, soundEvent);
-						this.audioToLoadFromAssetBundle.Add(stliass);
+						SoundToLoadInfo soundToLoad = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioSource, bundleAssetName, loadingType, soundEvent);
+						this.audioToLoadFromAssetBundle.Add(soundToLoad);
 						process = false;
 					}
 				}
@@ -592,8 +591,8 @@ public class SoundManager : MonoBehaviour
 				{
 					Logger.Log(Logger.Mask_Sound, "audioClip in bundle asset: "+audioClip.name, gameObject );
 
-					SoundToLoadInfo stliass = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioClip, audioClip.name, loadingType, soundEvent);
-					this.audioToLoadFromAssetBundle.Add(stliass);
+					SoundToLoadInfo soundToLoad = new SoundToLoadInfo(SoundToLoadInfo.Type.LoadAudioClip, audioClip.name, loadingType, soundEvent);
+					this.audioToLoadFromAssetBundle.Add(soundToLoad);
 					process = false;
 				}
 			}
@@ -625,8 +624,8 @@ public class SoundManager : MonoBehaviour
 				{
 					Logger.Log(Logger.Mask_Sound, "asset bundle contains "+prefab.name, gameObject );
 
-					SoundToLoadInfo stliass = new SoundToLoadInfo(SoundToLoadInfo.Type.AssignInstance, prefab.name);
-					this.audioToLoadFromAssetBundle.Add(stliass);
+					SoundToLoadInfo soundToLoad = new SoundToLoadInfo(SoundToLoadInfo.Type.AssignInstance, prefab.name);
+					this.audioToLoadFromAssetBundle.Add(soundToLoad);
 					process = false;
 				}
 			}
@@ -790,9 +789,7 @@ public class SoundManager : MonoBehaviour
 	{
 		int indexCharType = (int)voiceType;
 
-		SoundManager.SoundEvent charSpecificBark = (SoundManager.SoundEvent)((int)baseBark + indexCharType);
-
-		return charSpecificBark;
+		return (SoundManager.SoundEvent)((int)baseBark + indexCharType);
 	}
 
 	public static SoundManager.SoundEvent GetOuchBigSoundEvent(SoundManager.CharacterVoiceType voiceType)
@@ -1295,8 +1292,7 @@ public class SoundManager : MonoBehaviour
 			//90BPM || 135BPM* ||180BPM
 			//0.666666 || 0.444444*  || 0.333333
 			float barDuration = 0.447f;
-			float remainingTime = (currentMusicTime%(barDuration));
-			delayOffset =  remainingTime;			
+			delayOffset =  (currentMusicTime%(barDuration));			
 		}
 		StartCoroutine(DelayPlayTeamComboMusicEnd (delayOffset));
 	}
@@ -1408,8 +1404,8 @@ public class SoundManager : MonoBehaviour
 	
 	/// <summary>
 	/// The fade runs on real time, so a paused timescale does not stall it. It lasts 1/timer
-	/// seconds, not timer seconds: timer 1 gives 1 s, timer 2 gives 0.5 s. A timer of 0 makes step
-	/// infinite and the fade never ends.
+	/// seconds, not timer seconds: timer 1 gives 1 s, timer 2 gives 0.5 s. A timer of 0 makes
+	/// fadeDuration infinite and the fade never ends.
 	/// </summary>
 	private IEnumerator FadeOutMusic(float timer)
 	{
@@ -1418,12 +1414,12 @@ public class SoundManager : MonoBehaviour
 			float start = musicIntance.audio.volume;
 			float end = 0f;
 			
-			float i = Time.realtimeSinceStartup;
-			float step = 1f/(timer);
+			float fadeStartTime = Time.realtimeSinceStartup;
+			float fadeDuration = 1f/(timer);
 			
-			while (Time.realtimeSinceStartup - i <= step)
+			while (Time.realtimeSinceStartup - fadeStartTime <= fadeDuration)
 			{
-				musicIntance.audio.volume = Mathf.Lerp(start, end, (Time.realtimeSinceStartup - i)/step );
+				musicIntance.audio.volume = Mathf.Lerp(start, end, (Time.realtimeSinceStartup - fadeStartTime)/fadeDuration );
 				yield return null;
 			}
 			
