@@ -30,7 +30,7 @@ public class AgeGateManager : MonoBehaviour
 		if(currentAge != value || init)
 		{
 			currentAge = value;
-			if(currentAge < 50)
+			if(currentAge < maxAge)
 				ageLabel.text = currentAge.ToString();
 			else
 				ageLabel.text = "+50";

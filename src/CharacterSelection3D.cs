@@ -492,7 +492,7 @@ public class CharacterSelection3D : MonoBehaviour
 		float xRotation = (useShopPositions ? shopPawnXRotation : pawnXRotation);
 		
 		// Placing select buttons
-		int i2 = 0;
+		int slotIndex = 0;
 		for(int i = 0 ; i < 4 ; ++i)
 		{
 			selectButtons[i].transform.localPosition = usedSelectButtonsPositions[i];
@@ -519,12 +519,12 @@ public class CharacterSelection3D : MonoBehaviour
 				{
 					GameObject pawnGameObject = pawns[pawnIndex];
 					
-					Vector3 position = usedPawnsPositions[i2];
+					Vector3 position = usedPawnsPositions[slotIndex];
 					pawnGameObject.transform.localPosition = position;
 					
 					pawnGameObject.transform.localRotation = Quaternion.Euler(new Vector3(xRotation, 0, 0));
 					
-					float scale = useShopPositions ? shopPawnScales[i2] : pawnScale;
+					float scale = useShopPositions ? shopPawnScales[slotIndex] : pawnScale;
 					pawnGameObject.transform.localScale = Vector3.one * scale;
 				}
 				else
@@ -541,24 +541,24 @@ public class CharacterSelection3D : MonoBehaviour
 					// The other path expects it to exist.
 					if(TurtlesLairManager.instance.currentDisplayedPawn != null)
 					{
-						TurtlesLairManager.instance.currentDisplayedPawn.transform.localPosition = usedPawnsPositions[i2];
+						TurtlesLairManager.instance.currentDisplayedPawn.transform.localPosition = usedPawnsPositions[slotIndex];
 					}
 				}
 				else
 				{
-					TurtlesLairManager.instance.currentDisplayedPawn.transform.localPosition = usedPawnsPositions[i2];
+					TurtlesLairManager.instance.currentDisplayedPawn.transform.localPosition = usedPawnsPositions[slotIndex];
 				}
 				
 				if(TurtlesLairManager.instance.currentDisplayedPawn != null)
 				{
 					TurtlesLairManager.instance.currentDisplayedPawn.transform.localRotation = Quaternion.Euler(new Vector3(xRotation, 0, 0));
 					
-					float scale = useShopPositions ? shopPawnScales[i2] : pawnScale;
+					float scale = useShopPositions ? shopPawnScales[slotIndex] : pawnScale;
 					TurtlesLairManager.instance.currentDisplayedPawn.transform.localScale = Vector3.one * scale;
 				}
 			}
 			
-			i2++;
+			slotIndex++;
 		}
 	}
 	
@@ -966,10 +966,10 @@ public class CharacterSelection3D : MonoBehaviour
 		
 		for(int i = 0; i < pawns.Count; ++i)
 		{
-			bool oldActiveState2 = pawns[i].activeSelf;
+			bool pawnOldActiveState = pawns[i].activeSelf;
 			NGUITools.SetActive(pawns[i], true);
 			GameEventManager.SkinChangeRequest(pawns[i], PlayerParameters.getInstance().GetCurrentSkinForCharacter(pawns[i].GetComponent<Pawn>().pawnName));
-			NGUITools.SetActive(pawns[i], oldActiveState2);
+			NGUITools.SetActive(pawns[i], pawnOldActiveState);
 		}
 		
 		NGUITools.SetActive(characterSelectionPawns, oldActiveState);

@@ -75,7 +75,7 @@ public class CutSceneSFXController : MonoBehaviour {
             {
                 // Only the next cue is compared, so trigger times must be ascending, and at most
                 // one clip plays per frame.
-                float time = (float) cutsceneSfxInfo.triggerTimes[currentIndexSfx];
+                float time = cutsceneSfxInfo.triggerTimes[currentIndexSfx];
                 if (timer > time)
                 {
                     audio.PlayOneShot(audioClipContainer.audioClips[currentIndexSfx]);

@@ -41,11 +41,11 @@ public class CutSceneSubtitles : MonoBehaviour
         texts = (List<object>)((Dictionary<string, object>)GameParameters.GetInstance().animationsTexts[screen])[category];
 		subtitlesLabel.alpha = 0f;
 
-		float boardHeight = 2048;
-		float boardWidth = 1536;
+		float boardWidth = 2048;
+		float boardHeight = 1536;
 		// Width-to-height ratio relative to 4:3. At 1920×1080, 1920×1536 / (1080×2048) ≈ 1.333, so
 		// position, font, offset and widths all grow by a third.
-		float ratio = Screen.width*boardWidth/(Screen.height*boardHeight);
+		float ratio = Screen.width*boardHeight/(Screen.height*boardWidth);
 		Vector3 pos = subtitlesLabel.transform.localPosition;
 		pos.y *= ratio;
 		subtitlesLabel.transform.localPosition = pos;

@@ -65,8 +65,8 @@ public class DownloadObbScene : MonoBehaviour {
 			
 			// If the download reports an error, loading a known resource shows whether the
 			// expansion data is reachable anyway; if it fails the scene stays where it is.
-			UnityEngine.Object newPhysicMaterial = Resources.Load("ObbLoadTest");
-			if(newPhysicMaterial == null) {
+			UnityEngine.Object obbLoadTest = Resources.Load("ObbLoadTest");
+			if(obbLoadTest == null) {
 				Debug.Log("Loaded object is null; case not handled yet.");
 			} else {
 				Debug.Log("ObbLoadTest loaded! Going to splash scene.");

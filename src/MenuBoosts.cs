@@ -29,9 +29,9 @@ public class MenuBoosts : MenuScene
 
         IAPManager.instance.ProductsListLoaded += IapLoaded;
 
-        var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+        var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
 
-        var keys = bank_dict.Keys.GetEnumerator();
+        var keys = boosts_dict.Keys.GetEnumerator();
         keys.MoveNext();
 
         // Unlike the bank, the first entry is always selected, hidden or not.
@@ -52,8 +52,8 @@ public class MenuBoosts : MenuScene
     {
         if (needsPreviewUpdate)
         {
-            var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
-            var val = (Dictionary<string, object>)bank_dict[selectedPurchaseItemName];
+            var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+            var val = (Dictionary<string, object>)boosts_dict[selectedPurchaseItemName];
             var atlasName = (string)val["atlas"];
 
             itemSprite.atlas = ((GameObject)Resources.Load(atlasName, typeof(GameObject))).GetComponent<UIAtlas>();
@@ -96,8 +96,8 @@ public class MenuBoosts : MenuScene
 
     private void IapLoaded()
     {
-        var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
-        var val = (Dictionary<string, object>)bank_dict[selectedPurchaseItemName];
+        var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+        var val = (Dictionary<string, object>)boosts_dict[selectedPurchaseItemName];
 
         var is_real_money = (bool)val["real_money"];
 
@@ -110,8 +110,8 @@ public class MenuBoosts : MenuScene
 
     public void OnPurchase()
     {
-        var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
-        var val = (Dictionary<string, object>)bank_dict[selectedPurchaseItemName];
+        var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+        var val = (Dictionary<string, object>)boosts_dict[selectedPurchaseItemName];
 
         var is_real_money = (bool)val["real_money"];
         if (is_real_money)
@@ -190,8 +190,8 @@ public class MenuBoosts : MenuScene
         // tell kontagent about a new object purchased
         GameEventManager.ItemPurchased(MenuManager.getInstance().selectedShopType, this.selectedPurchaseItemName);
 
-        var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
-        var val = (Dictionary<string, object>)bank_dict[selectedPurchaseItemName];
+        var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+        var val = (Dictionary<string, object>)boosts_dict[selectedPurchaseItemName];
 
         var cost = (int)(long)val["cost"];
         // tell kontagent about the VG sell
@@ -249,8 +249,8 @@ public class MenuBoosts : MenuScene
 
     private string GetSelectedObjectId()
     {
-        var bank_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
-        var val = (Dictionary<string, object>)bank_dict[selectedPurchaseItemName];
+        var boosts_dict = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
+        var val = (Dictionary<string, object>)boosts_dict[selectedPurchaseItemName];
         if (Tweakables.useAmazonIAPInsteadOfGooglePlay)
         {
             return Tweakables.GetIapBundleId() + "." + (string)val[GameParameters.GetIapAmazonIdKey()];

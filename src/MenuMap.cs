@@ -50,7 +50,7 @@ public class MenuMap : MenuScene
     private List<MapLevelItem> levels;
     private List<MapRoadItem> roads;
     private int goingToItem = -1;
-    private bool shoudInitialized = false;
+    private bool shouldInitialize = false;
     private int shouldLaunchAnim = -1;
     private float busyTimer = -1;
     private float transitionDuration = 0.4f;
@@ -125,7 +125,7 @@ public class MenuMap : MenuScene
 
         // Set by OnEnable and consumed here, so every time the map opens it resets to no selected
         // level and the current tutorial.
-        if (shoudInitialized)
+        if (shouldInitialize)
         {
             currentlyShownLevel = -1;
             int tutoLevel = PlayerParameters.getInstance().GetTutoRoundToPlay();
@@ -133,7 +133,7 @@ public class MenuMap : MenuScene
             shouldOpenSurvival = false;
             shouldOpenTutos = false;
             Initialize();
-            shoudInitialized = false;
+            shouldInitialize = false;
         }
 
         if (shouldFinishPlayingPawnInitialization && TurtlesLairManager.instance.IsIdle())
@@ -207,7 +207,7 @@ public class MenuMap : MenuScene
     {
         base.OnEnable();
         scrollState = EMapScrollState.Default;
-        shoudInitialized = true;
+        shouldInitialize = true;
 
 		string characterToLoad = TurtlesLairManager.instance.currentCharacter;
 		if (string.IsNullOrEmpty(characterToLoad))
@@ -317,18 +317,18 @@ public class MenuMap : MenuScene
             bool oldAllTutoWon = allTutoWon;
 
             MapLevelItem.ESpecialLevelItemState specialLevelItemState = MapLevelItem.ESpecialLevelItemState.None;
-            long level2 = mli.level;
+            long levelAsLong = mli.level;
             // The new-level lists hold boxed values, and a boxed int never equals a boxed long, so
             // the level is widened to long before Contains is called.
-            if (unlockedLevels.Contains(level2) && !mli.isUnlocked)
+            if (unlockedLevels.Contains(levelAsLong) && !mli.isUnlocked)
             {
                 specialLevelItemState = MapLevelItem.ESpecialLevelItemState.Locked;
             }
-            else if (wonLevels.Contains(level2))
+            else if (wonLevels.Contains(levelAsLong))
             {
                 specialLevelItemState = MapLevelItem.ESpecialLevelItemState.Unlocked;
             }
-            else if (perfectLevels.Contains(level2))
+            else if (perfectLevels.Contains(levelAsLong))
             {
                 specialLevelItemState = MapLevelItem.ESpecialLevelItemState.Won;
             }
@@ -349,23 +349,23 @@ public class MenuMap : MenuScene
                 // Init road
                 if (allTutoWon || mli.isUnlocked)
                 {
-                    MapRoadItem mli2 = null;
+                    MapRoadItem road = null;
                     // Road i joins level i to level i+1. Roads already placed in the panel are
                     // reused by index, and missing ones are created from the prefab and appended.
                     if (levelIndex <= maxRoad)
                     {
-                        mli2 = roads[levelIndex - 1];
+                        road = roads[levelIndex - 1];
                     }
                     else
                     {
-                        GameObject lro = NGUITools.AddChild(roadsPanel, roadItemPrefab);
-                        mli2 = lro.GetComponent<MapRoadItem>();
-                        roads.Add(mli2);
+                        GameObject roadObject = NGUITools.AddChild(roadsPanel, roadItemPrefab);
+                        road = roadObject.GetComponent<MapRoadItem>();
+                        roads.Add(road);
                     }
 
                     // The road is drawn active when the previous level's chain was still unbroken
                     // or this level is unlocked.
-                    mli2.InitRoad(levels[levelIndex - 1].transform.localPosition, mli.transform.localPosition, oldAllTutoWon || mli.isUnlocked);
+                    road.InitRoad(levels[levelIndex - 1].transform.localPosition, mli.transform.localPosition, oldAllTutoWon || mli.isUnlocked);
                 }
                 else
                 {
@@ -925,7 +925,7 @@ public class MenuMap : MenuScene
         }
         else if (currentlyShownLevel >= 0)
         {
-            bool isNoob = false;
+            bool isLevelReachable = false;
 
             foreach (MapLevelItem mli in levels)
             {
@@ -933,7 +933,7 @@ public class MenuMap : MenuScene
                 {
                     if (mli.isUnlocked)
                     {
-                        isNoob = true;
+                        isLevelReachable = true;
                     }
                     break;
                 }
@@ -944,16 +944,16 @@ public class MenuMap : MenuScene
             // 0-based, hence the -2).
             if (currentlyShownLevel <= 1)
             {
-                isNoob = true;
+                isLevelReachable = true;
             }
             else if (PlayerParameters.getInstance().getBestScoreStoryForFloor(currentlyShownLevel - 1) >= GameParameters.GetInstance().roundLists[currentlyShownLevel - 2].bronzeScore)
             {
-                isNoob = true;
+                isLevelReachable = true;
             }
 
 			bool allLevelsUnlocked = PlayerParameters.getInstance().AreAllLevelsUnlocked();
 
-            if (isNoob || allLevelsUnlocked)
+            if (isLevelReachable || allLevelsUnlocked)
             {
                 RoundInfo ri = GameParameters.GetInstance().roundLists[currentlyShownLevel - 1];
                 int expectedThreshold = ri.thresholdThumbs;
@@ -1009,7 +1009,7 @@ public class MenuMap : MenuScene
 
         if (scrollState != previousState)
         {
-            // Switching between Level and LocLevelked only refreshes the current scroll item. Any
+            // Switching between Level and LevelLocked only refreshes the current scroll item. Any
             // other transition rebuilds the scroll menu.
             if(!( (scrollState == EMapScrollState.Level || scrollState == EMapScrollState.LevelLocked) && (previousState == EMapScrollState.Level || previousState == EMapScrollState.LevelLocked)))
             {

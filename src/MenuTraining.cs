@@ -73,14 +73,14 @@ public class MenuTraining : MenuScene
 
 	private void Init()
 	{
-		string text = TurtlesLairManager.instance.currentCharacter;
-		if (text == null || text.CompareTo(string.Empty) == 0)
+		string characterName = TurtlesLairManager.instance.currentCharacter;
+		if (characterName == null || characterName.CompareTo(string.Empty) == 0)
 		{
 			Debug.LogWarning("CurrentCharacter is null! Setting Parker.");
 			TurtlesLairManager.instance.currentCharacter = Tweakables.defaultSelectedCharacter;
-			text = Tweakables.defaultSelectedCharacter;
+			characterName = Tweakables.defaultSelectedCharacter;
 		}
-		Dictionary<string, object> trainingDictionary = GameParameters.GetInstance().GetTrainingDictionary(text);
+		Dictionary<string, object> trainingDictionary = GameParameters.GetInstance().GetTrainingDictionary(characterName);
 		// The first key of the character's training dictionary becomes the default selection; this
 		// assumes the dictionary is never empty, since Current is not checked after MoveNext.
 		Dictionary<string, object>.KeyCollection.Enumerator enumerator = trainingDictionary.Keys.GetEnumerator();
@@ -95,14 +95,14 @@ public class MenuTraining : MenuScene
 		// When the wanted character is already the displayed pawn, it is reused and only
 		// repositioned on the next Update; otherwise the old pawn is destroyed so Update can spawn
 		// the new one.
-		if (text.CompareTo(TurtlesLairManager.instance.currentDisplayedPawnName) == 0)
+		if (characterName.CompareTo(TurtlesLairManager.instance.currentDisplayedPawnName) == 0)
 		{
 			didLoadPlayingPawn = true;
 			shouldFinishPlayingPawnInitialization = true;
 		}
 		else
 		{
-			Debug.Log(text + " is not loaded so it should be.");
+			Debug.Log(characterName + " is not loaded so it should be.");
 			if (TurtlesLairManager.instance.currentDisplayedPawn != null)
 			{
 				NGUITools.Destroy(TurtlesLairManager.instance.currentDisplayedPawn);
@@ -157,13 +157,13 @@ public class MenuTraining : MenuScene
 	private void FinishPlayingPawnInitialization()
 	{
 		pawnController = TurtlesLairManager.instance.currentDisplayedPawn.GetComponent<PawnMenuController>();
-		PawnMenuAnimController component = pawnController.GetComponent<PawnMenuAnimController>();
-		component.menuScene = this;
-		component.useIdleMenu = true;
-		Transform transform = TurtlesLairManager.instance.currentDisplayedPawn.transform;
-		transform.localPosition = new Vector3(0f, 0f, 0f);
-		transform.localRotation = Quaternion.Euler(new Vector3(CharacterSelection3D.pawnXRotation, 0f, 0f));
-		transform.localScale = Vector3.one * GetFinalPawnScale();
+		PawnMenuAnimController animController = pawnController.GetComponent<PawnMenuAnimController>();
+		animController.menuScene = this;
+		animController.useIdleMenu = true;
+		Transform pawnTransform = TurtlesLairManager.instance.currentDisplayedPawn.transform;
+		pawnTransform.localPosition = new Vector3(0f, 0f, 0f);
+		pawnTransform.localRotation = Quaternion.Euler(new Vector3(CharacterSelection3D.pawnXRotation, 0f, 0f));
+		pawnTransform.localScale = Vector3.one * GetFinalPawnScale();
 		backToIdleTimer = -1f;
 		// The attack animation waits two Update calls before it plays, so the freshly placed pawn
 		// settles first.
@@ -191,8 +191,8 @@ public class MenuTraining : MenuScene
 			// The prefab name capitalises the first letter of the character id and appends
 			// "_Basic"; for example "raph" loads "Pawns/players/Raph_Basic". An empty id would
 			// make Substring throw.
-			string str = currentCharacter.Substring(0, 1).ToUpper() + currentCharacter.Substring(1, currentCharacter.Length - 1) + "_Basic";
-			GameObject pawn = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Pawns/players/" + str));
+			string pawnPrefabName = currentCharacter.Substring(0, 1).ToUpper() + currentCharacter.Substring(1, currentCharacter.Length - 1) + "_Basic";
+			GameObject pawn = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Pawns/players/" + pawnPrefabName));
 			pawn.transform.parent = TurtlesLairManager.instance.playingPawn.transform;
 			TurtlesLairManager.instance.currentDisplayedPawn = pawn;
 			Resources.UnloadUnusedAssets();
@@ -214,18 +214,18 @@ public class MenuTraining : MenuScene
 				Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Perks);
 				Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[selectedPurchaseItemName];
 				NGUITools.SetActive(lockedElements, true);
-				bool flag = (bool)dictionary["real_money"];
-				if (flag)
+				bool costsRealMoney = (bool)dictionary["real_money"];
+				if (costsRealMoney)
 				{
 					string price = IAPManager.instance.GetProductPrice(GetSelectedObjectId());
 					buyButton.Init(BuyButton.EBuyButtonType.RealMoney, price);
 				}
 				else
 				{
-					bool flag2 = (bool)dictionary["fists"];
+					bool costsFists = (bool)dictionary["fists"];
 					// Shop numbers are stored as long in the parsed data, so they are unboxed as
 					// long before narrowing to int.
-					buyButton.Init((!flag2) ? BuyButton.EBuyButtonType.LightMoney : BuyButton.EBuyButtonType.HardMoney, (int)(long)dictionary["cost"]);
+					buyButton.Init((!costsFists) ? BuyButton.EBuyButtonType.LightMoney : BuyButton.EBuyButtonType.HardMoney, (int)(long)dictionary["cost"]);
 				}
 			}
 			UpdateBars();
@@ -253,8 +253,8 @@ public class MenuTraining : MenuScene
 			}
 			if (pawnController != null)
 			{
-				PawnMenuAnimController component = pawnController.GetComponent<PawnMenuAnimController>();
-				component.useIdleMenu = false;
+				PawnMenuAnimController animController = pawnController.GetComponent<PawnMenuAnimController>();
+				animController.useIdleMenu = false;
 				pawnController.PlayAnim(playerAttack.animId);
 			}
 			shouldLaunchAnim = -1;
@@ -264,8 +264,8 @@ public class MenuTraining : MenuScene
 			backToIdleTimer -= Time.deltaTime;
 			if (backToIdleTimer <= 0f)
 			{
-				PawnMenuAnimController component2 = pawnController.GetComponent<PawnMenuAnimController>();
-				component2.PlayIdleAnim();
+				PawnMenuAnimController animController = pawnController.GetComponent<PawnMenuAnimController>();
+				animController.PlayIdleAnim();
 			}
 		}
 	}
@@ -276,34 +276,34 @@ public class MenuTraining : MenuScene
 		PlayerCharacter character = PlayerParameters.getInstance().getCharacter(currentCharacter);
 		Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Perks);
 		Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[selectedPurchaseItemName];
-		int num = character.getMaxHealth();
-		int num2 = num;
+		int initialHp = character.getMaxHealth();
+		int currentHp = initialHp;
 		int damagesMod = PlayerParameters.getInstance().GetDamagesMod(currentCharacter);
-		int num3 = damagesMod;
-		float num4 = character.getTurtleMeterSpeed();
-		float num5 = num4;
-		int num6 = (int)(long)dictionary["hp_bonus"];
-		int num7 = (int)(long)dictionary["basic_damages_bonus"];
-		int num8 = (int)(long)dictionary["turtle_meter_speed_bonus"];
+		int currentDamages = damagesMod;
+		float initialMoveSpeed = character.getTurtleMeterSpeed();
+		float currentMoveSpeed = initialMoveSpeed;
+		int hpBonus = (int)(long)dictionary["hp_bonus"];
+		int damagesBonus = (int)(long)dictionary["basic_damages_bonus"];
+		int speedBonus = (int)(long)dictionary["turtle_meter_speed_bonus"];
 		// Preview values are only raised for a perk not yet owned; an owned perk shows current and
 		// preview as equal.
 		if (!character.IsPerkUnlocked(selectedPurchaseItemName))
 		{
-			num2 += num6;
-			num3 += num7;
+			currentHp += hpBonus;
+			currentDamages += damagesBonus;
 			// The speed mod is a fraction scaled to percent and the bonus is added in percent. For
 			// example base 10, mod 1.2 and bonus 15 give 10 * (120 + 15) / 100 = 13.5.
-			num5 = GameParameters.GetInstance().getTurtlePowerSpeedForCharacter(currentCharacter) * (PlayerParameters.getInstance().GetTurtleMeterSpeedMod(currentCharacter) * 100f + (float)num8) / 100f;
+			currentMoveSpeed = GameParameters.GetInstance().getTurtlePowerSpeedForCharacter(currentCharacter) * (PlayerParameters.getInstance().GetTurtleMeterSpeedMod(currentCharacter) * 100f + (float)speedBonus) / 100f;
 		}
 		currentTrainingNameLabel.text = Localization.Get("shop_" + selectedPurchaseItemName + "_name");
 		// A perk with no stat bonus shows its text description instead of the bars.
-		if (num6 != 0 || num7 != 0 || num8 != 0)
+		if (hpBonus != 0 || damagesBonus != 0 || speedBonus != 0)
 		{
 			statBars.ActiveBars(true);
 			NGUITools.SetActive(currentTrainingDescriptionLabel.gameObject, false);
-			statBars.UpdateBar(StatBar.EStatBarType.Life, num, num2, false);
-			statBars.UpdateBar(StatBar.EStatBarType.BasicDamages, damagesMod, num3, false);
-			statBars.UpdateBar(StatBar.EStatBarType.TurtleMeterSpeed, num4, num5, false);
+			statBars.UpdateBar(StatBar.EStatBarType.Life, initialHp, currentHp, false);
+			statBars.UpdateBar(StatBar.EStatBarType.BasicDamages, damagesMod, currentDamages, false);
+			statBars.UpdateBar(StatBar.EStatBarType.TurtleMeterSpeed, initialMoveSpeed, currentMoveSpeed, false);
 		}
 		else
 		{
@@ -315,10 +315,10 @@ public class MenuTraining : MenuScene
 
 	public override void OnScrollMenuItemTapped(object tappedObject)
 	{
-		string text = (string)tappedObject;
-		if (text != selectedPurchaseItemName)
+		string itemName = (string)tappedObject;
+		if (itemName != selectedPurchaseItemName)
 		{
-			selectedPurchaseItemName = text;
+			selectedPurchaseItemName = itemName;
 			needsPreviewUpdate = true;
 		}
 	}
@@ -331,8 +331,8 @@ public class MenuTraining : MenuScene
 	{
 		Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Perks);
 		Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[selectedPurchaseItemName];
-		bool flag = (bool)dictionary["real_money"];
-		if (flag)
+		bool costsRealMoney = (bool)dictionary["real_money"];
+		if (costsRealMoney)
 		{
 			string price = IAPManager.instance.GetProductPrice(GetSelectedObjectId());
 			buyButton.Init(BuyButton.EBuyButtonType.RealMoney, price);
@@ -343,8 +343,8 @@ public class MenuTraining : MenuScene
 	{
 		Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Perks);
 		Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[selectedPurchaseItemName];
-		bool flag = (bool)dictionary["real_money"];
-		if (flag)
+		bool costsRealMoney = (bool)dictionary["real_money"];
+		if (costsRealMoney)
 		{
 			string productPrice = IAPManager.instance.GetProductPrice(GetSelectedObjectId());
 			// An empty price means the store has no listing for this product, so the player is
@@ -361,26 +361,26 @@ public class MenuTraining : MenuScene
 		}
 		else
 		{
-			bool flag2 = (bool)dictionary["fists"];
-			int num = (int)(long)dictionary["cost"];
+			bool costsFists = (bool)dictionary["fists"];
+			int cost = (int)(long)dictionary["cost"];
 			// The balance is checked in the currency the perk is priced in before anything is
 			// deducted.
-			if ((flag2 && PlayerParameters.getInstance().getMoneyFist() >= num) || (!flag2 && PlayerParameters.getInstance().getMoneyCoin() >= num))
+			if ((costsFists && PlayerParameters.getInstance().getMoneyFist() >= cost) || (!costsFists && PlayerParameters.getInstance().getMoneyCoin() >= cost))
 			{
-				if (flag2)
+				if (costsFists)
 				{
-					PlayerParameters.getInstance().addMoneyFist(-1 * num);
+					PlayerParameters.getInstance().addMoneyFist(-1 * cost);
 				}
 				else
 				{
-					PlayerParameters.getInstance().addMoneyCoin(-1 * num);
+					PlayerParameters.getInstance().addMoneyCoin(-1 * cost);
 				}
 				OnPurchaseSuceeded();
 			}
 			else
 			{
 				SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.BuyNotOk);
-				if (flag2)
+				if (costsFists)
 				{
 					TurtlesLairScrollMenu.specialSelectedItemType = TurtlesLairScrollMenu.ESpecialSelectedItemType.HardMoney;
 				}
@@ -409,8 +409,8 @@ public class MenuTraining : MenuScene
 		SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.BuyOk);
 		// pawnController must already be set by FinishPlayingPawnInitialization, or this line
 		// throws.
-		PawnMenuAnimController component = pawnController.GetComponent<PawnMenuAnimController>();
-		component.PlayAnim(Pawn.PawnState.Victory);
+		PawnMenuAnimController animController = pawnController.GetComponent<PawnMenuAnimController>();
+		animController.PlayAnim(Pawn.PawnState.Victory);
 		// Update counts this timer down and then returns the pawn to its idle animation.
 		backToIdleTimer = victoryPoseDuration;
 		PlayerCharacter character = PlayerParameters.getInstance().getCharacter(TurtlesLairManager.instance.currentCharacter);
@@ -420,11 +420,11 @@ public class MenuTraining : MenuScene
 		GameEventManager.ItemPurchased(MenuManager.EShopType.Perks, selectedPurchaseItemName);
 		Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Perks);
 		Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[selectedPurchaseItemName];
-		bool flag = (bool)dictionary["real_money"];
-		if (!flag)
+		bool costsRealMoney = (bool)dictionary["real_money"];
+		if (!costsRealMoney)
 		{
-			int num = (int)(long)dictionary["cost"];
-			GameEventManager.VirtualGoodSale(selectedPurchaseItemName, KontagentManager.TRAINING_CATEGORY, num);
+			int cost = (int)(long)dictionary["cost"];
+			GameEventManager.VirtualGoodSale(selectedPurchaseItemName, KontagentManager.TRAINING_CATEGORY, cost);
 		}
 		TurtlesLairManager.instance.scrollMenu.UpdateCurrentItem();
 		needsPreviewUpdate = true;

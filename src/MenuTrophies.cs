@@ -33,31 +33,31 @@ public class FrontendTrophieObject : MonoBehaviour
 	public int Init(Achievement a, string atlasName, string spriteName, string trophieTitle, string trophieDescription, bool unlocked, bool justUnlocked, Transform _flyingRewardPanel)
 	{
 		achievement = a;
-		GameObject gameObject = Resources.Load(atlasName, typeof(GameObject)) as GameObject;
-		trophieSprite.atlas = gameObject.GetComponent<UIAtlas>();
+		GameObject atlasObject = Resources.Load(atlasName, typeof(GameObject)) as GameObject;
+		trophieSprite.atlas = atlasObject.GetComponent<UIAtlas>();
 		trophieSprite.spriteName = spriteName;
 		trophieNameLabel.text = trophieTitle;
 		trophieLabel.text = trophieDescription;
 		trophieSprite.MakePixelPerfect();
-		int num = trophieLabel.height + trophieNameLabel.height;
+		int textHeight = trophieLabel.height + trophieNameLabel.height;
 		// Title and description are centred as a pair around the item's origin: the title moves up
 		// and the description moves down, each by half the other's height.
-		trophieNameLabel.transform.localPosition += new Vector3(0f, (float)(num / 2 - trophieNameLabel.height / 2), 0f);
-		trophieLabel.transform.localPosition += new Vector3(0f, (float)(-num / 2 + trophieLabel.height / 2), 0f);
-		// num2 is how much taller the text block, plus 50 of padding on each side, is than the gap
-		// between the decorative sprites (0 to -340). For example 400 of text needs 500, which is
-		// 160 more than the 340 available.
-		int num2 = num + 2 * topAndBottomTextOffset - (topFakeSpriteMinHeight - bottomFakeSpriteMaxHeight);
-		if (num2 > 0)
+		trophieNameLabel.transform.localPosition += new Vector3(0f, (float)(textHeight / 2 - trophieNameLabel.height / 2), 0f);
+		trophieLabel.transform.localPosition += new Vector3(0f, (float)(-textHeight / 2 + trophieLabel.height / 2), 0f);
+		// extraHeight is how much taller the text block, plus 50 of padding on each side, is than
+		// the gap between the decorative sprites (0 to -340). For example 400 of text needs 500,
+		// which is 160 more than the 340 available.
+		int extraHeight = textHeight + 2 * topAndBottomTextOffset - (topFakeSpriteMinHeight - bottomFakeSpriteMaxHeight);
+		if (extraHeight > 0)
 		{
 			// The extra height is split evenly, pushing the top sprite up and the bottom sprite
 			// down.
-			topFakeSprite.transform.localPosition = new Vector3(0f, (float)(topFakeSpriteMinHeight + num2 / 2), 0f);
-			bottomFakeSprite.transform.localPosition = new Vector3(0f, (float)(bottomFakeSpriteMaxHeight - num2 / 2), 0f);
+			topFakeSprite.transform.localPosition = new Vector3(0f, (float)(topFakeSpriteMinHeight + extraHeight / 2), 0f);
+			bottomFakeSprite.transform.localPosition = new Vector3(0f, (float)(bottomFakeSpriteMaxHeight - extraHeight / 2), 0f);
 		}
 		else
 		{
-			num2 = 0;
+			extraHeight = 0;
 		}
 		flyingRewardPanel = _flyingRewardPanel;
 		if (justUnlocked)
@@ -84,9 +84,9 @@ public class FrontendTrophieObject : MonoBehaviour
 					string stringParam = reward.stringParam;
 					Dictionary<string, object> shopDictionary = GameParameters.GetInstance().GetShopDictionary(MenuManager.EShopType.Boosters);
 					Dictionary<string, object> dictionary = (Dictionary<string, object>)shopDictionary[stringParam];
-					string text = (string)dictionary["atlas"];
-					GameObject gameObject2 = Resources.Load(text, typeof(GameObject)) as GameObject;
-					commonRewardSprite.atlas = gameObject2.GetComponent<UIAtlas>();
+					string boosterAtlasName = (string)dictionary["atlas"];
+					GameObject boosterAtlasObject = Resources.Load(boosterAtlasName, typeof(GameObject)) as GameObject;
+					commonRewardSprite.atlas = boosterAtlasObject.GetComponent<UIAtlas>();
 					commonRewardSprite.spriteName = (string)dictionary["sprite_name"];
 					break;
 				}
@@ -117,7 +117,7 @@ public class FrontendTrophieObject : MonoBehaviour
 		NGUITools.SetActive(commonRewardSprite.gameObject, false);
 		// Half of the extra height is returned so the list can shift this item and widen its
 		// spacing.
-		return num2 / 2;
+		return extraHeight / 2;
 	}
 
 	private void Update()
@@ -153,8 +153,8 @@ public class FrontendTrophieObject : MonoBehaviour
 			NGUITools.SetActive(commonRewardSprite.gameObject, true);
 			commonRewardSprite.alpha = 0f;
 			TweenAlpha.Begin(commonRewardSprite.gameObject, 0.2f, 1f);
-			FlyingPaddos component = commonRewardSprite.gameObject.GetComponent<FlyingPaddos>();
-			component.Launch(true);
+			FlyingPaddos flyingPaddos = commonRewardSprite.gameObject.GetComponent<FlyingPaddos>();
+			flyingPaddos.Launch(true);
 			PlayerParameters.getInstance().SawNewUnlockedTrophy(achievement.GetFrontendId());
 			trophieSprite.gameObject.GetComponent<UITweener>().enabled = false;
 			trophieSprite.transform.localRotation = Quaternion.Euler(Vector3.zero);
@@ -212,24 +212,24 @@ public class MenuTrophies : MenuScene
 				frontendTrophieObject.Clean();
 				NGUITools.Destroy(frontendTrophieObject.gameObject);
 			}
-			int num = 0;
+			int nextItemY = 0;
 			List<object> newUnlockedTrophies = PlayerParameters.getInstance().GetNewUnlockedTrophies();
 			foreach (Achievement achievement in GCManager.instance.achievementList)
 			{
-				GameObject gameObject = NGUITools.AddChild(scrollPanel, trophiePrefab);
-				FrontendTrophieObject component = gameObject.GetComponent<FrontendTrophieObject>();
-				bool flag = achievement.percentComplete >= 100f;
+				GameObject trophyObject = NGUITools.AddChild(scrollPanel, trophiePrefab);
+				FrontendTrophieObject trophy = trophyObject.GetComponent<FrontendTrophieObject>();
+				bool unlocked = achievement.percentComplete >= 100f;
 				string frontendId = achievement.GetFrontendId();
-				string spriteName = (!flag) ? lockedAchievementSpriteName : ("achievement_" + frontendId);
-				string atlasName = (!flag) ? lockedAchievementAtlasName : achievement.GetSpriteAtlasName();
+				string spriteName = (!unlocked) ? lockedAchievementSpriteName : ("achievement_" + frontendId);
+				string atlasName = (!unlocked) ? lockedAchievementAtlasName : achievement.GetSpriteAtlasName();
 				string description = achievement.GetDescription();
-				string str = Localization.Get("achievement_title_" + frontendId);
-				int num2 = component.Init(achievement, atlasName, spriteName, str, description, flag, newUnlockedTrophies.Contains(frontendId), flyingRewardsPanel);
+				string title = Localization.Get("achievement_title_" + frontendId);
+				int extraHalfHeight = trophy.Init(achievement, atlasName, spriteName, title, description, unlocked, newUnlockedTrophies.Contains(frontendId), flyingRewardsPanel);
 				// Each item is placed below the previous one, shifted down by its own extra
 				// half-height, and the cursor then advances by the spacing plus its full extra
 				// height.
-				gameObject.transform.localPosition = new Vector3(0f, (float)(num - num2), 0f);
-				num -= trophiesInterspace + 2 * num2;
+				trophyObject.transform.localPosition = new Vector3(0f, (float)(nextItemY - extraHalfHeight), 0f);
+				nextItemY -= trophiesInterspace + 2 * extraHalfHeight;
 			}
 			shouldInitialize = false;
 		}

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class MissionDialogController : MonoBehaviour {
 	int nextIndex{ get; set; }
-	AudioClipContainer acp{ get; set; }
+	AudioClipContainer clipContainer{ get; set; }
 
 	// Use this for initialization
 	void Awake () {
 		nextIndex = 0;
-		acp = GetComponent<AudioClipContainer>();
+		clipContainer = GetComponent<AudioClipContainer>();
 		GameEventManager.OnLaunchDialog += OnLaunchDialog;
 		GameEventManager.OnStoryDialogScreenEnd += OnStoryDialogScreenEnd;
 
@@ -27,8 +27,8 @@ public class MissionDialogController : MonoBehaviour {
 		audio.Stop();
 
 		// Once every clip has played, further dialogs stay silent; nextIndex is never reset.
-		if(acp && nextIndex<acp.audioClips.Length){
-			audio.clip = acp.audioClips[nextIndex];
+		if(clipContainer && nextIndex<clipContainer.audioClips.Length){
+			audio.clip = clipContainer.audioClips[nextIndex];
 			audio.Play();
 			nextIndex++;
 		}

@@ -252,8 +252,8 @@ public class RoundRewardBox : MonoBehaviour
 		float alpha = itemGlowingBg.alpha;
 		
 		// Glow fades in and out over 0.5 s each way, turning around at 0 and 1.
-		degreeAmount = Time.deltaTime / demiglowDuration;
-		alpha = isGlowing ? alpha + degreeAmount : alpha - degreeAmount;
+		float alphaStep = Time.deltaTime / demiglowDuration;
+		alpha = isGlowing ? alpha + alphaStep : alpha - alphaStep;
 
 		if(alpha > 1.0f)
 		{

@@ -337,8 +337,8 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 			{
 				states.Add(EVictoryScreenState.tutoVictory);
 				
-				int tutoScreenToWatch = game.round;
-				switch(tutoScreenToWatch)
+				int tutoRound = game.round;
+				switch(tutoRound)
 				{
 					case 1:
 						GameEventManager.FTUECompleteStep(KontagentManager.FTUESteps.Tutorial1Win);
@@ -354,9 +354,9 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 						break;
 				}
 
-				if(!PlayerParameters.getInstance().HasTutoRoundBeenPlayed(tutoScreenToWatch))
+				if(!PlayerParameters.getInstance().HasTutoRoundBeenPlayed(tutoRound))
 				{
-					PlayerParameters.getInstance().TutoRoundHasBeenPlayed(tutoScreenToWatch);
+					PlayerParameters.getInstance().TutoRoundHasBeenPlayed(tutoRound);
 					PlayerParameters.getInstance().addMoneyFist(1);
 					states.Add(EVictoryScreenState.reward);
 					
@@ -368,7 +368,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 						for(int i = 0; i < GameParameters.GetInstance().roundLists.Count; ++i)
 						{
 							RoundInfo ri = GameParameters.GetInstance().roundLists[i];
-							if(ri.thresholdStoryOrTuto == tutoScreenToWatch)
+							if(ri.thresholdStoryOrTuto == tutoRound)
 							{
 								bool shouldUnlock = false;
 								if(i == 0)
@@ -508,22 +508,22 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 				// the level just played in Story.
 				RoundInfo ri = GameParameters.GetInstance().roundLists[round-1];
 				rewardPanels = new List<SOLRALIOVictoryScreenPanel>();
-				int beginAlreadySpawned = states.Count-1;
+				int lastPanelIndex = states.Count-1;
 				int panelsLoaded = 0;
 				// Panels are spawned in queue order. Only the last one in the queue is told it is
-				// last, through "panelsLoaded == beginAlreadySpawned". For example, with 4 queued
+				// last, through "panelsLoaded == lastPanelIndex". For example, with 4 queued
 				// states, only the panel at index 3 gets true.
 				foreach(EVictoryScreenState state in states)
 				{
 					if(state == EVictoryScreenState.storyScore)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenStoryScore");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						storyScorePanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 
 						((SOLRALIOVictoryScreenStoryScorePanel)storyScorePanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							currentBestScore,
 							ScoreManager.GetInstance().score,
 							ScoreManager.GetInstance().scoreTotal,
@@ -537,12 +537,12 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 					else if(state == EVictoryScreenState.survivalScore)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenSurvivalScore");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						survivalScorePanel = gObject.GetComponent<SOLRALIOVictoryScreenSurvivalScore>();
 
 						((SOLRALIOVictoryScreenSurvivalScore)survivalScorePanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							currentSurvivalScore,
 							currentSurvivalScore + ScoreManager.GetInstance().score,
 							currentSurvivalScore + ScoreManager.GetInstance().scoreTotal,
@@ -552,31 +552,31 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 					else if(state == EVictoryScreenState.leaderboards)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenLeaderboards");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						lbPanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 
 						((SOLRALIOVictoryScreenLeaderboards)lbPanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							game.mode == MenuGame.EMenuGameMode.Survival ? OnlineScoreManager.SURVIVAL_SCORE_TYPE : round
 						);
 					}
 					else if(state == EVictoryScreenState.hint)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenWrapUpHint");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						hintPanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 
 						((SOLRALIOVictoryScreenWrapUpHint)hintPanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							currentHint
 						);
 					}
 					else if(state == EVictoryScreenState.reward)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenRoundReward");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						SOLRALIOVictoryScreenPanel rewardPanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 						
 						// Every reward entry in the queue picks its content here, in spawn order.
@@ -622,7 +622,7 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 						
 						((SOLRALIOVictoryScreenRoundRewardPanel)rewardPanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							currentRewardInfo,
 							nextChoice == EVictoryScreenNext.cutscene
 						);
@@ -632,24 +632,24 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 					else if(state == EVictoryScreenState.tutoVictory)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenTutoVictory");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						tutoVictoryPanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 
 						((SOLRALIOVictoryScreenTutoVictory)tutoVictoryPanel).Init(
 							this,
-							panelsLoaded == beginAlreadySpawned,
+							panelsLoaded == lastPanelIndex,
 							round
 						);
 					}
 					else if(state == EVictoryScreenState.survivalEnd)
 					{
 						GameObject prefab = (GameObject)Resources.Load("Screens/VictoryScreenPanels/SOLRALIOVictoryScreenSurvivalEnd");
-						GameObject gObject = (GameObject)NGUITools.AddChild(anchorObject, prefab);
+						GameObject gObject = NGUITools.AddChild(anchorObject, prefab);
 						survivalEndPanel = gObject.GetComponent<SOLRALIOVictoryScreenPanel>();
 
 						survivalEndPanel.Init(
 							this,
-							panelsLoaded == beginAlreadySpawned
+							panelsLoaded == lastPanelIndex
 						);
 					}
 
@@ -868,9 +868,9 @@ public class SOLRALIOVictoryScreen : MonoBehaviour
 				{
 					RoundInfo nextStoryRoundToUnlock = GameParameters.GetInstance().roundLists[round];
 					int thumbsNeeded = nextStoryRoundToUnlock.thresholdThumbs;
-					int roundsNeeded = nextStoryRoundToUnlock.thresholdStoryOrTuto;
+					int tutoRoundNeeded = nextStoryRoundToUnlock.thresholdStoryOrTuto;
 					// Also, check if the tuto corresponding to that level had been played so player couldn't look online what is inside
-					if(PlayerParameters.getInstance().HasTutoRoundBeenPlayed(roundsNeeded))
+					if(PlayerParameters.getInstance().HasTutoRoundBeenPlayed(tutoRoundNeeded))
 					{
 						// Is player thumb amount validates the thumb needed condition?
 						if((int)PlayerParameters.getInstance().GetThumbsAmount().x > thumbsNeeded)

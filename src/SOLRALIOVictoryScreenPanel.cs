@@ -80,16 +80,16 @@ public class SOLRALIOVictoryScreenPanel : MonoBehaviour
 						{
 							// candidate to get a level bonus?
 							bool isPlayerDead = tCurrentMenuGame.currentHealth <= 0;
-							bool hasScoredY = manager.currentBestScore > 0;
+							bool hasScoredBefore = manager.currentBestScore > 0;
 							bool areAllLevelsUnlocked = PlayerParameters.getInstance().AreAllLevelsUnlocked();
 							bool isCutscene = manager.nextChoice == SOLRALIOVictoryScreen.EVictoryScreenNext.cutscene;
 							bool tutoRoundUnlocked = PlayerParameters.getInstance().GetTutoRoundToPlay() > 0;
-							int currentActivity = tCurrentMenuGame.round;
+							int round = tCurrentMenuGame.round;
 							// roundLists is indexed from zero while round counts from one, so
 							// roundLists[round] is the next story level.
-							if (!areAllLevelsUnlocked && PlayerParameters.getInstance().getBestScoreStoryForFloor(currentActivity) >= GameParameters.GetInstance().roundLists[currentActivity - 1].bronzeScore && GameParameters.GetInstance().roundLists.Count > currentActivity)
+							if (!areAllLevelsUnlocked && PlayerParameters.getInstance().getBestScoreStoryForFloor(round) >= GameParameters.GetInstance().roundLists[round - 1].bronzeScore && GameParameters.GetInstance().roundLists.Count > round)
 							{
-								RoundInfo nextStory = GameParameters.GetInstance().roundLists[currentActivity];
+								RoundInfo nextStory = GameParameters.GetInstance().roundLists[round];
 								int thresholdThumbs = nextStory.thresholdThumbs;
 								int thresholdStoryOrTuto = nextStory.thresholdStoryOrTuto;
 								if (PlayerParameters.getInstance().HasTutoRoundBeenPlayed(thresholdStoryOrTuto))
@@ -108,7 +108,7 @@ public class SOLRALIOVictoryScreenPanel : MonoBehaviour
 							}
 							else if (isCutscene)
 							{
-								if (!hasScoredY)
+								if (!hasScoredBefore)
 								{
 									buttons.Init(this, SOLRALIOVictoryScreenButtonsSection.EVictoryScreenButtonType.Continue);
 								}
@@ -125,7 +125,7 @@ public class SOLRALIOVictoryScreenPanel : MonoBehaviour
 							{
 								buttons.Init(this, SOLRALIOVictoryScreenButtonsSection.EVictoryScreenButtonType.Menu, SOLRALIOVictoryScreenButtonsSection.EVictoryScreenButtonType.Continue);
 							}
-							else if (!hasScoredY)
+							else if (!hasScoredBefore)
 							{
 								buttons.Init(this, SOLRALIOVictoryScreenButtonsSection.EVictoryScreenButtonType.Menu);
 							}

@@ -147,9 +147,9 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 		this.goldScore = _goldScore;
 		this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.start;
 		this.splinter.transform.localPosition = new Vector3(-AdaptableUIElement.screenWidth / 2f, 0f, 0f);
-		this.bronzeThumb.Init(_formerBestScore >= (long)this.bronzeScore);
-		this.silverThumb.Init(_formerBestScore >= (long)this.silverScore);
-		this.goldThumb.Init(_formerBestScore >= (long)this.goldScore);
+		this.bronzeThumb.Init(_formerBestScore >= this.bronzeScore);
+		this.silverThumb.Init(_formerBestScore >= this.silverScore);
+		this.goldThumb.Init(_formerBestScore >= this.goldScore);
 		this.perfectIcon.Init(alreadyHadPerfect, this);
 		this.bronzeShortcut.alpha = this.missingShortcutAlpha;
 		this.silverShortcut.alpha = this.missingShortcutAlpha;
@@ -178,7 +178,7 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			NGUITools.Destroy(this.challengeFlyingPaddos.gameObject);
 		}
 		int earnedCoins = ScoreManager.GetInstance().earnedCoins;
-		this.earnedCoins.Init(0L, (long)earnedCoins, string.Empty);
+		this.earnedCoins.Init(0L, earnedCoins, string.Empty);
 		// Gold medal reward coins are only granted once per round, so the effect is destroyed up
 		// front when they were already won.
 		if (MenuManager.getInstance().currentMenuGame != null && HiddenRewardsManager.instance.HasPlayerWonGoldMedal(MenuManager.getInstance().currentMenuGame.round))
@@ -255,7 +255,7 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			this.startThresholdValue = 0L;
 			// Counts toward whichever is lower, bronze or the current score. Example: bronze 1000,
 			// score 600 ends at 600.
-			this.endValue = ((this.bronzeScore < currentScore) ? (long)this.bronzeScore : currentScore);
+			this.endValue = ((this.bronzeScore < currentScore) ? this.bronzeScore : currentScore);
 			this.nextThreshold = this.bronzeScore;
 			// A score of zero leaves the bar hidden, because Update keeps a minimum bar width.
 			if (this.endValue > 0L)
@@ -265,7 +265,7 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			break;
 		case SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToBronze:
 			this.stepTimer = -1f;
-			if (currentScore >= (long)this.bronzeScore)
+			if (currentScore >= this.bronzeScore)
 			{
 				if (this.bronzeThumb.EarnMedal())
 				{
@@ -274,13 +274,13 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 				this.bronzeShortcut.alpha = 1f;
 				// Counting continues only strictly past the threshold; landing exactly on it ends
 				// the climb.
-				if (currentScore > (long)this.bronzeScore)
+				if (currentScore > this.bronzeScore)
 				{
 					this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToSilver;
 					this.stepTimer = this.stepDuration;
-					this.startValue = ((specificStartValue <= 0L) ? ((long)this.bronzeScore) : specificStartValue);
-					this.startThresholdValue = (long)this.bronzeScore;
-					this.endValue = ((this.silverScore < currentScore) ? (long)this.silverScore : currentScore);
+					this.startValue = ((specificStartValue <= 0L) ? (this.bronzeScore) : specificStartValue);
+					this.startThresholdValue = this.bronzeScore;
+					this.endValue = ((this.silverScore < currentScore) ? this.silverScore : currentScore);
 					this.nextThreshold = this.silverScore;
 				}
 				else
@@ -301,20 +301,20 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			break;
 		case SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToSilver:
 			this.stepTimer = -1f;
-			if (currentScore >= (long)this.silverScore)
+			if (currentScore >= this.silverScore)
 			{
 				if (this.silverThumb.EarnMedal())
 				{
 					SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.MedalAppearSilver);
 				}
 				this.silverShortcut.alpha = 1f;
-				if (currentScore > (long)this.silverScore)
+				if (currentScore > this.silverScore)
 				{
 					this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToGold;
 					this.stepTimer = this.stepDuration;
-					this.startValue = ((specificStartValue <= 0L) ? ((long)this.silverScore) : specificStartValue);
-					this.startThresholdValue = (long)this.silverScore;
-					this.endValue = ((this.goldScore < currentScore) ? (long)this.goldScore : currentScore);
+					this.startValue = ((specificStartValue <= 0L) ? (this.silverScore) : specificStartValue);
+					this.startThresholdValue = this.silverScore;
+					this.endValue = ((this.goldScore < currentScore) ? this.goldScore : currentScore);
 					this.nextThreshold = this.goldScore;
 				}
 				else
@@ -329,7 +329,7 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 			break;
 		case SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToGold:
 			this.stepTimer = -1f;
-			if (currentScore >= (long)this.goldScore)
+			if (currentScore >= this.goldScore)
 			{
 				if (this.goldThumb.EarnMedal())
 				{
@@ -343,12 +343,12 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 					this.LaunchFlyingPaddos();
 					HiddenRewardsManager.instance.EarnedGoldMedal(MenuManager.getInstance().currentMenuGame.round);
 				}
-				if (currentScore > (long)this.goldScore)
+				if (currentScore > this.goldScore)
 				{
 					this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.beyondGold;
 					this.stepTimer = this.stepDuration;
-					this.startValue = ((specificStartValue <= 0L) ? ((long)this.goldScore) : specificStartValue);
-					this.startThresholdValue = (long)this.goldScore;
+					this.startValue = ((specificStartValue <= 0L) ? (this.goldScore) : specificStartValue);
+					this.startThresholdValue = this.goldScore;
 					this.endValue = currentScore;
 				}
 				else
@@ -651,27 +651,27 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 		{
 			this.perfectIcon.SkipToEnd();
 		}
-		if (this.finalScore >= (long)this.bronzeScore)
+		if (this.finalScore >= this.bronzeScore)
 		{
 			this.bronzeThumb.SkipToEnd();
 			this.bronzeShortcut.alpha = 1f;
-			if (this.finalScore > (long)this.bronzeScore)
+			if (this.finalScore > this.bronzeScore)
 			{
 				this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToSilver;
-				this.startValue = (long)this.bronzeScore;
+				this.startValue = this.bronzeScore;
 				this.nextThreshold = this.silverScore;
 			}
-			if (this.finalScore >= (long)this.silverScore)
+			if (this.finalScore >= this.silverScore)
 			{
 				this.silverThumb.SkipToEnd();
 				this.silverShortcut.alpha = 1f;
-				if (this.finalScore > (long)this.silverScore)
+				if (this.finalScore > this.silverScore)
 				{
 					this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.goingToGold;
-					this.startValue = (long)this.silverScore;
+					this.startValue = this.silverScore;
 					this.nextThreshold = this.goldScore;
 				}
-				if (this.finalScore >= (long)this.goldScore)
+				if (this.finalScore >= this.goldScore)
 				{
 					if (!HiddenRewardsManager.instance.HasPlayerWonGoldMedal(MenuManager.getInstance().currentMenuGame.round) && this.flyingPaddos != null && !this.flyingPaddos.hasStarted)
 					{
@@ -680,10 +680,10 @@ public class SOLRALIOVictoryScreenStoryScorePanel : SOLRALIOVictoryScreenScorePa
 					}
 					this.goldThumb.SkipToEnd();
 					this.goldShortcut.alpha = 1f;
-					if (this.finalScore > (long)this.goldScore)
+					if (this.finalScore > this.goldScore)
 					{
 						this.state = SOLRALIOVictoryScreenStoryScorePanel.EMedalCompletionState.beyondGold;
-						this.startValue = (long)this.goldScore;
+						this.startValue = this.goldScore;
 					}
 				}
 			}

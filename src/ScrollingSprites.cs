@@ -42,7 +42,7 @@ public class ScrollingSprites : MonoBehaviour {
 		}
 	}
 
-	float ProcessUpdateSrite(tk2dSprite sprite, float currentOffset, float deltaOffset){
+	float ProcessUpdateSprite(tk2dSprite sprite, float currentOffset, float deltaOffset){
 		currentOffset += deltaOffset;
 		// Wrapping back by one full cycle keeps both sprites one width apart, so the strip never
 		// shows a gap.
@@ -61,7 +61,7 @@ public class ScrollingSprites : MonoBehaviour {
 		// Only the magnitude is used here; the sign of speed is applied by adding or subtracting
 		// offsets from referenceStart.
 		float delta = Time.deltaTime*Mathf.Abs(speed);
-		currentOffsetSpriteLeft = ProcessUpdateSrite(spriteLeft,currentOffsetSpriteLeft,delta);
-		currentOffsetSpriteRight = ProcessUpdateSrite(spriteRight,currentOffsetSpriteRight,delta);
+		currentOffsetSpriteLeft = ProcessUpdateSprite(spriteLeft,currentOffsetSpriteLeft,delta);
+		currentOffsetSpriteRight = ProcessUpdateSprite(spriteRight,currentOffsetSpriteRight,delta);
 	}
 }

@@ -61,7 +61,7 @@ public class ThresholdExplanationPopUp : MonoBehaviour
 		{
 			if(isClosing)
 			{
-				UITweener tween = itemToMoveToOpenOrClose.GetComponent<TweenPosition>() as UITweener;
+				UITweener tween = itemToMoveToOpenOrClose.GetComponent<TweenPosition>();
 				EventDelegate.Remove(tween.onFinished, new EventDelegate.Callback(OnPopUpClosed));
 				isClosing = false;
 			}

@@ -46,7 +46,7 @@ public class TopMenuItems : MonoBehaviour
 		int adjustedHeight = 1536;
 		// Converts screen width into UI units at a fixed 1536 height, e.g. a 2048x1536 screen
 		// gives 2048 and a 1920x1080 one gives 2730.
-		width = (int)(adjustedHeight * width / height);
+		width = (adjustedHeight * width / height);
 
 		// Places the back buttons 135 units in from the left edge; -width/2 is the left edge
 		// because the UI is centered.

@@ -77,44 +77,44 @@ public class TrainDamagesObject : MonoBehaviour {
 	private void Update() {
 		if(currentValue > 0 && !debugScore) {
 			// For a value of 30 the base is 5, and the integer Range gives -5 to 4.
-			int base_value= 2 + (currentValue/10);
-			int _xShake = UnityEngine.Random.Range(-base_value, base_value);
-			int _yShake = UnityEngine.Random.Range(-base_value, base_value);
+			int shakeRange= 2 + (currentValue/10);
+			int xStep = UnityEngine.Random.Range(-shakeRange, shakeRange);
+			int yStep = UnityEngine.Random.Range(-shakeRange, shakeRange);
 
 			// A step that would carry the offset past 10 in the same direction is reversed, so the
 			// label drifts back toward rest.
-			if(Mathf.Abs(_xShake + xShake) > 10)
+			if(Mathf.Abs(xStep + xShake) > 10)
 			{
-				if ((xShake > 0 && _xShake > 0) || (xShake < 0 && _xShake < 0))
+				if ((xShake > 0 && xStep > 0) || (xShake < 0 && xStep < 0))
 				{
-					_xShake = -_xShake;
+					xStep = -xStep;
 				}
 			}
 			
-			if(Mathf.Abs(_yShake + yShake) > 10)
+			if(Mathf.Abs(yStep + yShake) > 10)
 			{
-				if ((yShake > 0 && _yShake > 0) || (yShake < 0 && _yShake < 0))
+				if ((yShake > 0 && yStep > 0) || (yShake < 0 && yStep < 0))
 				{
-					_yShake = -_yShake;
+					yStep = -yStep;
 				}
 			}
 
 			// Adds a push in the step's own direction using integer division. For a value of 30 it
 			// adds (20 + 15) / 10 = 3, so a step of 2 becomes 5.
-			if(_xShake != 0)
+			if(xStep != 0)
 			{
-				_xShake += Mathf.Abs(_xShake) * (20 +currentValue/2) /(10* _xShake);
+				xStep += Mathf.Abs(xStep) * (20 +currentValue/2) /(10* xStep);
 			}
-			if (_yShake != 0)
+			if (yStep != 0)
 			{
-				_yShake += Mathf.Abs(_yShake) * (20 +currentValue/2) /(10* _yShake);
+				yStep += Mathf.Abs(yStep) * (20 +currentValue/2) /(10* yStep);
 			}
 
 			Vector3 currentPosition = base.gameObject.transform.localPosition;
-			base.gameObject.transform.localPosition = new Vector3(currentPosition.x + _xShake, currentPosition.y + _yShake, 0);
+			base.gameObject.transform.localPosition = new Vector3(currentPosition.x + xStep, currentPosition.y + yStep, 0);
 			// Accumulated offsets are kept so the position can be restored exactly.
-			xShake += _xShake;
-			yShake += _yShake;
+			xShake += xStep;
+			yShake += yStep;
 		} else if(xShake != 0 || yShake != 0) {
 			Vector3 currentPosition = base.gameObject.transform.localPosition;
 			base.gameObject.transform.localPosition = new Vector3(currentPosition.x - xShake, currentPosition.y - yShake, 0);

@@ -69,10 +69,10 @@ public class TrainHitDescription : MonoBehaviour
 		propertyLabel.text = property;
 		pointsLabel.text = points;
 
-		float appearOquickDuration = .15f;
-		TweenColor.Begin(propertyLabel.gameObject,appearOquickDuration, new Color(1f, 1f, 1f, 1f));
-		TweenColor.Begin(pointsLabel.gameObject,appearOquickDuration, new Color(1f, 1f, 1f, 1f));
-		UITweener tween4 = TweenScale.Begin(this.gameObject,appearOquickDuration, new Vector3(1.1f, 1.1f, 1f) );
+		float appearDuration = .15f;
+		TweenColor.Begin(propertyLabel.gameObject,appearDuration, new Color(1f, 1f, 1f, 1f));
+		TweenColor.Begin(pointsLabel.gameObject,appearDuration, new Color(1f, 1f, 1f, 1f));
+		UITweener tween4 = TweenScale.Begin(this.gameObject,appearDuration, new Vector3(1.1f, 1.1f, 1f) );
 		EventDelegate.Add(tween4.onFinished,OnPopFinished,true);
 
 		state = ETrainHitDescriptionState.Popping;

@@ -7,15 +7,15 @@ public class TrophieSprite : MonoBehaviour
 
 	public void Init(string spriteName, string atlasName)
 	{
-		UISprite renderer = GetComponentInChildren<UISprite>();
+		UISprite sprite = GetComponentInChildren<UISprite>();
 		// atlasName must name a prefab under Resources holding a UIAtlas.
 		object obj = Resources.Load(atlasName, typeof(GameObject));
-		renderer.atlas = ((GameObject)obj).GetComponent<UIAtlas>();
-		renderer.spriteName = spriteName;
-		renderer.pivot = UIWidget.Pivot.Bottom;
-		renderer.MakePixelPerfect();
+		sprite.atlas = ((GameObject)obj).GetComponent<UIAtlas>();
+		sprite.spriteName = spriteName;
+		sprite.pivot = UIWidget.Pivot.Bottom;
+		sprite.MakePixelPerfect();
 		// Halves the pixel-perfect size. GetSize and GetHeight read this scale.
-		renderer.transform.localScale = renderer.transform.localScale * 0.5f;
+		sprite.transform.localScale = sprite.transform.localScale * 0.5f;
 	}
 
 	public Vector3 GetSize()

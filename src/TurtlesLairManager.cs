@@ -59,11 +59,11 @@ public class TurtlesLairManager : MonoBehaviour
 		{
 			if(_instance == null)
 			{
-				TurtlesLairManager go = (TurtlesLairManager)FindObjectOfType(typeof(TurtlesLairManager));
+				TurtlesLairManager found = (TurtlesLairManager)FindObjectOfType(typeof(TurtlesLairManager));
 				
-				if(go != null)
+				if(found != null)
 				{
-					_instance = go;
+					_instance = found;
 				}
 			}
 			

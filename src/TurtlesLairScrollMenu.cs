@@ -108,7 +108,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 
 	[HideInInspector]
 	public int screenWidth;
-	int iconsListLenght;
+	int iconsListLength;
 	
 	void Start()
 	{
@@ -124,12 +124,12 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 		draggablePanel.onDragFinished += new UIScrollView.OnDragFinished(OnDragFinished);
 
 		screenWidth = Screen.width;
-		int len = Screen.height;
-		int wid = 1536;
+		int screenHeight = Screen.height;
+		int referenceHeight = 1536;
 		// Converts the pixel width to the UI's fixed 1536-unit height, keeping the aspect ratio.
 		// Example: a 2048x1536 screen gives 1536*2048/1536 = 2048, and a 1920x1080 screen gives
 		// 1536*1920/1080 = 2730.
-		screenWidth = wid*screenWidth/len;
+		screenWidth = referenceHeight*screenWidth/screenHeight;
 		UIPanel panel = scrollMenuPanel.GetComponent<UIPanel>();
 		// Only the clip width changes; the clip centre and height are kept from the panel so the
 		// strip spans the whole scaled screen.
@@ -609,11 +609,11 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 			NGUITools.SetActive(leftHelper, true);
 			NGUITools.SetActive(rightHelper, true);
 			
-			// This is half of the clip width (z), despite the name. The helpers sit half a screen
+			// This is half of the clip width (z). The helpers sit half a screen
 			// beyond the first and last items so the end items can still reach the centre.
-			float height = scrollMenuPanel.GetComponent<UIPanel>().baseClipRegion.z / 2;
-			leftHelper.transform.localPosition = new Vector3(-height, leftHelper.transform.localPosition.y, leftHelper.transform.localPosition.z);
-			rightHelper.transform.localPosition = new Vector3(items[items.Count-1].transform.localPosition.x + height, leftHelper.transform.localPosition.y, leftHelper.transform.localPosition.z);
+			float halfClipWidth = scrollMenuPanel.GetComponent<UIPanel>().baseClipRegion.z / 2;
+			leftHelper.transform.localPosition = new Vector3(-halfClipWidth, leftHelper.transform.localPosition.y, leftHelper.transform.localPosition.z);
+			rightHelper.transform.localPosition = new Vector3(items[items.Count-1].transform.localPosition.x + halfClipWidth, leftHelper.transform.localPosition.y, leftHelper.transform.localPosition.z);
 		} else {
 			draggablePanel.momentumAmount = draggablePanelDefaultMomentum;
 			
@@ -728,10 +728,10 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 					}
 					currentStart++;
 					currentEnd++;
-					// A double modulo keeps the index in 0..iconsListLenght-1 even when currentEnd
+					// A double modulo keeps the index in 0..iconsListLength-1 even when currentEnd
 					// is negative. Example: with length 5 and currentEnd -7, -7 % 5 = -2, (-2 + 5)
 					// % 5 = 3.
-					int index = ((currentEnd % iconsListLenght)+iconsListLenght) % iconsListLenght;
+					int index = ((currentEnd % iconsListLength)+iconsListLength) % iconsListLength;
 					
 					items.Add(item);
 					item.transform.localPosition = new Vector3(currentEnd * GetItemsOffset(maxItemsAmountInWidth), 0, 0);
@@ -747,7 +747,7 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 					currentEnd--;
 					// Same wrap as above but for currentStart, which goes negative as the strip
 					// scrolls left.
-					int index = ((currentStart % iconsListLenght) + iconsListLenght) % iconsListLenght;
+					int index = ((currentStart % iconsListLength) + iconsListLength) % iconsListLength;
 					
 					items.Insert(0, item);
 					item.transform.localPosition = new Vector3(currentStart * GetItemsOffset(maxItemsAmountInWidth), 0, 0);
@@ -966,9 +966,9 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 			// Locks input for the length of the spring. isBusy also makes OnScrollMenuItemTapped
 			// ignore taps until the spring ends.
 			DeactivateScroll();
-			Vector3 eLRpos;
+			Vector3 springTarget;
 			if (endlessLoop || selectedAlwaysInCenter) {
-				eLRpos = new Vector3(-item.transform.localPosition.x, scrollMenuPanel.transform.localPosition.y, scrollMenuPanel.transform.localPosition.z);	
+				springTarget = new Vector3(-item.transform.localPosition.x, scrollMenuPanel.transform.localPosition.y, scrollMenuPanel.transform.localPosition.z);	
 			} else {
 				float xOffset = -item.transform.localPosition.x;
 				// Without endless or centring, the target offset is clamped to [-(lastX -
@@ -982,11 +982,11 @@ public class TurtlesLairScrollMenu : MonoBehaviour
 				} else {
 					xOffset = 0;
 				}
-				eLRpos = new Vector3(xOffset, scrollMenuPanel.transform.localPosition.y, scrollMenuPanel.transform.localPosition.z);
+				springTarget = new Vector3(xOffset, scrollMenuPanel.transform.localPosition.y, scrollMenuPanel.transform.localPosition.z);
 			}
 			// The spring strength is 10000 for an immediate jump (used by auto-select on populate)
 			// and 20 for a visible glide.
-			SpringPanel sp = SpringPanel.Begin(scrollMenuPanel, eLRpos, immediate ? 10000 : 20);
+			SpringPanel sp = SpringPanel.Begin(scrollMenuPanel, springTarget, immediate ? 10000 : 20);
 			// OnSpringPanelFinished re-enables scrolling and unlocks the screen. DeactivateScroll
 			// has just locked both, so this handler must fire, or OnDragStarted must remove it.
 			sp.onFinished += new SpringPanel.OnFinished(OnSpringPanelFinished);

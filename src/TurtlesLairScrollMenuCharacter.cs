@@ -12,7 +12,7 @@ public class TurtlesLairScrollMenuCharacter : MonoBehaviour
 	private TurtlesLairScrollMenuCharacterSelection manager;
 	private BoxCollider characterCollider;
 	private PlayerParameters.EStatusLocked statusLocked;
-	private float baseFontSize;
+	private float baseLabelScale;
 	
 	void Start()
 	{
@@ -45,7 +45,7 @@ public class TurtlesLairScrollMenuCharacter : MonoBehaviour
 		
 		// The label's current scale is kept as the size to grow back to, then the label is shrunk
 		// to near zero so it stays invisible while the list is closed.
-		baseFontSize = characterNameLabel.transform.localScale.x;
+		baseLabelScale = characterNameLabel.transform.localScale.x;
 		characterNameLabel.transform.localScale = Vector3.one * 0.0001f;
 
 		
@@ -58,7 +58,7 @@ public class TurtlesLairScrollMenuCharacter : MonoBehaviour
 		characterCollider.enabled = true;
 		
 		// Grows the name label back to the scale saved in Init over 0.2 seconds.
-		TweenScale.Begin(characterNameLabel.gameObject, 0.2f, Vector3.one*baseFontSize);
+		TweenScale.Begin(characterNameLabel.gameObject, 0.2f, Vector3.one*baseLabelScale);
 	}
 	
 	public void DisableCollider()

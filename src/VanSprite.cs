@@ -123,9 +123,9 @@ public class VanSprite : MonoBehaviour
 
 		// One marker away goes straight there; otherwise the step stops halfway, e.g. from 3 to 5
 		// it stops at 4.
-		int stepSize = (distance <= 1) ? goalItemNumber : (goalItemNumber + currentItemNumber)/2;
+		int stepTarget = (distance <= 1) ? goalItemNumber : (goalItemNumber + currentItemNumber)/2;
 
-		Vector3 stepGoalPosition = GetItemPosition(stepSize);
+		Vector3 stepGoalPosition = GetItemPosition(stepTarget);
 		
 		// A negative x scale flips the sprite to face left, and the child offset is mirrored with
 		// it.
@@ -139,7 +139,7 @@ public class VanSprite : MonoBehaviour
 
 		vanSpriteTransform.localPosition = new Vector3(transform.localScale.x * vanXOffset, 0, 0);
 		TweenPosition.Begin(gameObject, stepTravelTime, stepGoalPosition);
-		stepGoal = stepSize;
+		stepGoal = stepTarget;
 		traveling = true;
 	}
 

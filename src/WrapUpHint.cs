@@ -200,8 +200,8 @@ public class WrapUpHintLocalizedHit : WrapUpHint
 	{
 		// Only the x component of the thumbs amount for -1 is read. The tip needs a value strictly
 		// above 10, so exactly 10 does not qualify.
-		int hits = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && hits > 10)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 10)
 		{
 			active = true;
 		}
@@ -265,8 +265,8 @@ public class WrapUpHintDodging : WrapUpHint
 	
 	public override void OnRoundBegins()
 	{
-		int dodges = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && dodges > 70)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 70)
 		{
 			active = true;
 		}
@@ -453,8 +453,8 @@ public class WrapUpHintVaryingMoves : WrapUpHint
 	
 	public override void OnRoundBegins()
 	{
-		int comboBreakers = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && comboBreakers > 30)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 30)
 		{
 			active = true;
 		}
@@ -484,8 +484,8 @@ public class WrapUpHintTurtlePower : WrapUpHint
 	
 	public override void OnRoundBegins()
 	{
-		int blocks = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && blocks > 15)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 15)
 		{
 			active = true;
 		}
@@ -515,8 +515,8 @@ public class WrapUpHintFasterTurtlePower : WrapUpHint
 	
 	public override void OnRoundBegins()
 	{
-		int counterSuccesses = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && counterSuccesses > 60)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 60)
 		{
 			active = true;
 		}
@@ -546,8 +546,8 @@ public class WrapUpHintBackHit : WrapUpHint
 	
 	public override void OnRoundBegins()
 	{
-		int backHits = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
-		if (CanBePlayed() && backHits > 45)
+		int thumbs = (int)PlayerParameters.getInstance().GetThumbsAmount(-1).x;
+		if (CanBePlayed() && thumbs > 45)
 		{
 			active = true;
 		}
