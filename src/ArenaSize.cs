@@ -14,8 +14,7 @@ public class ArenaSize : MonoBehaviour {
 		
 		if(backgroundSprite){
 			Bounds bounds =  backgroundSprite.GetBounds();
-			float scaledBoundsX = bounds.size.x * backgroundSprite.transform.localScale.x;
-			width = scaledBoundsX;
+			width = bounds.size.x * backgroundSprite.transform.localScale.x;
 		}
 		else{
 			Logger.LogWarning(Logger.Mask_Background, "backgroundSprite not set in "+this, gameObject);

@@ -114,8 +114,7 @@ public class AttackInfo {
 	/// </summary>
 	public void SetAnimIdWithIndex(int index) {
 		if(animIdRandomRange > 0) {
-			int i = index;
-			animIdUsed = animId + "_" + i.ToString("00");
+			animIdUsed = animId + "_" + index.ToString("00");
 		}else {
 			animIdUsed = animId;
 		}

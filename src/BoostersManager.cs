@@ -111,7 +111,7 @@ public class BoostersManager : MonoBehaviour
 	public void OnGameRestart()
 	{
 		canSaveComboStreak = false;
-		usedGreenChili = false;
+		usedDoubleTrouble = false;
 		revive50 = false;
 		revive100 = false;
 		allMovesGainGuardBreak = false;
@@ -195,7 +195,7 @@ public class BoostersManager : MonoBehaviour
 		}
 		else if (boosterName.CompareTo(boosterString[3]) == 0) // double trouble
 		{
-			usedGreenChili = true;
+			usedDoubleTrouble = true;
 		}
 		else if (boosterName.CompareTo(boosterString[4]) == 0) // last boost
 		{
@@ -247,10 +247,10 @@ public class BoostersManager : MonoBehaviour
 		return 1;
 	}
 	
-	private bool usedGreenChili = false;
+	private bool usedDoubleTrouble = false;
 	public float GetSuperMoveRatioMultiplier()
 	{
-		if (usedGreenChili) 
+		if (usedDoubleTrouble) 
 		{
 			return 2.0f;
 		}

@@ -26,16 +26,16 @@ public class BreakGuardCharged : SOLRALIOTutoStep
 	{
 		if(PawnManager.GetInstance()!=null)
 		{
-			bool remainGuards = false;
-			foreach(Pawn enemyOk in PawnManager.GetInstance().enemyPawns)
+			bool thereIsEnemyWithHp = false;
+			foreach(Pawn enemy in PawnManager.GetInstance().enemyPawns)
 			{
-				if(enemyOk.hp>0)
+				if(enemy.hp>0)
 				{
-					remainGuards = true;
+					thereIsEnemyWithHp = true;
 					break;
 				}
 			}
-			if(!remainGuards)
+			if(!thereIsEnemyWithHp)
 			{
 				StopHand();
 				tutosScreen.Close(true);

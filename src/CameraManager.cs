@@ -64,10 +64,9 @@ public class CameraManager : MonoBehaviour
         // This is 16:9 expressed as width per unit of height: about 1.775 screen-heights of world
         // width.
         float referenceWidth = 1.775f;                                  // hard coded to the default native width based on 1080p (viewport coordinates)
-        // Full visible height, which is twice the orthographic size. The field of the same name is
-        // set later to the half height.
-        float referenceSize = Camera.main.orthographicSize * 2f;
-        float width = referenceWidth * referenceSize;
+        // Full visible height, which is twice the orthographic size.
+        float viewHeight = Camera.main.orthographicSize * 2f;
+        float width = referenceWidth * viewHeight;
 
         GameObject background = GameObject.FindWithTag ("Background");
         if (background) 
@@ -101,7 +100,7 @@ public class CameraManager : MonoBehaviour
 
                     // adjust the playable level width due to background being bigger
                     width = (bgWidth - 2*arenaBufferForShake);
-                    referenceWidth = width / referenceSize;
+                    referenceWidth = width / viewHeight;
                     
                     // adjust the left, right, back, and front walls
                     halfSize = width / 2;
@@ -126,7 +125,7 @@ public class CameraManager : MonoBehaviour
         }
 
         float aspect = (float)Screen.width / (float)Screen.height;
-        float screenWidth = aspect * referenceSize;
+        float screenWidth = aspect * viewHeight;
         this.screenHalfWidth = screenWidth / 2;
         // Buffer is how far the camera can slide either way from the centre. If it is zero or
         // less, the arena fits on screen and the camera never pans.

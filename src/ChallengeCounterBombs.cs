@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ChallengeCounterBombs : Challenge
 {
-	bool bombDropped;
+	bool bombExploded;
 
 	public ChallengeCounterBombs(string _challengeName, Dictionary<string, object> challengeDict) : base(_challengeName, challengeDict) {}
 	
@@ -29,12 +29,12 @@ public class ChallengeCounterBombs : Challenge
 	{
 		base.ResetVariables ();
 
-		bombDropped = false;
+		bombExploded = false;
 	}
 
 	void OnGameWin()
 	{
-		if (!bombDropped)
+		if (!bombExploded)
 		{
 			OnValidOccurence();
 		}
@@ -42,13 +42,12 @@ public class ChallengeCounterBombs : Challenge
 	void OnBombExplode(GameObject go)
 	{
 		// Any explosion fails the challenge, whatever the bomb's source.
-		bombDropped = true;
+		bombExploded = true;
 	}
 
 	public override string GetDescription()
 	{
-		string description = string.Format(Localization.Get("challenge_counter_bombs"));
-		return description;
+		return string.Format(Localization.Get("challenge_counter_bombs"));
 	}
 
 	public override bool HasProgress()

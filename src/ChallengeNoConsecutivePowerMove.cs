@@ -56,8 +56,7 @@ public class ChallengeNoConsecutivePowerMove : Challenge
 
 	public override string GetDescription()
 	{
-		string description = string.Format(Localization.Get("challenge_no_consecutive_power_move"));
-		return description;
+		return string.Format(Localization.Get("challenge_no_consecutive_power_move"));
 	}
 
 	public override bool HasProgress()

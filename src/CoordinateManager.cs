@@ -49,9 +49,7 @@ public class CoordinateManager
         float desiredSizeInEngine = desiredSizeMeters * assetPixelPerMeterRatio; 
         // With a 0.6 m target and a 195-pixel asset this gives 0.6 * 269.4737 / 195, about 0.83; a
         // zero asset size yields infinity.
-        float scaleForAsset = desiredSizeInEngine / assetSizePixel;
-		
-        return scaleForAsset;
+        return desiredSizeInEngine / assetSizePixel;
     }
     
 }

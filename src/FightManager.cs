@@ -301,8 +301,8 @@ public class FightManager : MonoBehaviour
             // currentRound is zero-based, while the level bounds are one-based and inclusive. For
             // example, with levels 3 to 5, rounds at index 2, 3 and 4 are restricted to
             // power-move-only attacks.
-            int currentRoundIndex = PawnManager.GetInstance().currentRound + 1;
-            if (currentRoundIndex >= _attackDuringPowerMovesOnlyLevelStart && currentRoundIndex <= _attackDuringPowerMovesOnlyLevelEnd)
+            int currentRoundNumber = PawnManager.GetInstance().currentRound + 1;
+            if (currentRoundNumber >= _attackDuringPowerMovesOnlyLevelStart && currentRoundNumber <= _attackDuringPowerMovesOnlyLevelEnd)
             {
                 attackDuringPowerMovesOnly = true;
             }
@@ -1450,8 +1450,7 @@ public class FightManager : MonoBehaviour
 	public bool IsPointInsideArena(Vector3 point)
 	{
 	    Vector2 xyPoint = new Vector2(point.x, point.z);
-		bool isInside = arenaLimits.Contains(xyPoint); // Rect.Contains() (UnityEngine)
-	    return isInside;
+	    return arenaLimits.Contains(xyPoint); // Rect.Contains() (UnityEngine)
 	}
 	
     public Vector3 GetClosestPointInsideArena(Vector3 point)

@@ -1227,9 +1227,9 @@ public class GameController : MonoBehaviour
 
 	private void ProcessTapForTouch( TouchInput arTouch )
 	{
-		Vector3 middleScreenPosition = arTouch.pointArray[ arTouch.pointArray.Count - 1 ];
+		Vector3 tapPosition = arTouch.pointArray[ arTouch.pointArray.Count - 1 ];
 
-		TriggerSingleTap(middleScreenPosition);
+		TriggerSingleTap(tapPosition);
 	}
 
 	private bool ProcessCounter()
@@ -1414,15 +1414,12 @@ public class GameController : MonoBehaviour
 
 	public Pawn GetEnemyAtPoint( Vector3 point, bool forTap )
 	{
-		Pawn bestPawnMatch = GetEnemyClosestToPoint( point, forTap, true );
-
-		return bestPawnMatch;
+		return GetEnemyClosestToPoint( point, forTap, true );
 	}
 
 	public Hitable GetHitableAtPoint( Vector3 point, bool forTap )
 	{
-		Hitable hitableThisPoint = GetHitableClosestToPoint( point, forTap, true );
-		return hitableThisPoint;
+		return GetHitableClosestToPoint( point, forTap, true );
 	}
 	
 	public static Vector3 ConvertToFloor( Vector3 screenPoint ) {
@@ -1795,7 +1792,7 @@ private void KeyDownHitNormal( bool leftSide )
 		ProcessTrailForPoint( mouseLocation, 0 );
 	}
 
-	private void ProcessTrailForPoint( Vector3 screenLocation, int finderId )
+	private void ProcessTrailForPoint( Vector3 screenLocation, int fingerId )
 	{
 		Camera cameraRef = Camera.main;
 		int worldTrailLayer = 0;
@@ -1810,8 +1807,8 @@ private void KeyDownHitNormal( bool leftSide )
 		// Depth 1 places the trail one unit in front of the chosen camera. During team combo the
 		// UI camera and layer 20 are used, so the trail shows over that interface.
 		Vector3 worldTouchPos = cameraRef.ScreenToWorldPoint( new Vector3( screenLocation.x, screenLocation.y, 1.0f ) );
-		trailObjects[ finderId ].transform.position = worldTouchPos;
-		trailObjects[ finderId ].layer = worldTrailLayer;
+		trailObjects[ fingerId ].transform.position = worldTouchPos;
+		trailObjects[ fingerId ].layer = worldTrailLayer;
 	}
 
 	private Pawn.AttackOrientation GetAttackOrientation( Vector3 instigatorPosition, Vector3 targetPosition, Direction swipeDirection )
@@ -1857,9 +1854,7 @@ private void KeyDownHitNormal( bool leftSide )
 	private Pawn.AttackOrientation GetAttackOrientation( Vector3 instigatorPosition, Vector3 targetPosition, Vector3 swipeDirection )
 	{
 		Direction direction = GetDirectionForVector( swipeDirection );
-		Pawn.AttackOrientation orientation = GetAttackOrientation( instigatorPosition, targetPosition, direction );
-
-		return orientation;
+		return GetAttackOrientation( instigatorPosition, targetPosition, direction );
 	}
 
 	private Pawn.AttackOrientation GetAttackOrientationRandom()

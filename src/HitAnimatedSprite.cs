@@ -50,7 +50,7 @@ public class HitAnimatedSprite : SfxAnimatedSprite {
         if (isFront && instigator.gameObject == pawn.gameObject && animationEventInfo != null)
         {
             bool isUsingFrontSprite = true;
-            string triggerName = animationEventInfo.locatorName;
+            string locator = animationEventInfo.locatorName;
 
             // When neither locator is set, the else branch uses the empty back name.
             bool hasFront = !string.IsNullOrEmpty(animationEventInfo.locatorName);
@@ -65,12 +65,12 @@ public class HitAnimatedSprite : SfxAnimatedSprite {
                 bool isPlayerFacingEnemy = instigatorController.IsFacingPoint(target.transform.position);
                 if (isPlayerFacingEnemy)
                 {
-                    triggerName = animationEventInfo.locatorName;
+                    locator = animationEventInfo.locatorName;
                     isUsingFrontSprite = true;
                 }
                 else
                 {
-                    triggerName = animationEventInfo.locatorNameBack;
+                    locator = animationEventInfo.locatorNameBack;
                     isUsingFrontSprite = false;
                 }
             }
@@ -78,16 +78,16 @@ public class HitAnimatedSprite : SfxAnimatedSprite {
             // always use it.
             else if (hasFront)
             {
-                triggerName = animationEventInfo.locatorName;
+                locator = animationEventInfo.locatorName;
                 isUsingFrontSprite = true;
             }
             else
             {
-                triggerName = animationEventInfo.locatorNameBack;
+                locator = animationEventInfo.locatorNameBack;
                 isUsingFrontSprite = false;
             }
 
-            Vector3 worldPosition = Helper.FindPawnSfxPosition(pawn, triggerName);
+            Vector3 worldPosition = Helper.FindPawnSfxPosition(pawn, locator);
             
             bool mirrorOrientation = false;
             // When pawn mesh has been flipped x -1, sprite must be mirrored to stay facing forwards

@@ -133,7 +133,7 @@ public class Hitable : MonoBehaviour
 		else
 		{
 			// retrieve child capsule collider value
-			CapsuleCollider	collider	= GetComponentInChildren<CapsuleCollider>() as CapsuleCollider;
+			CapsuleCollider	collider	= GetComponentInChildren<CapsuleCollider>();
 			if( collider	!= null)
 			{
 				attackPositionOffset	= collider.radius;
@@ -258,8 +258,7 @@ public class Hitable : MonoBehaviour
 			}
 			else
 			{
-				int dmg				= damage;
-				hp					-= dmg;
+				hp					-= damage;
 				// prevent crash
 				hp					= Mathf.Max( hp, 0);
 			}

@@ -106,9 +106,9 @@ public class InGameRewardFeedbackManager : MonoBehaviour
         }
     }
 
-    void OnCoinsReward(GameObject pawn, int coinAmount)
+    void OnCoinsReward(GameObject source, int coinAmount)
     {
-        if (coinPrefab && pawn)
+        if (coinPrefab && source)
         {
             int coinThrown = 0;
             // The number of coins thrown follows thresholds on the amount, not the amount itself;
@@ -128,7 +128,7 @@ public class InGameRewardFeedbackManager : MonoBehaviour
 
             for (int i = 0; i < coinThrown; ++i)
             {
-                GameObject coinGO = (GameObject)Instantiate(coinPrefab, pawn.transform.position, Quaternion.identity);
+                GameObject coinGO = (GameObject)Instantiate(coinPrefab, source.transform.position, Quaternion.identity);
                 // Each coin gets a random impulse: x within ±RangeX, y within ImpulseY ± RangeY,
                 // and z within ±RangeZ; the prefab needs a Rigidbody.
                 coinGO.rigidbody.AddForce(new Vector3(Random.Range(-Tweakables.rewardCoinsRangeX, Tweakables.rewardCoinsRangeX), Random.Range(Tweakables.rewardCoinsImpulseY - Tweakables.rewardCoinsRangeY, Tweakables.rewardCoinsImpulseY + Tweakables.rewardCoinsRangeY), Random.Range(-Tweakables.rewardCoinsRangeZ, Tweakables.rewardCoinsRangeZ)), ForceMode.Impulse);
@@ -139,28 +139,28 @@ public class InGameRewardFeedbackManager : MonoBehaviour
     }
 
 
-    void OnPaddosReward(GameObject pawn, int paddosAmount)
+    void OnPaddosReward(GameObject source, int paddosAmount)
     {
-        if (paddosPrefab && pawn)
+        if (paddosPrefab && source)
         {
             // Unlike coins, one object is spawned per paddo.
             for (int i = 0; i < paddosAmount; ++i)
             {
-                GameObject coinGO = (GameObject)Instantiate(paddosPrefab, pawn.transform.position, Quaternion.identity);
-                coinGO.rigidbody.AddForce(new Vector3(Random.Range(-Tweakables.rewardCoinsRangeX, Tweakables.rewardCoinsRangeX), Random.Range(Tweakables.rewardCoinsImpulseY - Tweakables.rewardCoinsRangeY, Tweakables.rewardCoinsImpulseY + Tweakables.rewardCoinsRangeY), Random.Range(-Tweakables.rewardCoinsRangeZ, Tweakables.rewardCoinsRangeZ)), ForceMode.Impulse);
+                GameObject paddosGO = (GameObject)Instantiate(paddosPrefab, source.transform.position, Quaternion.identity);
+                paddosGO.rigidbody.AddForce(new Vector3(Random.Range(-Tweakables.rewardCoinsRangeX, Tweakables.rewardCoinsRangeX), Random.Range(Tweakables.rewardCoinsImpulseY - Tweakables.rewardCoinsRangeY, Tweakables.rewardCoinsImpulseY + Tweakables.rewardCoinsRangeY), Random.Range(-Tweakables.rewardCoinsRangeZ, Tweakables.rewardCoinsRangeZ)), ForceMode.Impulse);
             }
 
 			SoundManager.TriggerMenuSound(SoundManager.MenuSoundEvent.WinPaddos);
         }
     }
 
-    void OnBoosterReward(GameObject pawn, BoostersManager.BoosterType type, int boostersAmount)
+    void OnBoosterReward(GameObject source, BoostersManager.BoosterType type, int boostersAmount)
     {
-        if (boosterPrefab && pawn)
+        if (boosterPrefab && source)
         {
             for (int i = 0; i < boostersAmount; ++i)
             {
-                GameObject boosterGO = (GameObject)Instantiate(boosterPrefab, pawn.transform.position, Quaternion.identity);
+                GameObject boosterGO = (GameObject)Instantiate(boosterPrefab, source.transform.position, Quaternion.identity);
                 boosterGO.rigidbody.AddForce(new Vector3(Random.Range(-Tweakables.rewardCoinsRangeX, Tweakables.rewardCoinsRangeX), Random.Range(Tweakables.rewardCoinsImpulseY - Tweakables.rewardCoinsRangeY, Tweakables.rewardCoinsImpulseY + Tweakables.rewardCoinsRangeY), Random.Range(-Tweakables.rewardCoinsRangeZ, Tweakables.rewardCoinsRangeZ)), ForceMode.Impulse);
 
                 // The booster prefab must carry a Currency component, or this throws.

@@ -56,7 +56,7 @@ public class LightRayAnimatedSprite : SfxAnimatedSprite {
         GameObject pawnGO = gameObject.transform.parent.gameObject;
         // Uses the first SkinnedMeshRenderer under the parent; ChangeMeshTextures and
         // ResetTextures need one to exist.
-        skinnedMeshRenderer = (SkinnedMeshRenderer)pawnGO.GetComponentInChildren<SkinnedMeshRenderer>();
+        skinnedMeshRenderer = pawnGO.GetComponentInChildren<SkinnedMeshRenderer>();
 
         GameEventManager.OnAnimSfxEvent += OnAnimSfxEvent;
         GameEventManager.OnGameRestart += OnGameRestart;

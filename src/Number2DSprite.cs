@@ -71,11 +71,11 @@ public class Number2DSprite : MonoBehaviour
             SetDoubleDigit();     
             
             // left digit   
-            int leftNumber = (int)(number / 10);
+            int leftNumber = number / 10;
             SetDigit(leftDigit, leftNumber);
 
             // right digit
-            int rightNumber = (int)(number % 10);
+            int rightNumber = number % 10;
             SetDigit(rightDigit, rightNumber);
 
         }
@@ -85,7 +85,7 @@ public class Number2DSprite : MonoBehaviour
             SetSingleDigit();
                         
             // right digit
-            int rightNumber = (int)(number);
+            int rightNumber = number;
             SetDigit(rightDigit, rightNumber);
         }
     }

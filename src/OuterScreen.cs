@@ -18,18 +18,18 @@ public class OuterScreen : MonoBehaviour {
 	/// right limit of 0 switches the arena check off. Example: a right sensor at x 10 with box
 	/// width 2 and radius 0.5 gives 7.5.
 	/// </summary>
-	float GetArenaBorderSensorLimit(bool rightSide, string tag){
+	float GetArenaBorderSensorLimit(bool rightSide, string sensorName){
 		float ret = 0f;
-		GameObject arenaBoaderSensorObject = GameObject.Find(tag);
-		if(arenaBoaderSensorObject){
-			ArenaBorderSensor arenaBorderSensor = arenaBoaderSensorObject.GetComponent<ArenaBorderSensor>();
+		GameObject arenaBorderSensorObject = GameObject.Find(sensorName);
+		if(arenaBorderSensorObject){
+			ArenaBorderSensor arenaBorderSensor = arenaBorderSensorObject.GetComponent<ArenaBorderSensor>();
 			if(arenaBorderSensor){
-				BoxCollider boxCollider = arenaBoaderSensorObject.GetComponent<BoxCollider>();
+				BoxCollider boxCollider = arenaBorderSensorObject.GetComponent<BoxCollider>();
 				if(boxCollider){
 					if(rightSide){
-						ret = arenaBoaderSensorObject.transform.position.x - boxCollider.size.x - pawn.radiusSensor;
+						ret = arenaBorderSensorObject.transform.position.x - boxCollider.size.x - pawn.radiusSensor;
 					}else{
-						ret = arenaBoaderSensorObject.transform.position.x + boxCollider.size.x + pawn.radiusSensor;
+						ret = arenaBorderSensorObject.transform.position.x + boxCollider.size.x + pawn.radiusSensor;
 					}
 				}
 			}

@@ -13,8 +13,8 @@ public class ParallaxEffect : MonoBehaviour
 		// scaled by the ratio.
 		if ( parallaxRatio != 0 )
 		{
-			var ray = Camera.main.transform.position.x * parallaxRatio;
-			transform.position = new Vector3(ray, transform.position.y, transform.position.z);
+			var parallaxX = Camera.main.transform.position.x * parallaxRatio;
+			transform.position = new Vector3(parallaxX, transform.position.y, transform.position.z);
 		}
 	}
 

@@ -79,17 +79,17 @@ public class PauseButton : MonoBehaviour
 			else if(FightManager.GetInstance().IsCurrentlyLastWave())
 			{
 				// last wave
-				bool freezeButton = false;
+				bool anyEnemyAlive = false;
 				// On the last wave, once no enemy has hp above zero the button hides, as the round
 				// is about to end.
 				foreach(Pawn pawn in PawnManager.GetInstance().enemyPawns)
 				{
 					if(pawn.hp > 0)
 					{
-						freezeButton = true;
+						anyEnemyAlive = true;
 					}
 				}
-				if(!freezeButton)
+				if(!anyEnemyAlive)
 				{
 					NGUITools.SetActive(gameObject, false);
 

@@ -295,8 +295,7 @@ public class Pawn : MonoBehaviour
 
 	public bool ShouldUseBaseDamageModifier(AttackType attackType)
 	{
-		bool should = true;
-		return should;
+		return true;
 	}
 
 	// the parameter name used in the PawnParameters.json file

@@ -27,7 +27,7 @@ public class PawnAIController : PawnController {
 
 	protected override void Start() {
 		base.Start();
-		pawnAI = (PawnAI) GetComponent<PawnAI>();
+		pawnAI = GetComponent<PawnAI>();
 		GameEventManager.OnAttackStateEnd += OnAttackStateEnd;
 		GameEventManager.OnTargetCounterHit += OnTargetCounterHit;
 		GameEventManager.OnAnimHitTrigger += OnAnimHitTrigger;

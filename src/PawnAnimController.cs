@@ -205,11 +205,11 @@ public class PawnAnimController : PawnAnimControllerBase
             timeToTeamComboSlowMotionDictionary = new Dictionary<Pawn.AttackInput, List<float>> ();
             teamComboSlowMotionDictionary = new Dictionary<Pawn.AttackInput, List<float>> ();
 
-            bool isPawnCharacter = false;
+            bool isSecondaryPlayer = false;
             PawnPlayerController playerPawnController = GetComponent<PawnPlayerController> ();
             if ( playerPawnController != null && ! playerPawnController.isMainCharacter )
             {
-                isPawnCharacter = true;
+                isSecondaryPlayer = true;
             }
 
             foreach ( var kvp in attackSettingsDictionary )
@@ -226,7 +226,7 @@ public class PawnAnimController : PawnAnimControllerBase
                 List<float> teamComboSlowMotionList = new List<float> ();
 
                 //this is a pawn character, we don't need to consider some inputs
-                if ( ! isPawnCharacter || attackInfo.attackInput == Pawn.AttackInput.TeamCombo )
+                if ( ! isSecondaryPlayer || attackInfo.attackInput == Pawn.AttackInput.TeamCombo )
                 {
                     if ( ! Pawn.IsAttackInputDistanceAttack ( attackInfo.attackInput ) )
                     {
@@ -529,23 +529,19 @@ public class PawnAnimController : PawnAnimControllerBase
     //---------------------------
     public float GetTimeToHit ( Pawn.AttackInput attackInput, int randomIndex )
     {
-        float timeToHit = GetValueFor ( attackInput, randomIndex, this.timeToHitDictionary );
-        return timeToHit;
+        return GetValueFor ( attackInput, randomIndex, this.timeToHitDictionary );
     }
     public float GetTimeToLastHit ( Pawn.AttackInput attackInput, int randomIndex )
     {
-        float timeToLastHit = GetValueFor ( attackInput, randomIndex, this.timeLastHitDictionary );
-        return timeToLastHit;
+        return GetValueFor ( attackInput, randomIndex, this.timeLastHitDictionary );
     }
     public float GetTimeToTeamComboSlowMotion ( Pawn.AttackInput attackInput, int randomIndex )
     {
-        float timeToSlowMotion = GetValueFor ( attackInput, randomIndex, this.timeToTeamComboSlowMotionDictionary );
-        return timeToSlowMotion;
+        return GetValueFor ( attackInput, randomIndex, this.timeToTeamComboSlowMotionDictionary );
     }
     public float GetTeamComboSlowMotion ( Pawn.AttackInput attackInput, int randomIndex )
     {
-        float slowMotion = GetValueFor ( attackInput, randomIndex, this.teamComboSlowMotionDictionary );
-        return slowMotion;
+        return GetValueFor ( attackInput, randomIndex, this.teamComboSlowMotionDictionary );
     }
     /// <summary>
     /// randomIndex is 1-based, and 0 or a negative value reads the first entry. An unknown input
@@ -579,8 +575,7 @@ public class PawnAnimController : PawnAnimControllerBase
         int frame = 0;
         if ( FightManager.GetInstance().superMoveState == FightManager.SuperMoveState.TeamCombo )
         {
-            List<AnimInfo> animInfoList = playingAnimList;
-            // The out parameter replaces the playingAnimList value assigned above.
+            List<AnimInfo> animInfoList;
             GetAnimListForState ( Pawn.PawnState.Attack, out animInfoList );
             if ( animInfoList == null )
             {

@@ -48,7 +48,7 @@ public class PawnAnimControllerBase : MonoBehaviour
 	private static string characterPath = "Artworks/Character";
 
 	private List<string> animFoldersToLoad;
-	private List<LoadedAnimInfo> spcecificAnimsToLoad;
+	private List<LoadedAnimInfo> specificAnimsToLoad;
 	#endregion
 
 	#region Init
@@ -63,7 +63,7 @@ public class PawnAnimControllerBase : MonoBehaviour
 		desiredAnimationSpeed = -1f;
 		playingAnimList = new List<AnimInfo>();
 		animFoldersToLoad = new List<string>();
-		spcecificAnimsToLoad = new List<LoadedAnimInfo>();
+		specificAnimsToLoad = new List<LoadedAnimInfo>();
 
 		// The handler compares the attached object against this gameObject, because every
 		// controller receives every pawn's event.
@@ -153,20 +153,20 @@ public class PawnAnimControllerBase : MonoBehaviour
 				AnimationState animState = animationComponent[clipName];
 				if(animState != null)
 				{
-					string s = textAsset.text;
-					string[] sArray = s.Split('\n');
-					foreach(string s1 in sArray)
+					string text = textAsset.text;
+					string[] lines = text.Split('\n');
+					foreach(string line in lines)
 					{
-						string[] s2 = s1.Split(' ');
-						if(s2.Length == 2)
+						string[] parts = line.Split(' ');
+						if(parts.Length == 2)
 						{
 							// int.Parse throws on a non-numeric frame, and that stops the rest of
 							// the loading.
-							int framenumber = int.Parse(s2[0]);
+							int framenumber = int.Parse(parts[0]);
 							// Frames are converted to seconds. For example, frame 15 at 30 fps
 							// gives 0.5 s.
 							float time = framenumber / animState.clip.frameRate;
-							string locatorName = s2[1];
+							string locatorName = parts[1];
 							AnimationEventInfo facialAnimEventInfo = ScriptableObject.CreateInstance<AnimationEventInfo>();
 							facialAnimEventInfo.clipName = clipName;
 							facialAnimEventInfo.eventName = "FacialChange";
@@ -333,10 +333,10 @@ public class PawnAnimControllerBase : MonoBehaviour
 	// PLAY ANIM
 	public virtual void PlayAnim(Pawn.PawnState pawnState)
 	{
-		//we initialize the list of anims to Play with the default list of the pawnState
-		List<AnimInfo> animList = playingAnimList;
-		// The out parameter overwrites the initial value, so a missing list leaves animList null.
-		// The error is logged and an empty list is used instead.
+		//the out call fills the list of anims to Play with the default list of the pawnState
+		List<AnimInfo> animList;
+		// A missing list leaves animList null. The error is logged and an empty list is used
+		// instead.
 		GetAnimListForState(pawnState, out animList);
 		if(animList == null)
 		{
@@ -544,23 +544,19 @@ public class PawnAnimControllerBase : MonoBehaviour
 	#region GetInfo
 	public float GetTimeToHitForAnimId(string animId)
 	{
-		float airTime = 0.0f;
-		float timeToHit = GetTimeToEventForAnimId(animId, "Hit", false, out airTime);
-		return timeToHit;
+		float airTime;
+		return GetTimeToEventForAnimId(animId, "Hit", false, out airTime);
 	}
 	
 	public float GetTimeToLastHitForAnimId(string animId)
 	{
-		float airTime = 0.0f;
-		float timeToLastHit = GetTimeToEventForAnimId(animId, "Hit", true, out airTime);
-		return timeToLastHit;
+		float airTime;
+		return GetTimeToEventForAnimId(animId, "Hit", true, out airTime);
 	}
 
 	public float GetTimeToTeamComboSlowMotionForAnimId(string animId, out float soundWoosh)
 	{
-		soundWoosh = 0.0f;
-		float timeToSlowMotion = GetTimeToEventForAnimId(animId, "TeamComboSlowMotion", false, out soundWoosh);
-		return timeToSlowMotion;
+		return GetTimeToEventForAnimId(animId, "TeamComboSlowMotion", false, out soundWoosh);
 	}
 
 	/// <summary>
@@ -816,7 +812,7 @@ public class PawnAnimControllerBase : MonoBehaviour
 			Animation animComponent = (Animation)Resources.Load(path, typeof(Animation));
 	    	if(animComponent)
 			{
-				spcecificAnimsToLoad.Add(new LoadedAnimInfo(folderName, ap.animClipName));
+				specificAnimsToLoad.Add(new LoadedAnimInfo(folderName, ap.animClipName));
 				animationComponent.AddClip(animComponent.clip, animComponent.clip.name);
 			}
 			else
@@ -861,19 +857,15 @@ public class PawnAnimControllerBase : MonoBehaviour
 	{
 		get
 		{
-			string weaponAnimationFolder = string.Empty;
-			weaponAnimationFolder = WeaponAttachement.weaponPath + weaponAnimModel + "/_Anims";
-			return weaponAnimationFolder;
+			return WeaponAttachement.weaponPath + weaponAnimModel + "/_Anims";
 		}
 	}
 	public string weaponName
 	{
 		get
 		{
-			string weaponName = string.Empty;
 			// This throws if weaponAttachement has not been set.
-			weaponName = weaponAttachement.weaponName;
-			return weaponName;
+			return weaponAttachement.weaponName;
 		}
 	}
 
@@ -881,9 +873,7 @@ public class PawnAnimControllerBase : MonoBehaviour
 	{
 		get
 		{
-			string weaponAnimModel = string.Empty;
-			weaponAnimModel = weaponAttachement.weaponAnimModel;
-			return weaponAnimModel;
+			return weaponAttachement.weaponAnimModel;
 		}
 	}
 	
@@ -916,7 +906,7 @@ public class PawnAnimControllerBase : MonoBehaviour
 			AddAllAnimsFromFolder(path, animComponent);
 		}
 		
-		foreach(LoadedAnimInfo animInfo in spcecificAnimsToLoad)
+		foreach(LoadedAnimInfo animInfo in specificAnimsToLoad)
 		{
 			LoadWeaponAnim(animInfo.folderName, animInfo.clipName);
 		}

@@ -22,14 +22,14 @@ public class PawnCharacterSetup : MonoBehaviour {
 				{
 					// The face is parented with zero local offset and rotation, so its pivot must
 					// sit at the bone.
-					GameObject facetmp = (GameObject)Instantiate(_facePrefab);
-					if (facetmp)
+					GameObject face = (GameObject)Instantiate(_facePrefab);
+					if (face)
 					{
-						facetmp.transform.parent = locator;
-						facetmp.transform.localPosition = Vector3.zero;
-						facetmp.transform.localEulerAngles = Vector3.zero;
-						facetmp.layer = Tweakables.layerPawn;
-						GameEventManager.FaceSetup(gameObject, facetmp);
+						face.transform.parent = locator;
+						face.transform.localPosition = Vector3.zero;
+						face.transform.localEulerAngles = Vector3.zero;
+						face.layer = Tweakables.layerPawn;
+						GameEventManager.FaceSetup(gameObject, face);
 					}
 					else
 					{

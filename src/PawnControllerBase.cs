@@ -47,11 +47,11 @@ public class PawnControllerBase : MonoBehaviour {
 			// an invalid path fails on the cast or GetComponent.
 			if( !string.IsNullOrEmpty(animationEventInfo.locatorNameBack) )
 			{
-				Object aObjTemp = Resources.Load(animationEventInfo.locatorNameBack);
+				Object projectilePrefab = Resources.Load(animationEventInfo.locatorNameBack);
 				
 				// The projectile is tilted by the camera angle about X to match the view.
-				GameObject tmpObject = (GameObject)Instantiate(aObjTemp, origin, Quaternion.AngleAxis(Tweakables.cameraAngle, Vector3.right));
-				ProjectileHadoken projectile = tmpObject.GetComponent<ProjectileHadoken>();
+				GameObject projectileObject = (GameObject)Instantiate(projectilePrefab, origin, Quaternion.AngleAxis(Tweakables.cameraAngle, Vector3.right));
+				ProjectileHadoken projectile = projectileObject.GetComponent<ProjectileHadoken>();
 
 				projectile.airTime = Tweakables.projectileAirTime; 
 				projectile.owner = pawn;

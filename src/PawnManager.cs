@@ -78,8 +78,8 @@ public class PawnManager : MonoBehaviour
         this.enemyPool = new Dictionary<string, List<GameObject>>();
         // TeamComboManager must already exist here. SceneLoaderManager creates it in its own Awake
         // before it instantiates the managers prefab.
-        TeamComboManager uniqueAlive = TeamComboManager.GetInstance();
-        if (uniqueAlive.triggerTeamComboOnStart)
+        TeamComboManager teamComboManager = TeamComboManager.GetInstance();
+        if (teamComboManager.triggerTeamComboOnStart)
         {
             this.defaultPawn = PawnManager.CharacterName.mick;
         }
@@ -155,26 +155,26 @@ public class PawnManager : MonoBehaviour
 
     private void InstanciatePlayer()
     {
-        string text = string.Empty;
+        string characterName = string.Empty;
         MenuGame currentMenuGame = MenuManager.getInstance().currentMenuGame;
         if (currentMenuGame != null)
         {
-            text = currentMenuGame.currentCharacter;
+            characterName = currentMenuGame.currentCharacter;
         }
-        if (text == null || text.CompareTo(string.Empty) == 0)
+        if (characterName == null || characterName.CompareTo(string.Empty) == 0)
         {
-            text = this.defaultPawn.ToString();
+            characterName = this.defaultPawn.ToString();
         }
-        this.mainTurtle = PawnPlayer.GetTurtleNameFromPawnName(text);
+        this.mainTurtle = PawnPlayer.GetTurtleNameFromPawnName(characterName);
         // Team combo index is the turtle enum value plus one. A TurtleName of 0 gives index 1, and
         // the initial -1 means it is not set yet.
         this.teamComboIndex = (int)(this.mainTurtle + 1);
         // Capitalises the first letter to match the prefab name. For example, "leo" loads
         // "Pawns/Players/Leo". An empty name would throw here.
-        text = char.ToUpper(text[0]) + text.Substring(1);
-        string str = "Pawns/Players/" + text;
+        characterName = char.ToUpper(characterName[0]) + characterName.Substring(1);
+        string prefabPath = "Pawns/Players/" + characterName;
         float realtimeSinceStartup = Time.realtimeSinceStartup;
-        this.playerPawnGameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(str));
+        this.playerPawnGameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefabPath));
         this.playerPawnGameObject.transform.position = new Vector3(0f, 0f, Tweakables.pawnDefaultPositionZ);
         // InitPlayer fills prefabAllies, so it must run before the ally loop below that reads it.
         this.InitPlayer(this.playerPawnGameObject);
@@ -183,20 +183,20 @@ public class PawnManager : MonoBehaviour
             this.playerAllyGameObjectList = new List<GameObject>();
         }
         Skins.skinIndex = 1;
-        Vector3 vector = new Vector3(0f, 0f, 10f);
+        Vector3 allySpawnPosition = new Vector3(0f, 0f, 10f);
         // Inclusive bound. The loop reads prefabAllies[0..allyPawns], so Tweakables.allyPawns must
         // stay at most 3 for the 4-slot array. The entry whose name equals the player's prefab is
         // skipped.
         for (int i = 0; i <= Tweakables.allyPawns; i++)
         {
-            if (!string.Equals(text, this.prefabAllies[i]))
+            if (!string.Equals(characterName, this.prefabAllies[i]))
             {
                 string path = "Pawns/Players/" + this.prefabAllies[i];
-                UnityEngine.Object obj2 = Resources.Load(path);
-                if (obj2)
+                UnityEngine.Object allyPrefab = Resources.Load(path);
+                if (allyPrefab)
                 {
-                    GameObject item = (GameObject)UnityEngine.Object.Instantiate(obj2);
-                    item.transform.position = vector;
+                    GameObject item = (GameObject)UnityEngine.Object.Instantiate(allyPrefab);
+                    item.transform.position = allySpawnPosition;
                     // Gravity stays off while allies wait at the spawn point. AlliesPostSetup
                     // turns it back on and hides them once every enemy is pooled.
                     item.rigidbody.useGravity = false;
@@ -231,47 +231,47 @@ public class PawnManager : MonoBehaviour
     /// </summary>
     private bool IntanciateEnemies()
     {
-        bool flag = true;
+        bool noEntryLeft = true;
         bool isFirstWave = true;
-        bool flag3 = false;
+        bool handledOne = false;
         int step = 0;
-        foreach (WaveInfo info in this.currentRoundInfo.waveInfoList)
+        foreach (WaveInfo wave in this.currentRoundInfo.waveInfoList)
         {
-            foreach (WaveEnemyInfo info2 in info.enemyInfoList)
+            foreach (WaveEnemyInfo enemyInfo in wave.enemyInfoList)
             {
                 step++;
                 if (this.instanciatePawnCurrentStep == step)
                 {
                     // The pool is shared between waves per type. Only the first wave is marked, so
                     // later waves can request one spare instance.
-                    string pawnType = this.InstanciatePawns(info2.count, info2.type, isFirstWave);
+                    string pawnType = this.InstanciatePawns(enemyInfo.count, enemyInfo.type, isFirstWave);
                     if (!string.IsNullOrEmpty(pawnType))
                     {
-                        string str2 = (string)GameParameters.GetInstance().GetObjectForCharacter(pawnType, true, "transforms_when_dead");
-                        if (!string.IsNullOrEmpty(str2))
+                        string deadFormType = (string)GameParameters.GetInstance().GetObjectForCharacter(pawnType, true, "transforms_when_dead");
+                        if (!string.IsNullOrEmpty(deadFormType))
                         {
                             // Pre-pools one instance of the form this enemy turns into on death,
                             // so DeactivatePawn can spawn it from the pool.
-                            this.InstanciatePawns(1, str2, false);
+                            this.InstanciatePawns(1, deadFormType, false);
                         }
                         if (!this.roundHasBoss)
                         {
                             this.roundHasBoss = (bool)GameParameters.GetInstance().GetObjectForCharacter(pawnType, true, "is_boss");
                         }
                     }
-                    flag = false;
+                    noEntryLeft = false;
                     this.instanciatePawnCurrentStep++;
-                    flag3 = true;
+                    handledOne = true;
                     break;
                 }
             }
-            if (flag3)
+            if (handledOne)
             {
                 break;
             }
             isFirstWave = false;
         }
-        return flag;
+        return noEntryLeft;
     }
 
     /// <summary>
@@ -282,9 +282,9 @@ public class PawnManager : MonoBehaviour
     private string InstanciatePawns(int countNeeded, string type, bool isFirstWave)
     {
         Vector3 vector = new Vector3(0f, 0f, 10f);
-        string str = "Pawns/Enemies/";
+        string enemiesFolder = "Pawns/Enemies/";
         float realtimeSinceStartup;
-        string str2 = null;
+        string firstCreatedPawnName = null;
         List<GameObject> list;
         int count = 0;
         if (this.enemyPool.TryGetValue(type, out list))
@@ -304,9 +304,9 @@ public class PawnManager : MonoBehaviour
         }
         if (countNeeded > count)
         {
-            int num3 = countNeeded - count;
-            string path = str + type;
-            for (int i = 0; i < num3; i++)
+            int countToCreate = countNeeded - count;
+            string path = enemiesFolder + type;
+            for (int i = 0; i < countToCreate; i++)
             {
                 realtimeSinceStartup = Time.realtimeSinceStartup;
                 GameObject item = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path));
@@ -315,14 +315,14 @@ public class PawnManager : MonoBehaviour
                 list.Add(item);
                 // Pooled enemies start inactive. SpawnEnemy activates them one at a time.
                 item.SetActive(false);
-                if (string.IsNullOrEmpty(str2))
+                if (string.IsNullOrEmpty(firstCreatedPawnName))
                 {
                     Pawn component = item.GetComponent<Pawn>();
-                    str2 = component.pawnName;
+                    firstCreatedPawnName = component.pawnName;
                 }
             }
         }
-        return str2;
+        return firstCreatedPawnName;
     }
 
     private void Update()
@@ -454,16 +454,16 @@ public class PawnManager : MonoBehaviour
         Pawn pawn = null;
         // Squared distances are compared, so this start value limits the search to about 1000
         // units.
-        float num = 999999f;
+        float closestSqrDistance = 999999f;
         foreach (Pawn pawn2 in this.enemyPawns)
         {
             if (pawn2.hp > 0)
             {
                 float sqrMagnitude = (pawn2.transform.position - position).sqrMagnitude;
-                if (sqrMagnitude < num)
+                if (sqrMagnitude < closestSqrDistance)
                 {
                     pawn = pawn2;
-                    num = sqrMagnitude;
+                    closestSqrDistance = sqrMagnitude;
                 }
             }
         }
@@ -506,16 +506,16 @@ public class PawnManager : MonoBehaviour
     {
         Pawn pawn = null;
         // Only enemies alive with hpMax above 0 are considered. Ties keep the first one found.
-        int num = 0;
+        int maxHpMax = 0;
         foreach (Pawn pawn2 in this.enemyPawns)
         {
             if (pawn2.hp > 0)
             {
                 int hpMax = pawn2.hpMax;
-                if (hpMax > num)
+                if (hpMax > maxHpMax)
                 {
                     pawn = pawn2;
-                    num = hpMax;
+                    maxHpMax = hpMax;
                 }
             }
         }
@@ -543,9 +543,9 @@ public class PawnManager : MonoBehaviour
         List<GameObject> list;
         if (this.enemyPool.TryGetValue(pawnType, out list))
         {
-            foreach (GameObject obj2 in list)
+            foreach (GameObject pooledEnemy in list)
             {
-                if (!obj2.activeSelf)
+                if (!pooledEnemy.activeSelf)
                 {
                     Vector3 vector;
                     if (floorLevel)
@@ -556,22 +556,22 @@ public class PawnManager : MonoBehaviour
                     {
                         vector = new Vector3(spawnPos.x, Tweakables.enemySpawnHeight, spawnPos.z);
                     }
-                    obj2.SetActive(true);
+                    pooledEnemy.SetActive(true);
                     // The position is set after activation, so the pawn appears at the spawn point
                     // and not at its pooled position.
-                    obj2.transform.position = vector;
-                    SkinnedMeshRenderer componentInChildren = obj2.GetComponentInChildren<SkinnedMeshRenderer>();
+                    pooledEnemy.transform.position = vector;
+                    SkinnedMeshRenderer componentInChildren = pooledEnemy.GetComponentInChildren<SkinnedMeshRenderer>();
                     if (componentInChildren)
                     {
                         componentInChildren.enabled = true;
                     }
-                    Pawn component = obj2.GetComponent<Pawn>();
+                    Pawn component = pooledEnemy.GetComponent<Pawn>();
                     component.SetBaseLevel(level);
                     this.pawns.Add(component);
                     this.enemyPawns.Add(component);
                     this.spawnedEnemyCount++;
                     // Reuses the restart handler on the pawn to reset its state for the new life.
-                    obj2.SendMessage("OnGameRestart");
+                    pooledEnemy.SendMessage("OnGameRestart");
                     GameEventManager.SpawnEnemy(component);
                     break;
                 }
@@ -642,12 +642,12 @@ public class PawnManager : MonoBehaviour
         if (pawn.isEnemy)
         {
             pawn.gameObject.SetActive(false);
-            PawnAI item = (PawnAI)pawn;
-            if (!string.IsNullOrEmpty(item.transformsWhenDead))
+            PawnAI pawnAI = (PawnAI)pawn;
+            if (!string.IsNullOrEmpty(pawnAI.transformsWhenDead))
             {
                 // The replacement spawns at floor level at the dead pawn's position and keeps its
                 // level.
-                GetInstance().SpawnEnemy(item.transformsWhenDead, item.currentLevel, item.transform.position, true);
+                GetInstance().SpawnEnemy(pawnAI.transformsWhenDead, pawnAI.currentLevel, pawnAI.transform.position, true);
             }
         }
     }
@@ -657,15 +657,15 @@ public class PawnManager : MonoBehaviour
         bool flag = false;
         if (FightManager.GetInstance().IsCurrentlyLastWave())
         {
-            int num = 0;
+            int aliveCount = 0;
             foreach (Pawn pawn in this.enemyPawns)
             {
                 if (pawn.hp > 0)
                 {
-                    num++;
+                    aliveCount++;
                 }
             }
-            if (num == 1)
+            if (aliveCount == 1)
             {
                 flag = true;
             }

@@ -291,12 +291,12 @@ public class PawnPlayerController : PawnController {
 					}
 				}
 				
-				Hitable tagetHitable = FightManager.GetInstance().pawnTagInfo.taggedEnemy;
+				Hitable targetHitable = FightManager.GetInstance().pawnTagInfo.taggedEnemy;
 				
 				Pawn targetPawn = null;
-				if( tagetHitable )
+				if( targetHitable )
 				{
-					targetPawn= tagetHitable.gameObject.GetComponent<Pawn>();
+					targetPawn= targetHitable.gameObject.GetComponent<Pawn>();
 				}
 				
 				bool shouldDoAttack = true;
@@ -307,13 +307,13 @@ public class PawnPlayerController : PawnController {
 					shouldDoAttack = false;
 				}
 				
-				if( tagetHitable && tagetHitable.hp <= 0 && FightManager.GetInstance().pawnTagInfo.taggedAttackInput != Pawn.AttackInput.Air)
+				if( targetHitable && targetHitable.hp <= 0 && FightManager.GetInstance().pawnTagInfo.taggedAttackInput != Pawn.AttackInput.Air)
 				{
-					tagetHitable = null;
+					targetHitable = null;
 					FightManager.GetInstance().pawnTagInfo.taggedAttackInput = Pawn.AttackInput.None;
 				}
 				
-				if( tagetHitable && shouldDoAttack )
+				if( targetHitable && shouldDoAttack )
 				{
 					Pawn.AttackInput attackInput = FightManager.GetInstance().pawnTagInfo.taggedAttackInput;
 					
@@ -330,7 +330,7 @@ public class PawnPlayerController : PawnController {
 						
 						if( attackInfo.attackType != Pawn.AttackType.Counter && attackInfo.attackType != Pawn.AttackType.Air )
 						{
-							float distance = (tagetHitable.transform.position - this.transform.position).magnitude;
+							float distance = (targetHitable.transform.position - this.transform.position).magnitude;
 							// Distant normal targets get a bridge move first. The tag info is
 							// cloned and restored afterwards so the original input still plays
 							// after the bridge.
@@ -407,7 +407,7 @@ public class PawnPlayerController : PawnController {
 								speedMotionSlow = false;
 							}
 							
-							this.AttackEnemy( tagetHitable );
+							this.AttackEnemy( targetHitable );
 						}
 						else if( attackInfo.attackType == Pawn.AttackType.Counter )
 						{
@@ -487,12 +487,12 @@ public class PawnPlayerController : PawnController {
 			
 			if( shouldAttack )
 			{
-				float minDistance = 0.1f;
+				float moveTime = 0.1f;
 				
 				// Y is flattened to 0 so the move stays on the ground plane.
 				attackTargetPosition = new Vector3(attackTargetPosition.x, 0f, attackTargetPosition.z);
 				
-				this.MoveTo( attackTargetPosition, minDistance );
+				this.MoveTo( attackTargetPosition, moveTime );
 				this.playerPawn.FacePoint( instigatorHitable.transform.position );
 				
 				PawnAnimController animController = GetComponent<PawnAnimController>();
@@ -598,21 +598,21 @@ public class PawnPlayerController : PawnController {
 	
 	public bool ShouldDoVariableSpeedMotion( Pawn.AttackInput attackInput, Pawn target )
 	{
-		bool shouldDoVariableSpeedMotion = false;
+		bool result = false;
 		
 		// Slow motion triggers only for a finishing blow on the last enemy: precomputed move
 		// damage must be at least the target's hp and it must be vulnerable. Damage is 0 or
 		// missing for non-power inputs.
-		if( shouldDoVariableSpeedMotion == false && Tweakables.enableVariableSpeedMotion && PawnManager.GetInstance().IsOnlyLastEnemyRemaining() && FightManager.GetInstance().superMoveState != FightManager.SuperMoveState.TeamCombo )
+		if( result == false && Tweakables.enableVariableSpeedMotion && PawnManager.GetInstance().IsOnlyLastEnemyRemaining() && FightManager.GetInstance().superMoveState != FightManager.SuperMoveState.TeamCombo )
 		{
 			int damage = 0;
 			if( target != null && playerPawn.moveDamage.TryGetValue( attackInput, out damage ) && damage >= target.hp && target.IsVulnerable() )
 			{
-				shouldDoVariableSpeedMotion = true;
+				result = true;
 			}
 		}
 		
-		return shouldDoVariableSpeedMotion;
+		return result;
 	}
 	
 	protected override void OnMoveEnd()

@@ -46,10 +46,10 @@ public class PawnSetup : MonoBehaviour {
 			// face
 			if( faceModel )
 			{
-				PawnCharacterSetup pawnSetup = instantiation.AddComponent<PawnCharacterSetup>();
-				if( pawnSetup )
+				PawnCharacterSetup characterSetup = instantiation.AddComponent<PawnCharacterSetup>();
+				if( characterSetup )
 				{
-					pawnSetup.facePrefab = faceModel;	
+					characterSetup.facePrefab = faceModel;	
 				}
 			}
 

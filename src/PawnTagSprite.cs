@@ -41,8 +41,8 @@ public class PawnTagSprite : MonoBehaviour
             // The health ratio fades green and blue, so the marker turns redder as hp drops: at 25
             // of 100 hp the colour is (1, 0.25, 0.25). An hpMax of zero makes the ratio
             // non-finite.
-            float lp = (((float)pawnModel.hp)/((float)pawnModel.hpMax));
-            gameObject.GetComponent<tk2dSprite>().color = new Color(1, lp, lp, 1);
+            float hpRatio = (((float)pawnModel.hp)/((float)pawnModel.hpMax));
+            gameObject.GetComponent<tk2dSprite>().color = new Color(1, hpRatio, hpRatio, 1);
         }
 	}
 

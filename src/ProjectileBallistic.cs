@@ -170,7 +170,7 @@ public class ProjectileBallistic : Projectile
 			// anim
 			hasExploded						= true;
 			rigidbody.isKinematic			= true;
-			Animation anim					= GetComponentInChildren<Animation>() as Animation;
+			Animation anim					= GetComponentInChildren<Animation>();
 			if( anim)
 			{
 				anim.renderer.enabled		= false;

@@ -33,7 +33,7 @@ public class ProjectileHadoken : Projectile {
 		rigidbody.velocity	= new Vector3( xVelocity, 0, 0);
 
 		// adjust sprite direction
-		tk2dAnimatedSprite sprite		= GetComponentInChildren<tk2dAnimatedSprite>() as tk2dAnimatedSprite;
+		tk2dAnimatedSprite sprite		= GetComponentInChildren<tk2dAnimatedSprite>();
 		if( sprite)
 		{
 			// The sprite is mirrored when it moves left so it faces the way it travels.
@@ -45,7 +45,7 @@ public class ProjectileHadoken : Projectile {
 		}
 
 		// trail position offset for readibility
-		TrailRenderer trail				= GetComponentInChildren<TrailRenderer>() as TrailRenderer;
+		TrailRenderer trail				= GetComponentInChildren<TrailRenderer>();
 		if( trail)
 		{
 			trail.transform.localPosition = new Vector3( trail.transform.localPosition.x, trail.transform.localPosition.y, trail.transform.localPosition.z + 0.1f);
@@ -69,7 +69,7 @@ public class ProjectileHadoken : Projectile {
 		)
 		{
 			// check hitable bits
-			Pawn pawn					= other.transform.parent.gameObject.GetComponent<Pawn>() as Pawn;
+			Pawn pawn					= other.transform.parent.gameObject.GetComponent<Pawn>();
 			if( pawn
 			&& pawn.isEnemy		!= owner.isEnemy
 			)

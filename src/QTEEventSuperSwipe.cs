@@ -68,12 +68,12 @@ public class QTEEventSuperSwipe : QTEEvent
 		touchId = -1;
 	}
 	
-	public void SetParams(Vector3 position_, int swipeNeeded_) 
+	public void SetParams(Vector3 position_, int swipeCount) 
 	{
 		position = position_;
 		// The hit radius is in pixels, so it is recomputed from meters on every SetParams call.
 		radius = CoordinateManager.ConvertMeterToPixel(detectionRadiusMeter);
-		swipeNeeded = swipeNeeded_;
+		swipeNeeded = swipeCount;
 		transform.position = ConvertUiToWorldPosition(position);
 		// The counter sits numberYOffetMeter above the target, converted to pixels before turning
 		// into a world position.
@@ -86,9 +86,9 @@ public class QTEEventSuperSwipe : QTEEvent
 	
 	public override bool ProcessSwipe(bool touchEnded, TouchInput arTouch)
 	{
-		// This local hides the touched property; the method returns it unchanged, so ProcessSwipe
-		// always reports false and QTESequence goes on to offer the same swipe to later events.
-		bool touched = false;
+		// result is never changed, so ProcessSwipe always reports false and QTESequence goes on
+		// to offer the same swipe to later events.
+		bool result = false;
 		List<Vector3> touchLocations;
 		if(GameController.GetLastInputPoints(arTouch, Tweakables.superMoveMaxDistanceTouchCheckThreshold, out touchLocations)) {
 			foreach(Vector3 touchLocation in touchLocations) {
@@ -97,13 +97,11 @@ public class QTEEventSuperSwipe : QTEEvent
 				}
 			}
 		}
-		return touched;
+		return result;
 	}
 	
 	public override bool ProcessTap (Vector3 tapLocation)
 	{
-		bool touched = false;
-		
 		bool tapHit;
 		tapHit = CheckPoint(tapLocation, position, radius);
 		
@@ -125,8 +123,7 @@ public class QTEEventSuperSwipe : QTEEvent
 			}
 		}
 		
-		touched = this.touched;
-		return touched;
+		return this.touched;
 	}
 	
 	private void OnSwipeSuccess () {

@@ -61,10 +61,9 @@ public class QTEEventSwipe : QTEEvent
 		// bufferDistance is the hit radius in pixels for both ends.
 		bufferDistance = CoordinateManager.ConvertMeterToPixel (detectionRadiusMeter);
 		
-		Vector3 tempPos = cameraUI.ScreenToWorldPoint(
+		transform.position = cameraUI.ScreenToWorldPoint(
 			new Vector3 (origin.x, origin.y, cameraUI.nearClipPlane + 1.0f)
 			);
-		transform.position = tempPos;
 		
 		Vector3 dirVec = destination - origin;
 		
@@ -85,9 +84,9 @@ public class QTEEventSwipe : QTEEvent
 		
 		
 		
-		float swipeArrorScale = CoordinateManager.GetScaleForAsset(arrowLengthMeter, arrowSpriteWidthPixel);
+		float swipeArrowScale = CoordinateManager.GetScaleForAsset(arrowLengthMeter, arrowSpriteWidthPixel);
 		// Only the x scale is stretched to the swipe length; the thickness stays as it was.
-		arrowSprite.scale = new Vector3(swipeArrorScale, arrowSprite.scale.y, arrowSprite.scale.z);
+		arrowSprite.scale = new Vector3(swipeArrowScale, arrowSprite.scale.y, arrowSprite.scale.z);
 		
 	}
 	

@@ -35,10 +35,9 @@ public class QTEEventTap : QTEEvent
 		position = position_;
 		radius = CoordinateManager.ConvertMeterToPixel(detectionRadiusMeter);
 		
-		Vector3 tempPos = cameraUI.ScreenToWorldPoint(
+		transform.position = cameraUI.ScreenToWorldPoint(
 			new Vector3 (position.x, position.y, cameraUI.nearClipPlane + 1.0f)
 			);
-		transform.position = tempPos;
 		
 		spriteAnimator = GetComponent<tk2dSpriteAnimator>();
 		

@@ -1191,8 +1191,7 @@ public class SOLRALIOTutosScreen : MonoBehaviour
 
 	private GameObject InstantiateSwipeTrail()
 	{
-		GameObject swipeTrail = (GameObject)Instantiate(Resources.Load(Tweakables.swipeTrailPrefabPath));
-		return swipeTrail;
+		return (GameObject)Instantiate(Resources.Load(Tweakables.swipeTrailPrefabPath));
 	}
 
 	private Vector3 GetScreenPointForObjectTarget( Camera specialCamera = null )
@@ -1269,8 +1268,7 @@ public class SOLRALIOTutosScreen : MonoBehaviour
 		Camera cameraUi = TeamComboManager.GetInstance().cameraUI;
 		// The point is unprojected 1 unit beyond the near clip plane, so it lies in front of the
 		// UI camera.
-		Vector3 position = cameraUi.ScreenToWorldPoint(new Vector3(uiPosition.x, uiPosition.y, cameraUi.nearClipPlane+1));
-		return position;
+		return cameraUi.ScreenToWorldPoint(new Vector3(uiPosition.x, uiPosition.y, cameraUi.nearClipPlane+1));
 	}
 
 	/// <summary>

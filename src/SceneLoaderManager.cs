@@ -23,7 +23,7 @@ public class SceneLoaderManager : MonoBehaviour
     private void Awake()
     {
         Logger.Log(Logger.Mask_Startup, "SceneLoaderManager AWAKE", base.gameObject);
-        float realtimeSinceStartup;
+        float loadTime;
         MenuGame currentMenuGame = MenuManager.getInstance().currentMenuGame;
         if (managers)
         {
@@ -31,27 +31,27 @@ public class SceneLoaderManager : MonoBehaviour
             {
                 UnityEngine.Object.Instantiate(Resources.Load("Sounds/Manager/SoundManager"));
             }
-            TeamComboManager uniqueAlive = TeamComboManager.GetInstance();
-            GameObject obj3 = null;
-            if (uniqueAlive == null)
+            TeamComboManager teamComboManager = TeamComboManager.GetInstance();
+            GameObject teamComboManagerObject = null;
+            if (teamComboManager == null)
             {
-                obj3 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Managers/TeamComboManager"));
-                if (obj3 != null)
+                teamComboManagerObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Managers/TeamComboManager"));
+                if (teamComboManagerObject != null)
                 {
-                    uniqueAlive = obj3.GetComponent<TeamComboManager>();
+                    teamComboManager = teamComboManagerObject.GetComponent<TeamComboManager>();
                 }
             }
-            if (uniqueAlive)
+            if (teamComboManager)
             {
                 // Inspector values are pushed onto TeamComboManager before the managers prefab is
                 // instantiated, because PawnManager.Awake reads triggerTeamComboOnStart there.
-                uniqueAlive.triggerTeamComboOnStart = this.triggerTeamComboOnStart;
-                uniqueAlive.teamComboTurtleCount = this.teamComboTurtleCount;
+                teamComboManager.triggerTeamComboOnStart = this.triggerTeamComboOnStart;
+                teamComboManager.teamComboTurtleCount = this.teamComboTurtleCount;
             }
-            realtimeSinceStartup = Time.realtimeSinceStartup;
+            loadTime = Time.realtimeSinceStartup;
             this.managersInstance = (GameObject)UnityEngine.Object.Instantiate(managers);
-            realtimeSinceStartup = Time.realtimeSinceStartup - realtimeSinceStartup;
-            Logger.Log(Logger.Mask_Startup, "LOADING " + managers.ToString() + " time in seconds: " + realtimeSinceStartup, base.gameObject);
+            loadTime = Time.realtimeSinceStartup - loadTime;
+            Logger.Log(Logger.Mask_Startup, "LOADING " + managers.ToString() + " time in seconds: " + loadTime, base.gameObject);
             string currentCharacter = string.Empty;
             if (currentMenuGame != null)
             {
@@ -68,26 +68,26 @@ public class SceneLoaderManager : MonoBehaviour
         }
         if (HUD)
         {
-            realtimeSinceStartup = Time.realtimeSinceStartup;
+            loadTime = Time.realtimeSinceStartup;
             this.HUDInstance = (GameObject)UnityEngine.Object.Instantiate(HUD);
-            realtimeSinceStartup = Time.realtimeSinceStartup - realtimeSinceStartup;
-            Logger.Log(Logger.Mask_Startup, "LOADING " + HUD.ToString() + " time in seconds: " + realtimeSinceStartup, base.gameObject);
+            loadTime = Time.realtimeSinceStartup - loadTime;
+            Logger.Log(Logger.Mask_Startup, "LOADING " + HUD.ToString() + " time in seconds: " + loadTime, base.gameObject);
             UnityEngine.Object.Instantiate(Resources.Load("HUD/HUDTeamCombo"));
         }
         // Created even when there is no HUD.
         UnityEngine.Object.Instantiate(Resources.Load("Screens/TeamComboUI"));
         if (this.loadBasicStructures)
         {
-            realtimeSinceStartup = Time.realtimeSinceStartup;
-            UnityEngine.Object[] objArray = Resources.LoadAll("Structures", typeof(GameObject));
-            for (int i = 0; i < objArray.Length; i++)
+            loadTime = Time.realtimeSinceStartup;
+            UnityEngine.Object[] structurePrefabs = Resources.LoadAll("Structures", typeof(GameObject));
+            for (int i = 0; i < structurePrefabs.Length; i++)
             {
-                GameObject obj4 = (GameObject)objArray[i];
-                Logger.Log(Logger.Mask_Startup, "GO loaded: " + obj4.ToString(), base.gameObject);
-                UnityEngine.Object.Instantiate(obj4);
+                GameObject structurePrefab = (GameObject)structurePrefabs[i];
+                Logger.Log(Logger.Mask_Startup, "GO loaded: " + structurePrefab.ToString(), base.gameObject);
+                UnityEngine.Object.Instantiate(structurePrefab);
             }
-            realtimeSinceStartup = Time.realtimeSinceStartup - realtimeSinceStartup;
-            Logger.Log(Logger.Mask_Startup, "LOADING arena basic gameobjects time in seconds: " + realtimeSinceStartup, base.gameObject);
+            loadTime = Time.realtimeSinceStartup - loadTime;
+            Logger.Log(Logger.Mask_Startup, "LOADING arena basic gameobjects time in seconds: " + loadTime, base.gameObject);
         }
         // A background from the round data is only used when coming from the menu. The inspector
         // prefab is the fallback otherwise, and it is not used when the round has no background
@@ -97,10 +97,10 @@ public class SceneLoaderManager : MonoBehaviour
             RoundInfo currentRoundInfo = PawnManager.GetInstance().currentRoundInfo;
             if (!string.IsNullOrEmpty(currentRoundInfo.backgroundPrefabName))
             {
-                realtimeSinceStartup = Time.realtimeSinceStartup;
+                loadTime = Time.realtimeSinceStartup;
                 this.backgroundInstance = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(currentRoundInfo.backgroundPrefabName));
-                realtimeSinceStartup = Time.realtimeSinceStartup - realtimeSinceStartup;
-                Logger.Log(Logger.Mask_Startup, "LOADING " + currentRoundInfo.backgroundPrefabName + " time in seconds: " + realtimeSinceStartup, base.gameObject);
+                loadTime = Time.realtimeSinceStartup - loadTime;
+                Logger.Log(Logger.Mask_Startup, "LOADING " + currentRoundInfo.backgroundPrefabName + " time in seconds: " + loadTime, base.gameObject);
             }
             else
             {
@@ -109,10 +109,10 @@ public class SceneLoaderManager : MonoBehaviour
         }
         else if (backgroundPrefab)
         {
-            realtimeSinceStartup = Time.realtimeSinceStartup;
+            loadTime = Time.realtimeSinceStartup;
             this.backgroundInstance = (GameObject)UnityEngine.Object.Instantiate(backgroundPrefab);
-            realtimeSinceStartup = Time.realtimeSinceStartup - realtimeSinceStartup;
-            Logger.Log(Logger.Mask_Startup, "LOADING " + backgroundPrefab.ToString() + " time in seconds: " + realtimeSinceStartup, base.gameObject);
+            loadTime = Time.realtimeSinceStartup - loadTime;
+            Logger.Log(Logger.Mask_Startup, "LOADING " + backgroundPrefab.ToString() + " time in seconds: " + loadTime, base.gameObject);
         }
         GameEventManager.OnChangeScene += new GameEventManager.GameEvent(this.OnChangeScene);
     }

@@ -656,7 +656,7 @@ public class ScoreManager : MonoBehaviour
             convertedAttackType = Pawn.AttackTypeCombo.TurtlePower;
 			// Index 8 of the score list is the team-combo base score. Example: with 3 QTEs, a base
 			// of 100 and a streak of 5, the score is 1500.
-			lastMoveScore = TeamComboManager.GetInstance().qteNumber * baseScoresList[8] * currentComboStreak;
+			lastMoveScore = TeamComboManager.GetInstance().qteNumber * baseScoresList[(int)Pawn.AttackTypeCombo.TurtlePower] * currentComboStreak;
 		}
 		else
 		{

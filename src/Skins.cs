@@ -83,10 +83,10 @@ public class Skins : MonoBehaviour
 		{			
 			for(int i = 0; i < (int)TexturePart.Count; ++i)
 			{ 
-				TexturePart typeUt = (TexturePart)(i);
-				if(textureName.Contains(GetStringForTexturePart(typeUt)))
+				TexturePart part = (TexturePart)(i);
+				if(textureName.Contains(GetStringForTexturePart(part)))
 				{
-					result = typeUt;
+					result = part;
 					break;
 				}
 			}

@@ -109,31 +109,31 @@ public class SlashHelper
 		if (string.Equals(aei.eventName, "Hit"))
 		{
 			needsSlashStart = true;
-			bool flag = false;
+			bool locatorStored = false;
 			if (!string.IsNullOrEmpty(aei.locatorName))
 			{
 				if (string.IsNullOrEmpty(locatorName) || string.Equals(locatorName, aei.locatorName))
 				{
 					locatorName = aei.locatorName;
-					flag = true;
+					locatorStored = true;
 				}
 				else if (string.IsNullOrEmpty(locatorNameBack) || string.Equals(locatorNameBack, aei.locatorName))
 				{
 					locatorNameBack = aei.locatorName;
-					flag = true;
+					locatorStored = true;
 				}
 			}
-			if (!flag && !string.IsNullOrEmpty(aei.locatorNameBack))
+			if (!locatorStored && !string.IsNullOrEmpty(aei.locatorNameBack))
 			{
 				if (string.IsNullOrEmpty(locatorName) || string.Equals(locatorName, aei.locatorNameBack))
 				{
 					locatorName = aei.locatorNameBack;
-					flag = true;
+					locatorStored = true;
 				}
 				else if (string.IsNullOrEmpty(locatorNameBack) || string.Equals(locatorNameBack, aei.locatorNameBack))
 				{
 					locatorNameBack = aei.locatorNameBack;
-					flag = true;
+					locatorStored = true;
 				}
 			}
 			// Keeps the latest hit time as the stop point; hits A at 0.2 and B at 0.5 leave time

@@ -810,24 +810,24 @@ public class TeamComboManager : MonoBehaviour
             if(pawnPlayer.turtleName == PawnPlayer.TurtleName.Raph)
             {
                 qteType = QTEEvent.EQTEEventType.Tap;
-                AddTestTap(targetScreenPosition);
+                AddTapQTE(targetScreenPosition);
             }
             else
             if(pawnPlayer.turtleName == PawnPlayer.TurtleName.Leo)
             {
                 qteType = QTEEvent.EQTEEventType.Swipe;
-                AddTestSwipe(targetScreenPosition);
+                AddSwipeQTE(targetScreenPosition);
             }
             else
             if(pawnPlayer.turtleName == PawnPlayer.TurtleName.Don)
             {
                 qteType = QTEEvent.EQTEEventType.Drag;
-                AddTestDrag(targetScreenPosition);
+                AddDragQTE(targetScreenPosition);
             }
             else
             {
                 qteType = QTEEvent.EQTEEventType.SuperSwipe;
-                AddTestSuperSwipe(targetScreenPosition);
+                AddSuperSwipeQTE(targetScreenPosition);
             }
             GameEventManager.QTEStart(qteType);
         }
@@ -929,7 +929,7 @@ public class TeamComboManager : MonoBehaviour
     }
 
 
-    void AddTestSwipe(Vector3 targetScreenPosition)
+    void AddSwipeQTE(Vector3 targetScreenPosition)
     {
         QTESwipePattern swipePattern = GameParameters.GetInstance().qteSettings.qteSwipeSettingsList[qteDifficultyLevel].GetRandomSwipePattern();
         foreach(QTESwipeArrow qteSwipeArrow in swipePattern.arrowList)
@@ -945,7 +945,7 @@ public class TeamComboManager : MonoBehaviour
         }
     }
 
-    void AddTestTap(Vector3 targetScreenPosition)
+    void AddTapQTE(Vector3 targetScreenPosition)
     {
         List<Vector3> tapPointList;
         
@@ -960,16 +960,16 @@ public class TeamComboManager : MonoBehaviour
         }
     }
 
-    void AddTestDrag(Vector3 targetScreenPosition)
+    void AddDragQTE(Vector3 targetScreenPosition)
     {
         List<Vector3> dragPointList;
         GameParameters.GetInstance().qteSettings.qteDragSettingsList[qteDifficultyLevel].GetDragScreenPoints(out dragPointList, targetScreenPosition);
         
         // Drag steps are numbered from 1 in list order.
         int dragQTEIndex = 1;
-        foreach(Vector3 tapPoint in dragPointList)
+        foreach(Vector3 dragPoint in dragPointList)
         {
-            qteSequence.AddDrag(tapPoint, targetScreenPosition, dragQTEIndex++);
+            qteSequence.AddDrag(dragPoint, targetScreenPosition, dragQTEIndex++);
         }
         if(showPointGrid)
         {
@@ -977,7 +977,7 @@ public class TeamComboManager : MonoBehaviour
         }
     }
 
-    void AddTestSuperSwipe(Vector3 targetScreenPosition)
+    void AddSuperSwipeQTE(Vector3 targetScreenPosition)
     {
         int swipeCount = GameParameters.GetInstance().qteSettings.qteSuperSwipeSettingsList[qteDifficultyLevel].GetRandomSwipeCount();
         qteSequence.AddSuperSwipe(targetScreenPosition, swipeCount);

@@ -26,16 +26,16 @@ public class WaveInfo
 	/// </summary>
 	public int GetCountForType(string type)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (WaveEnemyInfo enemyInfo in enemyInfoList)
 		{
 			if (string.Equals(enemyInfo.type, type))
 			{
-				num = enemyInfo.count;
+				count = enemyInfo.count;
 				break;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -44,17 +44,17 @@ public class WaveInfo
 	/// </summary>
 	public void AddEnemy(string type, int level)
 	{
-		bool flag = false;
+		bool found = false;
 		foreach (WaveEnemyInfo enemyInfo in enemyInfoList)
 		{
 			if (string.Equals(enemyInfo.type, type))
 			{
-				flag = true;
+				found = true;
 				enemyInfo.count++;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			WaveEnemyInfo waveEnemyInfo = new WaveEnemyInfo(1, type, level);
 			enemyInfoList.Add(waveEnemyInfo);

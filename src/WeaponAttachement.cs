@@ -27,10 +27,10 @@ public class WeaponAttachement : MonoBehaviour
 			// Each prefab lives in a folder of its own name, e.g. "Sword" loads
 			// "Artworks/Weapon/Sword/Sword".
 			string weaponResPath = weaponPath + weaponName + "/" + weaponName;
-			Object p = Resources.Load(weaponResPath);
-			if(p)
+			Object weaponPrefab = Resources.Load(weaponResPath);
+			if(weaponPrefab)
 			{
-				weaponGo = (GameObject)Instantiate(p);
+				weaponGo = (GameObject)Instantiate(weaponPrefab);
 				
 				if(weaponGo != null)
 				{
@@ -40,8 +40,8 @@ public class WeaponAttachement : MonoBehaviour
 					if( anim)
 					{
 						// Expects this object to have a parent holding the animation controller.
-						PawnAnimControllerBase a = transform.parent.GetComponent<PawnAnimControllerBase>();						
-						if(a)
+						PawnAnimControllerBase animController = transform.parent.GetComponent<PawnAnimControllerBase>();						
+						if(animController)
 						{
 							WeaponSetup weaponSetup = weaponGo.GetComponent<WeaponSetup>();
 							if(weaponSetup != null)
@@ -62,9 +62,9 @@ public class WeaponAttachement : MonoBehaviour
 								weaponAnimModel = weaponName;
 							}						
 							
-							a.weaponAnimationComponent = anim; 
-							a.weaponAttachement = this; 
-							a.LoadWeaponAnims(anim);
+							animController.weaponAnimationComponent = anim; 
+							animController.weaponAttachement = this; 
+							animController.LoadWeaponAnims(anim);
 						}
 					}			
 					// Resetting local transform after parenting snaps the weapon onto the
