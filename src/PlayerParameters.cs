@@ -243,18 +243,12 @@ public class PlayerParameters
         volumeRatio = GetVolumeMusic();
         GameEventManager.AudioVolumeChange(VolumeSetter.AudioType.Music, volumeRatio);
         
-        GameEventManager.OnAudioVolumeChange -= OnAudioVolumeChange;
+        // A reset runs Init again on this instance: its earlier subscriptions go first.
+        UnsubscribeFromGameEvents();
         GameEventManager.OnAudioVolumeChange += OnAudioVolumeChange;
         
         // These handlers turn game events into achievement counters, and each counter update saves
         // the profile.
-        GameEventManager.OnBreakableBreak -= OnBreakableBreak;
-        GameEventManager.OnTeamComboReadyToLaunchAnim -= OnTeamComboReadyToLaunchAnim;
-        GameEventManager.OnSurvivalRoundFailed -= OnSurvivalRoundFailed;
-        GameEventManager.OnPlayerTargetHitSuccess -= OnPlayerTargetHitSuccess;
-        GameEventManager.OnTargetHit -= OnTargetHit;
-        GameEventManager.OnGameReadyToStart -= OnGameReadyToStart;
-		GameEventManager.OnPlayerLaunchedASurvivalGame -= OnPlayerLaunchedASurvivalGame;
         GameEventManager.OnBreakableBreak += OnBreakableBreak;
         GameEventManager.OnTeamComboReadyToLaunchAnim += OnTeamComboReadyToLaunchAnim;
         GameEventManager.OnSurvivalRoundFailed += OnSurvivalRoundFailed;
@@ -369,6 +363,11 @@ public class PlayerParameters
     /// reachable.
     /// </summary>
     ~PlayerParameters()
+    {
+        UnsubscribeFromGameEvents();
+    }
+
+    private void UnsubscribeFromGameEvents()
     {
         // OnAudioVolumeChanged
         GameEventManager.OnAudioVolumeChange -= OnAudioVolumeChange;
