@@ -38,7 +38,7 @@ public class ChallengeBreakGuardFromBehind : Challenge
 	public override string GetDescription()
 	{
 		return string.Format(Localization.Get("challenge_break_guard_from_behind"), totalOccurences.ToString(),
-			GetLocEnemy(DEFAULT_ENEMY, totalOccurences));
+			GetLocEnemy(additionnalParameter, totalOccurences));
 	}
 	public override bool HasProgress()
 	{

@@ -328,6 +328,10 @@ public class FightManager : MonoBehaviour
         GameEventManager.OnTargetCounterHit -= OnTargetCounterHit;
         GameEventManager.OnPawnsInstantiated -= OnPawnsInstantiated;
         GameEventManager.OnGameAudioReady -= OnGameAudioReady;
+        if (pawnTagInfo != null)
+        {
+            pawnTagInfo.UnsubscribeFromGameEvents();
+        }
     }
 
 	public void ResetVariables()

@@ -92,6 +92,10 @@ public class GameController : MonoBehaviour
 		GameEventManager.OnGUIStateChanged -= OnGUIStateChanged;
         GameEventManager.OnHUDButtonPress -= OnHUDButtonPress;
         GameEventManager.OnHUDButtonRelease -= OnHUDButtonRelease;
+		if ( swipeMemory != null )
+		{
+			swipeMemory.UnsubscribeFromGameEvents();
+		}
     }
 
 	public void OnGameRestart()

@@ -177,6 +177,10 @@ public class PawnPlayerController : PawnController {
 		GameEventManager.OnGameWin -= OnGameWin;
 		GameEventManager.OnPlayerTargetHitSuccess -= OnPlayerTargetHitSuccess;
 		GameEventManager.OnPlayerBaseDamagesMultiplierChange -= OnPlayerBaseDamagesMultiplierChange;
+		if( pawnTagInfo != null )
+		{
+			pawnTagInfo.UnsubscribeFromGameEvents();
+		}
 	}
 	
 	public override void ResetVariables()
@@ -386,6 +390,11 @@ public class PawnPlayerController : PawnController {
 						
 						if( attackInfo.attackType == Pawn.AttackType.Normal ||  attackInfo.attackType == Pawn.AttackType.PowerMove || attackInfo.attackType == Pawn.AttackType.Air )
 						{
+							// The tag info of the previous blow is let go here.
+							if( pawnTagInfo != null )
+							{
+								pawnTagInfo.UnsubscribeFromGameEvents();
+							}
 							pawnTagInfo = FightManager.GetInstance().pawnTagInfo;
 							
 							if( tempPawnTaginfo == null )

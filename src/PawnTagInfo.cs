@@ -25,10 +25,10 @@ public class PawnTagInfo
     }
     
 	/// <summary>
-	/// Unsubscribing only in the finalizer keeps the handlers, and so the instance, alive while
-	/// they stay registered.
+	/// Called by the owner that lets go of this tag info: while its handlers stay registered, the
+	/// static events keep it, and them, alive.
 	/// </summary>
-	~PawnTagInfo()
+	public void UnsubscribeFromGameEvents()
 	{
 		GameEventManager.OnTouchReleased -= OnTouchReleased;
 		GameEventManager.OnAddForSuperMove -= OnAddForSuperMove;

@@ -68,6 +68,14 @@ public class QTEEventSuperSwipe : QTEEvent
 		touchId = -1;
 	}
 	
+	void Start () {
+		GameEventManager.OnTouchReleased += OnTouchReleased;
+	}
+	
+	void OnDestroy () {
+		GameEventManager.OnTouchReleased -= OnTouchReleased;
+	}
+	
 	public void SetParams(Vector3 position_, int swipeCount) 
 	{
 		position = position_;
@@ -106,7 +114,8 @@ public class QTEEventSuperSwipe : QTEEvent
 		tapHit = CheckPoint(tapLocation, position, radius);
 		
 		// A swipe counts only on entering the circle: while still inside nothing happens, and
-		// leaving re-arms it, so one long drag that passes back and forth scores on each pass.
+		// leaving or lifting the finger re-arms it, so one long drag that passes back and forth
+		// scores on each pass.
 		if (this.touched) {
 			if (!tapHit) {
 				this.touched = false;

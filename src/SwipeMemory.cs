@@ -19,7 +19,11 @@ public class SwipeMemory {
 		timestamps = new List<float>();
 		GameEventManager.OnPawnTagActionChange += OnPawnTagActionChange;
 	}
-	~SwipeMemory() {
+	/// <summary>
+	/// Called by the owner that lets go of this memory: while its handler stays registered, the
+	/// static event keeps it alive.
+	/// </summary>
+	public void UnsubscribeFromGameEvents() {
 		Reset();
 		GameEventManager.OnPawnTagActionChange -= OnPawnTagActionChange;
 	}

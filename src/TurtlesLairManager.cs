@@ -24,7 +24,7 @@ public class TurtlesLairManager : MonoBehaviour
 	/// <summary>
 	/// The duration of the screens transitions in seconds.
 	/// </summary>
-	public 	float 		transitionDuration			= 11.4f;
+	public 	float 		transitionDuration			= 1.4f;
 	
 	/// <summary>
 	/// The percentage of the duration of the screens transitions that should be at a constant speed. The rest of the tranisiton will be at a slow in slow out

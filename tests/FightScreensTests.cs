@@ -76,6 +76,33 @@ public class FightScreensTests
 		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 	}
 
+	[Fact]
+	public void MickTeamComboCountsAStrokeThatStartsWhereTheLastOneWasLifted()
+	{
+		TeamComboManager teamCombo = QTETests.StartTeamComboQTE("mick");
+		QTEEventSuperSwipe superSwipe = Assert.IsType<QTEEventSuperSwipe>(teamCombo.qteSequence.GetCurrentQTEEvent());
+		Vector3 point = teamCombo.cameraUI.WorldToScreenPoint(superSwipe.transform.position);
+		// Two strokes asked, as the QTE sequence sets the count it draws.
+		superSwipe.SetParams(point, 2);
+
+		// Each stroke rubs the target, too long to be a tap, and is lifted inside its circle.
+		for (int stroke = 0; stroke < 2; stroke++)
+		{
+			Assert.False(superSwipe.IsCompleted());
+			QTETests.Touch(TouchPhase.Began, point);
+			for (int i = 0; i < 10; i++)
+			{
+				QTETests.Touch(TouchPhase.Moved, point + new Vector3(i % 2 == 0 ? 10f : -10f, 0f, 0f));
+			}
+			QTETests.Touch(TouchPhase.Ended, point);
+		}
+		Host.Frame();
+
+		Assert.True(superSwipe.IsCompleted());
+		Assert.True(teamCombo.success);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+	}
+
 	/// <summary>
 	/// Tuto round 1 in the fight scene: once the first wave's enemies have landed, CounterTuto's
 	/// explanation stops the fight; read, it leaves its reminder, which counts the player's counters

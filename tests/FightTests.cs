@@ -32,6 +32,7 @@ public class FightTests
 			StartStoryRound(1, "leo");
 			PawnManager pawns = PawnManager.GetInstance();
 			FightManager fight = FightManager.GetInstance();
+			PawnTagInfo firstTagInfo = fight.pawnTagInfo;
 			Assert.Equal(GUIManager.MenuState.GameRunning, GUIManager.GetInstance().menuState);
 
 			// The first wave falls from the sky, lands and comes to fight.
@@ -75,6 +76,9 @@ public class FightTests
 			Assert.Equal(2, fight.currentWave);
 			Assert.Empty(pawns.enemyPawns);
 			Assert.True(player.hp > 0);
+			// The tag info that the first blows used up follows the game's events no more.
+			GameEventManager.AddForSuperMove(player.GetComponent<Hitable>());
+			Assert.Empty(firstTagInfo.superMoveList);
 			Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
 		}
 		finally

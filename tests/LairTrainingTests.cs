@@ -35,6 +35,11 @@ public class LairTrainingTests
 			{
 				lair.GoTo(TurtlesLairManager.ETurtlesLairState.Training);
 			}
+			// Three seconds on, the screen has come and takes input again.
+			if (i == 120)
+			{
+				Assert.False(lair.transitionCollider.activeSelf);
+			}
 			Host.Frame();
 		}
 		Pawn turtle = lair.currentDisplayedPawn.GetComponent<Pawn>();
